@@ -1,0 +1,195 @@
+namespace Microsoft.Office.Tools.Ribbon
+{
+    /// <summary>
+    /// These ribbon interfaces are type-equivalence copies; the GUID on each must stay unchanged or
+    /// casts from the runtime objects fail.
+    /// </summary>
+    [System.Runtime.InteropServices.GuidAttribute("b57e6217-33f2-46bf-9625-c313526de60c")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonButton : Microsoft.Office.Tools.Ribbon.RibbonControl, Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
+    {
+        /// <summary>
+        /// ControlSize only takes effect when ShowImage is true and an Image or OfficeImageId is
+        /// set.
+        /// </summary>
+        Microsoft.Office.Core.RibbonControlSize ControlSize
+        {
+            get;
+            set;
+        }
+        
+        System.Drawing.Image Image
+        {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// OfficeImageId names a built-in Office icon and is an alternative to Image.
+        /// </summary>
+        string OfficeImageId
+        {
+            get;
+            set;
+        }
+        
+        bool ShowImage
+        {
+            get;
+            set;
+        }
+        
+        string SuperTip
+        {
+            get;
+            set;
+        }
+        
+        event Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler Click;
+    }
+    
+    [System.Runtime.InteropServices.GuidAttribute("09b06894-74de-44ff-9d48-9661ae639f41")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonComponent : System.ComponentModel.IComponent, System.IDisposable
+    {
+        Microsoft.Office.Core.IRibbonUI RibbonUI
+        {
+            get;
+        }
+        
+        string Name
+        {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// Pair each SuspendLayout with a ResumeLayout; changes made in between are applied
+        /// together when layout resumes.
+        /// </summary>
+        void ResumeLayout(bool performLayout);
+        
+        void PerformLayout();
+        
+        void SuspendLayout();
+    }
+    
+    [System.Runtime.InteropServices.GuidAttribute("19509b89-9091-4063-a495-f688299c8c3a")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonControl : Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
+    {
+        bool Enabled
+        {
+            get;
+            set;
+        }
+        
+        bool Visible
+        {
+            get;
+            set;
+        }
+    }
+    
+    /// <summary>
+    /// TypeIdentifier with scope and name lets this delegate be matched to the runtime delegate
+    /// type without referencing its assembly.
+    /// </summary>
+    [System.Runtime.InteropServices.TypeIdentifierAttribute("E7BFE8E2-64C8-468F-8C69-6DF607A67FE5", "Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler")]
+    public delegate void RibbonControlEventHandler(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e);
+    
+    [System.Runtime.InteropServices.GuidAttribute("5d8ffee9-0105-497d-af15-6dcc5cc78310")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonGroup : Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
+    {
+        System.Collections.Generic.IList<Microsoft.Office.Tools.Ribbon.RibbonControl> Items
+        {
+            get;
+        }
+        
+        string Label
+        {
+            get;
+            set;
+        }
+        
+        bool Visible
+        {
+            get;
+            set;
+        }
+    }
+    
+    [System.Runtime.InteropServices.GuidAttribute("9d4c5611-01e0-4ad2-9614-8b9edaf6fe2c")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonSplitButton : Microsoft.Office.Tools.Ribbon.RibbonControl, Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
+    {
+        Microsoft.Office.Core.RibbonControlSize ControlSize
+        {
+            get;
+            set;
+        }
+        
+        System.Drawing.Image Image
+        {
+            get;
+            set;
+        }
+        
+        /// <summary>
+        /// Items holds the drop-down entries under the split part of the button.
+        /// </summary>
+        System.Collections.Generic.IList<Microsoft.Office.Tools.Ribbon.RibbonControl> Items
+        {
+            get;
+        }
+        
+        string Label
+        {
+            get;
+            set;
+        }
+        
+        string OfficeImageId
+        {
+            get;
+            set;
+        }
+        
+        event Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler Click;
+    }
+    
+    [System.Runtime.InteropServices.GuidAttribute("b2c81178-b119-41af-b358-46460ae005d9")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonTab : Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
+    {
+        System.Collections.Generic.IList<Microsoft.Office.Tools.Ribbon.RibbonGroup> Groups
+        {
+            get;
+        }
+        
+        string Label
+        {
+            get;
+            set;
+        }
+        
+        bool Visible
+        {
+            get;
+            set;
+        }
+    }
+    
+    /// <summary>
+    /// Same type-equivalence matching as the control event handler above.
+    /// </summary>
+    [System.Runtime.InteropServices.TypeIdentifierAttribute("E7BFE8E2-64C8-468F-8C69-6DF607A67FE5", "Microsoft.Office.Tools.Ribbon.RibbonUIEventHandler")]
+    public delegate void RibbonUIEventHandler(object sender, Microsoft.Office.Tools.Ribbon.RibbonUIEventArgs e);
+}
