@@ -8,12 +8,10 @@ using System.Security;
 namespace Microsoft.Office.Core
 {
     /// <summary>
-    /// The GUID and DispIds must match the COM type library exactly. TypeIdentifier lets this local
-    /// copy be matched with the same interface declared elsewhere.
+    /// The GUID and DispIds must match the COM type library exactly.
     /// </summary>
     [Guid("000C0339-0000-0000-C000-000000000046")]
     [DefaultMember("Item")]
-    [TypeIdentifier]
     [ComImport]
     public interface COMAddIns : _IMsoDispObj, IEnumerable
     {
@@ -31,7 +29,6 @@ namespace Microsoft.Office.Core
     }
     [Guid("000C033A-0000-0000-C000-000000000046")]
     [DefaultMember("Description")]
-    [TypeIdentifier]
     [ComImport]
     public interface COMAddIn : _IMsoDispObj
     {

@@ -5,7 +5,6 @@ namespace Microsoft.Office.Tools
     /// type equivalence to work.
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("881b42fd-484d-4494-8500-779de4e4aac1")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface CustomTaskPane : System.IDisposable
     {
@@ -40,7 +39,6 @@ namespace Microsoft.Office.Tools
     }
     
     [System.Reflection.DefaultMemberAttribute("Item")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("c3a84bf1-e95b-4d23-952d-59e35673958e")]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface CustomTaskPaneCollection : System.Collections.Generic.IEnumerable<Microsoft.Office.Tools.CustomTaskPane>, System.Collections.IEnumerable, System.IDisposable

@@ -12,7 +12,6 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// Method order and DispIds follow the COM vtable. Members cannot be reordered or left out
     /// between ones that are used.
     /// </summary>
-    [TypeIdentifier]
     [Guid("914934DC-5A91-11CF-8700-00AA0060263B")]
     [ComImport]
     public interface TimeLine
@@ -26,7 +25,6 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// 表示序列的集合
     /// </summary>
     [DefaultMember("Item")]
-    [TypeIdentifier]
     [Guid("914934DD-5A91-11CF-8700-00AA0060263B")]
     [ComImport]
     public interface Sequences : Collection
@@ -45,7 +43,6 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// 代表放映幻灯片时以指定的操作执行的一系列动画效果。
     /// </summary>
     [DefaultMember("Item")]
-    [TypeIdentifier]
     [Guid("914934DE-5A91-11CF-8700-00AA0060263B")]
     [ComImport]
     public interface Sequence : Collection

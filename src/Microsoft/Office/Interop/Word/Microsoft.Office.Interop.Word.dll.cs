@@ -5,7 +5,6 @@ namespace Microsoft.Office.Interop.Word
     /// members declared here can be called, and each must keep the GUID and dispatch id that Word
     /// expects.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Reflection.DefaultMemberAttribute("Name")]
     [System.Runtime.InteropServices.GuidAttribute("0002096B-0000-0000-C000-000000000046")]
     [System.Runtime.InteropServices.ComImportAttribute()]

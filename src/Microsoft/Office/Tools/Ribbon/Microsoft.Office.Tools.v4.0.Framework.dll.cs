@@ -5,7 +5,6 @@ namespace Microsoft.Office.Tools.Ribbon
     /// casts from the runtime objects fail.
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("b57e6217-33f2-46bf-9625-c313526de60c")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface RibbonButton : Microsoft.Office.Tools.Ribbon.RibbonControl, Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
     {
@@ -50,7 +49,6 @@ namespace Microsoft.Office.Tools.Ribbon
     }
     
     [System.Runtime.InteropServices.GuidAttribute("09b06894-74de-44ff-9d48-9661ae639f41")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface RibbonComponent : System.ComponentModel.IComponent, System.IDisposable
     {
@@ -77,7 +75,6 @@ namespace Microsoft.Office.Tools.Ribbon
     }
     
     [System.Runtime.InteropServices.GuidAttribute("19509b89-9091-4063-a495-f688299c8c3a")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface RibbonControl : Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
     {
@@ -94,15 +91,9 @@ namespace Microsoft.Office.Tools.Ribbon
         }
     }
     
-    /// <summary>
-    /// TypeIdentifier with scope and name lets this delegate be matched to the runtime delegate
-    /// type without referencing its assembly.
-    /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("E7BFE8E2-64C8-468F-8C69-6DF607A67FE5", "Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler")]
     public delegate void RibbonControlEventHandler(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e);
     
     [System.Runtime.InteropServices.GuidAttribute("5d8ffee9-0105-497d-af15-6dcc5cc78310")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface RibbonGroup : Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
     {
@@ -125,7 +116,6 @@ namespace Microsoft.Office.Tools.Ribbon
     }
     
     [System.Runtime.InteropServices.GuidAttribute("9d4c5611-01e0-4ad2-9614-8b9edaf6fe2c")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface RibbonSplitButton : Microsoft.Office.Tools.Ribbon.RibbonControl, Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
     {
@@ -165,7 +155,6 @@ namespace Microsoft.Office.Tools.Ribbon
     }
     
     [System.Runtime.InteropServices.GuidAttribute("b2c81178-b119-41af-b358-46460ae005d9")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface RibbonTab : Microsoft.Office.Tools.Ribbon.RibbonComponent, System.ComponentModel.IComponent, System.IDisposable
     {
@@ -187,9 +176,25 @@ namespace Microsoft.Office.Tools.Ribbon
         }
     }
     
-    /// <summary>
-    /// Same type-equivalence matching as the control event handler above.
-    /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("E7BFE8E2-64C8-468F-8C69-6DF607A67FE5", "Microsoft.Office.Tools.Ribbon.RibbonUIEventHandler")]
     public delegate void RibbonUIEventHandler(object sender, Microsoft.Office.Tools.Ribbon.RibbonUIEventArgs e);
+
+    [System.Runtime.InteropServices.GuidAttribute("863e85bd-774a-4d0d-ac34-12074e1b3834")]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonControlEventArgs
+    {
+        Microsoft.Office.Tools.Ribbon.RibbonControl Control
+        {
+            get;
+        }
+    }
+    
+    [System.Runtime.InteropServices.GuidAttribute("f1a4ee7b-16e4-4d2c-b2d3-6a0e4c25c5a4")]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonUIEventArgs
+    {
+        Microsoft.Office.Core.IRibbonUI RibbonUI
+        {
+            get;
+        }
+    }
 }
