@@ -1,6 +1,5 @@
 using DocumentFormat.OpenXml.Packaging;
 using Qiniu.IO;
-using Qiniu.Util;
 using System;
 using System.IO;
 using DF = DocumentFormat.OpenXml;

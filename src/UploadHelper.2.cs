@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using Qiniu.Common;
-using Qiniu.Util;
-using Qiniu.Http;
 using Qiniu.IO;
 using System.Net;
 using System.IO;

@@ -20,13 +20,10 @@ using System.IO;
 using System.Windows.Input;
 using Rain.Business;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
-using Qiniu.Auth;
 using Qiniu.IO;
 using Newtonsoft.Json.Linq;
-using Qiniu.RPC;
 using Qiniu;
 using MessagingToolkit.QRCode.Codec;
-using MessagingToolkit.QRCode.Codec.Data;
 
 namespace Rain
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using BRASAREX.RainConstants;
 using Newtonsoft.Json;
 using System.Windows.Media;
 using Rain.CS.Utils;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Qiniu.RS;
 using Qiniu.IO;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 

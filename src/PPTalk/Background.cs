@@ -1,7 +1,6 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Newtonsoft.Json;
-using Qiniu.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Qiniu.Conf;
 using Qiniu.IO;
-using Qiniu.RS;
 using Newtonsoft.Json;
 using RainForms;
 using Office = Microsoft.Office.Core;

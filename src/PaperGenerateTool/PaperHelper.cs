@@ -1,8 +1,7 @@
 using AngleSharp;
 using AngleSharp.Dom;
-using AngleSharp.Parser.Html;
-using AngleSharp.Parser.Xml;
-using AngleSharp.Dom.Html;
+using AngleSharp.Html.Parser;
+using AngleSharp.Html.Dom;
 using DocumentFormat.OpenXml.Spreadsheet;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.Office.Interop.PowerPoint;
-using RainSDK.Platform;
 using Rain.Utils;
 using MessagingToolkit.QRCode.Codec;
 
@@ -130,7 +128,7 @@ namespace Rain.PaperGenerateTool
 
     class HtmlParserTool
     {
-        AngleSharp.Dom.Html.IHtmlDocument doc;
+        AngleSharp.Html.Dom.IHtmlDocument doc;
         string ImageMagicWord = "#Img:{0}#";
         string TableMagicWord = "#Table:{0}#";
         /// <summary>
@@ -146,8 +144,8 @@ namespace Rain.PaperGenerateTool
             _HtmlParseResult.Clear();
             if (doc == null)
             {
-                var parser = new AngleSharp.Parser.Html.HtmlParser();
-                doc = parser.Parse(_text);
+                var parser = new AngleSharp.Html.Parser.HtmlParser();
+                doc = parser.ParseDocument(_text);
             }
 
         }
@@ -514,8 +512,8 @@ namespace Rain.PaperGenerateTool
 
         public HtmlParseResult parseWordHtmlStrToResult(string HtmlStr)
         {
-            var parser = new AngleSharp.Parser.Html.HtmlParser();
-            var ddoc = parser.Parse(HtmlStr);
+            var parser = new AngleSharp.Html.Parser.HtmlParser();
+            var ddoc = parser.ParseDocument(HtmlStr);
             var root_body = ddoc.QuerySelector("body");
             // The body is parsed against the old doc, and doc is only switched afterwards. Results
             // add up across calls, because nothing here clears _HtmlParseResult.
