@@ -9,7 +9,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.Office.Interop.PowerPoint;
-using Rain.Utils;
 using MessagingToolkit.QRCode.Codec;
 
 namespace Rain.PaperGenerateTool
