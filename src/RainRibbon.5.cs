@@ -6,7 +6,6 @@ using Rain.Jobs;
 using RainData;
 using RainData.Model;
 using RainUtils;
-using RainWindows;
 using System;
 using System.Net.Cache;
 using System.Windows.Forms;

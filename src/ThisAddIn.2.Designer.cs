@@ -1,6 +1,5 @@
 using System;
 using RainForms;
-using RainWindows;
 using Rain.Problem;
 using Rain.DTO;
 using Rain.Conf;

@@ -4,7 +4,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using Rain.PPTalk;
 using Rain.Login;
 using Rain.Debug;
-using Qiniu.RS;
 using Qiniu.IO;
 using Rain.Problem;
 using SlideShowWindow = Microsoft.Office.Interop.PowerPoint.SlideShowWindow;
