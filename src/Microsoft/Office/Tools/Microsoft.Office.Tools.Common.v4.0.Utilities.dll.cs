@@ -55,4 +55,18 @@ namespace Microsoft.Office.Tools
         
         bool Remove(Microsoft.Office.Tools.CustomTaskPane customTaskPane);
     }
+    
+    /// <summary>
+    /// The runtime's factory that the host hands to the add-in's constructor; the generated code
+    /// keeps it in Globals.Factory.
+    /// </summary>
+    [System.Runtime.InteropServices.GuidAttribute("857d6117-1e7b-422b-a9e3-f907304c709a")]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface Factory
+    {
+        Microsoft.Office.Tools.CustomTaskPaneCollection CreateCustomTaskPaneCollection(System.IServiceProvider serviceProvider, object hostItemProvider, string primaryCookie, string identifier, object containerComponent);
+        
+        Microsoft.Office.Tools.Ribbon.RibbonFactory GetRibbonFactory();
+    }
 }

@@ -24,10 +24,22 @@ namespace Microsoft.Office.Tools.Ribbon
             set;
         }
         
+        string Label
+        {
+            get;
+            set;
+        }
+        
         /// <summary>
         /// OfficeImageId names a built-in Office icon and is an alternative to Image.
         /// </summary>
         string OfficeImageId
+        {
+            get;
+            set;
+        }
+        
+        string ScreenTip
         {
             get;
             set;
@@ -92,6 +104,24 @@ namespace Microsoft.Office.Tools.Ribbon
     }
     
     public delegate void RibbonControlEventHandler(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e);
+    
+    /// <summary>
+    /// The runtime creates every ribbon control through this factory; a ribbon asks for it in its
+    /// constructor and keeps it in RibbonBase.Factory.
+    /// </summary>
+    [System.Runtime.InteropServices.GuidAttribute("1012bdd2-303f-4464-a64b-3026bd91c31e")]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface RibbonFactory
+    {
+        Microsoft.Office.Tools.Ribbon.RibbonButton CreateRibbonButton();
+        
+        Microsoft.Office.Tools.Ribbon.RibbonGroup CreateRibbonGroup();
+        
+        Microsoft.Office.Tools.Ribbon.RibbonSplitButton CreateRibbonSplitButton();
+        
+        Microsoft.Office.Tools.Ribbon.RibbonTab CreateRibbonTab();
+    }
     
     [System.Runtime.InteropServices.GuidAttribute("5d8ffee9-0105-497d-af15-6dcc5cc78310")]
     [System.Runtime.InteropServices.ComImportAttribute()]
