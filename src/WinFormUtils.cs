@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Rain
 {
-    static class WinFormUtils
+    public static class WinFormUtils
     {
         /// <summary>
         /// A multi-line TextBox ignores Ctrl+A; this selects all its text instead.
