@@ -7,6 +7,10 @@ namespace Rain
     internal sealed partial class Globals
     {
         
+        private static global::Rain.ThisAddIn _ThisAddIn;
+
+        private static ThisRibbonCollection _ThisRibbonCollection;
+
         private Globals()
         {
         }

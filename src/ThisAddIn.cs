@@ -6,8 +6,7 @@ using Microsoft.Office.Tools.Ribbon;
 using Office = Microsoft.Office.Core;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
-using AxWMPLib;
-using MessagingToolkit.QRCode.Codec;
+using Slide = Microsoft.Office.Interop.PowerPoint.Slide;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using Newtonsoft.Json;
 using System;
@@ -1613,7 +1612,7 @@ namespace Rain
             return wHeight / wnd.View.Slide.CustomLayout.Height;
         }
 
-        public bool ShowMessage(string msg, string btnText, bool showOK, int closeCountDown = -1)
+        public bool ShowMessage(string msg, string btnText = null, bool showOK = true, int closeCountDown = -1)
         {
             if (msgWin != null)
                 if (ActivePres != null)
@@ -3007,7 +3006,7 @@ namespace Rain
                    }));
         }
 
-        internal void TurnOnDanmu(bool danmuOn, bool sendMessage)
+        internal void TurnOnDanmu(bool danmuOn, bool sendMessage = false)
         {
             Globals.ThisAddIn.ActiveLesson.DanmuOn = danmuOn;
             if (Globals.ThisAddIn.ActiveLesson.DanmuOn == true)
