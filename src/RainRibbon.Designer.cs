@@ -460,7 +460,7 @@ namespace Rain
             this.ResumeLayout(false);
         }
 
-        private Microsoft.Office.Tools.Ribbon.RibbonTab blTab;
+        internal Microsoft.Office.Tools.Ribbon.RibbonTab blTab;
         private Microsoft.Office.Tools.Ribbon.RibbonGroup loginLabel;
         private Microsoft.Office.Tools.Ribbon.RibbonButton loginBtn;
         private Microsoft.Office.Tools.Ribbon.RibbonSplitButton avatarBtn;
@@ -469,7 +469,7 @@ namespace Rain
         internal Microsoft.Office.Tools.Ribbon.RibbonGroup debugGroup;
         private Microsoft.Office.Tools.Ribbon.RibbonButton previewBtn;
         internal Microsoft.Office.Tools.Ribbon.RibbonButton button1;
-        private Microsoft.Office.Tools.Ribbon.RibbonButton Reconnectbutton;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton Reconnectbutton;
         private Microsoft.Office.Tools.Ribbon.RibbonGroup lessonGroup;
         private Microsoft.Office.Tools.Ribbon.RibbonButton rainClassroomBtn;
         private Microsoft.Office.Tools.Ribbon.RibbonButton endLesson;
@@ -499,11 +499,16 @@ namespace Rain
         private Microsoft.Office.Tools.Ribbon.RibbonButton shareButton;
     }
 
-    partial class ThisRibbonCollection
+    internal sealed partial class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
     {
         internal RainRibbon RainRibbon
         {
             get { return this.GetRibbon<RainRibbon>(); }
+        }
+
+        internal ThisRibbonCollection(Microsoft.Office.Tools.Ribbon.RibbonFactory factory)
+            : base(factory)
+        {
         }
     }
 }

@@ -9,6 +9,14 @@ namespace Rain
     /// </summary>
     public partial class RainRibbon
     {
+        internal delegate void rainBtnOp(PowerPoint.Presentation pres);
+        private static Rain.ProblemImport.ImportResForm ImportRF = null;
+        private PowerPoint.Slide afterSlide = null;
+        private PowerPoint.Slide clipboardSlide;
+        private PowerPoint.Presentation newPres;
+        private System.Threading.Thread _downloadAvatarThread;
+        internal string TempDir;
+
         #region 辅助方法
         /// <summary>
         /// 应用当前语言资源
@@ -240,6 +248,11 @@ namespace Rain
             // Task panes are hidden before the login dialog is shown for a different user.
             Rain.Globals.ThisAddIn.HideTaskPanes();
             Rain.Globals.ThisAddIn.ShowLogin(true);
+        }
+
+        public void updateLoginBtn()
+        {
+            updateLoginBtn(Rain.Globals.ThisAddIn.ActiveUser);
         }
 
         public void updateLoginBtn(Rain.RainUser user)
@@ -1864,7 +1877,7 @@ namespace Rain
             Rain.TagSpliter spliter = new TagSpliter();
             string test = "presub<sub>2</sub>aftersub&presup<sup>3</sup>aftersup";
             spliter.Split(test);
-            List<string> xx = spliter.TextList;
+            List<KeyValuePair<string, string>> xx = spliter.TextList;
 
         }
         private void NewMultiSingle_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)
