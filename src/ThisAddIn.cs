@@ -6,7 +6,7 @@ using Microsoft.Office.Tools.Ribbon;
 using Office = Microsoft.Office.Core;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
-using Slide = Microsoft.Office.Interop.PowerPoint.Slide;
+using MessagingToolkit.QRCode.Codec;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using Newtonsoft.Json;
 using System;
@@ -31,6 +31,7 @@ using Rain.Video;
 using Rain.Logs;
 using System.Runtime.InteropServices.ComTypes;
 using Rain.Properties;
+using Slide = Microsoft.Office.Interop.PowerPoint.Slide;
 
 namespace Rain
 {

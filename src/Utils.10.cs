@@ -18,7 +18,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.IO;
 using System.Windows.Input;
-using Rain.Business;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using Qiniu.Auth;
 using Qiniu.IO;

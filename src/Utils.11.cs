@@ -7,12 +7,9 @@ using System.Windows.Interop;
 using System.Windows.Resources;
 using System.Net.NetworkInformation;
 using Newtonsoft.Json;
-using Qiniu;
 using Newtonsoft.Json.Linq;
 using System.Windows.Controls;
-using Qiniu.IO;
 using System.Security.Cryptography;
-using HidSharp;
 using Microsoft.Win32;
 
 namespace Rain

@@ -7,7 +7,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using Newtonsoft.Json;
 using System.Windows.Media;
 using MessagingToolkit.QRCode.Codec;
-using Microsoft.Expression.Drawing.Shapes;
 using System.Windows;
 using System.Windows.Interop;
 using Window = System.Windows.Window;

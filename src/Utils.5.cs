@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Windows;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Office.Interop.PowerPoint;
-using PPTVSTOTools;
 using Rain.Properties;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using Font = System.Drawing.Font;

@@ -1,4 +1,3 @@
-using Excel = Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Interop.PowerPoint;
 using PPT = Microsoft.Office.Interop.PowerPoint;
