@@ -1613,7 +1613,7 @@ namespace Rain
             return wHeight / wnd.View.Slide.CustomLayout.Height;
         }
 
-        public bool ShowMessage(string msg, string btnText = null, bool showOK = true, int closeCountDown = -1)
+        public bool ShowMessage(string msg, string btnText = null, bool showOK = false, int closeCountDown = -1)
         {
             if (msgWin != null)
                 if (ActivePres != null)
