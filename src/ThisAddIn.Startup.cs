@@ -139,7 +139,7 @@ namespace Rain
         {
             try
             {
-                if (!IsSlideShow && Application.Windows.Count > 0)
+                if (!IsSlideShow)
                     TryShowMOOCVedioButtons(Application.ActivePresentation);
             }
             catch { }
