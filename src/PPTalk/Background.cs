@@ -1,5 +1,6 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
+using FillFormat = Microsoft.Office.Interop.PowerPoint.FillFormat;
 using Newtonsoft.Json;
 using Qiniu.Util;
 using System;

@@ -1,5 +1,6 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Rain.PaperGenerateTool;
 using Rain.Properties;
 using System;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 
 using Microsoft.Office.Interop.PowerPoint;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Microsoft.Office.Core;
 
 using Newtonsoft.Json;

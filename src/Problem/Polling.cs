@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Newtonsoft.Json;
 using Rain.PaperGenerateTool;
 using Rain.Properties;
