@@ -9,8 +9,6 @@ using System.Windows.Forms;
 using System.Windows.Data;
 using System.Globalization;
 
-using RainForms;
-
 namespace Rain
 {
     public class ObservableObjectResources : INotifyPropertyChanged
