@@ -1919,6 +1919,33 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Students can join with the invite code; the lesson starts soon.
+        /// </summary>
+        internal static string aglessoncontinue {
+            get {
+                return ResourceManager.GetString("aglessoncontinue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Students can join with the invite code while the slides upload.
+        /// </summary>
+        internal static string aglessonstart {
+            get {
+                return ResourceManager.GetString("aglessonstart", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Answers.
+        /// </summary>
+        internal static string answerdetail {
+            get {
+                return ResourceManager.GetString("answerdetail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap back_dialog {
@@ -1949,6 +1976,15 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The slides are still uploading. Cancel and close?.
+        /// </summary>
+        internal static string cancelupload {
+            get {
+                return ResourceManager.GetString("cancelupload", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap close_dialog {
@@ -1969,12 +2005,48 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Save this to the lesson?.
+        /// </summary>
+        internal static string confirmcollect {
+            get {
+                return ResourceManager.GetString("confirmcollect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Students see it in the lesson record.
+        /// </summary>
+        internal static string confirmcollecttip {
+            get {
+                return ResourceManager.GetString("confirmcollecttip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap counting {
             get {
                 object obj = ResourceManager.GetObject("counting", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No bullet comments yet.
+        /// </summary>
+        internal static string danmutip1 {
+            get {
+                return ResourceManager.GetString("danmutip1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Bullet comments are off.
+        /// </summary>
+        internal static string danmutip2 {
+            get {
+                return ResourceManager.GetString("danmutip2", resourceCulture);
             }
         }
         
@@ -2019,6 +2091,61 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to End question.
+        /// </summary>
+        internal static string endproblem {
+            get {
+                return ResourceManager.GetString("endproblem", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to End show.
+        /// </summary>
+        internal static string endshow {
+            get {
+                return ResourceManager.GetString("endshow", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sending failed; check the connection.
+        /// </summary>
+        internal static string failedtip1 {
+            get {
+                return ResourceManager.GetString("failedtip1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Getting the results failed.
+        /// </summary>
+        internal static string failedtip2 {
+            get {
+                return ResourceManager.GetString("failedtip2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Getting the results failed.
+        /// </summary>
+        internal static string failedtip3 {
+            get {
+                return ResourceManager.GetString("failedtip3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap fason {
+            get {
+                object obj = ResourceManager.GetObject("fason", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap folder_y {
@@ -2045,6 +2172,52 @@ namespace Rain.Properties {
             get {
                 object obj = ResourceManager.GetObject("help_center", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap help_detail {
+            get {
+                object obj = ResourceManager.GetObject("help_detail", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ignore.
+        /// </summary>
+        internal static string ignore {
+            get {
+                return ResourceManager.GetString("ignore", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Connecting....
+        /// </summary>
+        internal static string lessonconnect {
+            get {
+                return ResourceManager.GetString("lessonconnect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Continue lesson.
+        /// </summary>
+        internal static string lessoncontinue {
+            get {
+                return ResourceManager.GetString("lessoncontinue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start lesson.
+        /// </summary>
+        internal static string lessonstart {
+            get {
+                return ResourceManager.GetString("lessonstart", resourceCulture);
             }
         }
         
@@ -2104,6 +2277,126 @@ namespace Rain.Properties {
         internal static System.Drawing.Bitmap mayuchun {
             get {
                 object obj = ResourceManager.GetObject("mayuchun", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menu_n_detail {
+            get {
+                object obj = ResourceManager.GetObject("menu_n_detail", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menu_n_end {
+            get {
+                object obj = ResourceManager.GetObject("menu_n_end", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menu_n_prolong {
+            get {
+                object obj = ResourceManager.GetObject("menu_n_prolong", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_call {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_call", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_danmu {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_danmu", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_danmuoff {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_danmuoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_danmuon {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_danmuon", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_esc {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_esc", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_paper {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_paper", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_post {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_post", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_qrcode {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_qrcode", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap menuitem_thumb {
+            get {
+                object obj = ResourceManager.GetObject("menuitem_thumb", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -2199,6 +2492,51 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Bullet comments off.
+        /// </summary>
+        internal static string offdanmu {
+            get {
+                return ResourceManager.GetString("offdanmu", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Bullet comments on.
+        /// </summary>
+        internal static string ondanmu {
+            get {
+                return ResourceManager.GetString("ondanmu", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stop.
+        /// </summary>
+        internal static string pause {
+            get {
+                return ResourceManager.GetString("pause", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sending....
+        /// </summary>
+        internal static string pending {
+            get {
+                return ResourceManager.GetString("pending", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The question is being sent to the students.
+        /// </summary>
+        internal static string pendingsuccess {
+            get {
+                return ResourceManager.GetString("pendingsuccess", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap playvideo {
@@ -2229,12 +2567,39 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Ended.
+        /// </summary>
+        internal static string problemended {
+            get {
+                return ResourceManager.GetString("problemended", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to More time.
+        /// </summary>
+        internal static string prolongtime {
+            get {
+                return ResourceManager.GetString("prolongtime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap prompt {
             get {
                 object obj = ResourceManager.GetObject("prompt", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Invite code.
+        /// </summary>
+        internal static string qrcode {
+            get {
+                return ResourceManager.GetString("qrcode", resourceCulture);
             }
         }
         
@@ -2259,6 +2624,105 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Roll call.
+        /// </summary>
+        internal static string rollcall {
+            get {
+                return ResourceManager.GetString("rollcall", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Picking a student....
+        /// </summary>
+        internal static string rollcalling {
+            get {
+                return ResourceManager.GetString("rollcalling", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Pick.
+        /// </summary>
+        internal static string rolling {
+            get {
+                return ResourceManager.GetString("rolling", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Time limit.
+        /// </summary>
+        internal static string selecttime {
+            get {
+                return ResourceManager.GetString("selecttime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Send the question .
+        /// </summary>
+        internal static string sendconfirm {
+            get {
+                return ResourceManager.GetString("sendconfirm", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sending....
+        /// </summary>
+        internal static string sending {
+            get {
+                return ResourceManager.GetString("sending", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Send test.
+        /// </summary>
+        internal static string sendpaper {
+            get {
+                return ResourceManager.GetString("sendpaper", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show this post to the class?.
+        /// </summary>
+        internal static string sendpostconfirm {
+            get {
+                return ResourceManager.GetString("sendpostconfirm", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Send question.
+        /// </summary>
+        internal static string sendproblem {
+            get {
+                return ResourceManager.GetString("sendproblem", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show this answer to the class?.
+        /// </summary>
+        internal static string sendsubjreplyconfirm {
+            get {
+                return ResourceManager.GetString("sendsubjreplyconfirm", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sent to the students.
+        /// </summary>
+        internal static string sendsuccesstip1 {
+            get {
+                return ResourceManager.GetString("sendsuccesstip1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap settings {
@@ -2275,6 +2739,24 @@ namespace Rain.Properties {
             get {
                 object obj = ResourceManager.GetObject("share_link", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Bullet comments.
+        /// </summary>
+        internal static string showdanmu {
+            get {
+                return ResourceManager.GetString("showdanmu", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Posts.
+        /// </summary>
+        internal static string showpost {
+            get {
+                return ResourceManager.GetString("showpost", resourceCulture);
             }
         }
         
@@ -2329,12 +2811,84 @@ namespace Rain.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Picked:.
+        /// </summary>
+        internal static string theone {
+            get {
+                return ResourceManager.GetString("theone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Slides.
+        /// </summary>
+        internal static string thumbnail {
+            get {
+                return ResourceManager.GetString("thumbnail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap timeselect {
             get {
                 object obj = ResourceManager.GetObject("timeselect", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to h.
+        /// </summary>
+        internal static string unit_hh {
+            get {
+                return ResourceManager.GetString("unit_hh", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to min.
+        /// </summary>
+        internal static string unit_m {
+            get {
+                return ResourceManager.GetString("unit_m", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to min.
+        /// </summary>
+        internal static string unit_mm {
+            get {
+                return ResourceManager.GetString("unit_mm", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to s.
+        /// </summary>
+        internal static string unit_s {
+            get {
+                return ResourceManager.GetString("unit_s", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to s.
+        /// </summary>
+        internal static string unit_ss {
+            get {
+                return ResourceManager.GetString("unit_ss", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No limit.
+        /// </summary>
+        internal static string unlimit {
+            get {
+                return ResourceManager.GetString("unlimit", resourceCulture);
             }
         }
         
