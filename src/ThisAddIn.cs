@@ -1613,7 +1613,7 @@ namespace Rain
             return wHeight / wnd.View.Slide.CustomLayout.Height;
         }
 
-        public bool ShowMessage(string msg, string btnText, bool showOK, int closeCountDown = -1)
+        public bool ShowMessage(string msg, string btnText = null, bool showOK = false, int closeCountDown = -1)
         {
             if (msgWin != null)
                 if (ActivePres != null)
@@ -3007,7 +3007,7 @@ namespace Rain
                    }));
         }
 
-        internal void TurnOnDanmu(bool danmuOn, bool sendMessage)
+        internal void TurnOnDanmu(bool danmuOn, bool sendMessage = false)
         {
             Globals.ThisAddIn.ActiveLesson.DanmuOn = danmuOn;
             if (Globals.ThisAddIn.ActiveLesson.DanmuOn == true)

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Rain.Common;
 using Newtonsoft.Json;
-using Rain.Server.Api_5_0_0;
 using Rain.Properties;
 using System.Drawing;
 using System.Threading;
@@ -150,7 +148,7 @@ namespace Rain.Lesson
                 Thread _th = new Thread(() =>
                 {
                     // Text box is read from the worker thread here, before any Invoke.
-                    var param = new new_classroom(Globals.ThisAddIn.ActiveUser.UserID, Globals.ThisAddIn.ActiveUser.Auth, "1.2", ResourcesManager.CurrentUsedCultureName, course.ID, classNameTb.Text);
+                    var param = new { Id = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth, apiver = "1.2", locale = ResourcesManager.CurrentUsedCultureName, nocid = course.ID, classroomName = classNameTb.Text };
                     CallRet postRet =null;
                     postRet = Utils.PostJSON("/api/new_classroom", param, 100000, 0, 0);
 

@@ -260,7 +260,7 @@ namespace Rain.Logs
         /// <summary>
         /// Returns the index it was given and records nothing.
         /// </summary>
-        public static int Log(int index, int action , DateTime? start , DateTime? end, bool? success)
+        public static int Log(int index, int action , DateTime? start , DateTime? end = null, bool? success = null)
         {
             return index;
         }

@@ -476,9 +476,9 @@ namespace Rain.PPTalk
                                 // images.
                                 if (
                                         pptShape.Visible == Microsoft.Office.Core.MsoTriState.msoFalse ||
-                                        Rain.PPTalk.PPTTagUtils.GetShapeTag(pptShape, Rain.PPTalk.PPTTagUtils.PROBLEM_TYPE_TAG) != null ||
-                                        Rain.PPTalk.PPTTagUtils.GetShapeTag(pptShape, "RAINCOURSEWARETIP") != null ||
-                                        Rain.PPTalk.PPTTagUtils.GetShapeTag(pptShape, "PRODUCTVERSIONTIP") != null
+                                        PPTTagUtils.GetShapeTag(pptShape, PPTTagUtils.PROBLEM_TYPE_TAG) != null ||
+                                        PPTTagUtils.GetShapeTag(pptShape, "RAINCOURSEWARETIP") != null ||
+                                        PPTTagUtils.GetShapeTag(pptShape, "PRODUCTVERSIONTIP") != null
                                     )
                                 {
                                     continue;
@@ -502,7 +502,7 @@ namespace Rain.PPTalk
 
                                 // A shape that already has a URL tag reuses it and is not queued
                                 // for export.
-                                string url = Rain.PPTalk.PPTTagUtils.GetRainShapeURL(pptShape);
+                                string url = PPTTagUtils.GetRainShapeURL(pptShape);
                                 if (url == null)
                                 {
                                     this.enQueue(
@@ -1195,12 +1195,13 @@ namespace Rain.PPTalk
             bool ret = false;
             if (this.TargetID > 0 && this.CardsID > 0)
             {
-                bi<int, string, string, string, string, int, int[], int, int> request = new bi<int, string, string, string, string, int, int[], int, int>(
-                        Globals.ThisAddIn.ActiveUser.UserID, Globals.ThisAddIn.ActiveUser.Auth,
-                        "1.2",
-                        ResourcesManager.CurrentUsedCultureName,
-                        "move", 1, new int[] { this.CardsID }, 0, this.TargetID
-                    );
+                var request = new
+                {
+                    UserID = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth,
+                    Version = "1.2",
+                    Culture = ResourcesManager.CurrentUsedCultureName,
+                    Action = "move", Type = 1, IDs = new int[] { this.CardsID }, Source = 0, Target = this.TargetID
+                };
                 CallRet postRet = Utils.PostJSON("/api/cop/ppt_change_directory", request, 100000);
                 if (postRet != null && postRet.OK)
                 {

@@ -12,7 +12,7 @@ namespace Rain.Problem
     /// <summary>
     /// 多项选择题型的基类。否则8个类写8明显冗余次代码糟糕，能处理的一起处理了
     /// </summary>
-    public abstract class MultipleChoice : PPT.PPTProblem
+    public abstract class MultipleChoice : PPTProblem
     {
         /// <summary>
         /// 题干下面的formTips，缺信息就会出现
@@ -75,7 +75,7 @@ namespace Rain.Problem
                     {
                         // A group tagged as the type marker is remembered before its children are
                         // scanned. The children are still classified one by one.
-                        if (string.Equals(PPT.PPTTagUtils.GetShapeTag(shape, PPT.PPTTagUtils.PROBLEM_TYPE_TAG), "ProblemTypeMarker"))
+                        if (string.Equals(PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_TYPE_TAG), "ProblemTypeMarker"))
                         {
                             this.TypeGroupShape = shape;
                         }
@@ -87,7 +87,7 @@ namespace Rain.Problem
                     }
                     return;
                 }
-                switch (PPT.PPTTagUtils.GetShapeTag(shape, PPT.PPTTagUtils.PROBLEM_TAG))
+                switch (PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_TAG))
                 {
                     case "ProblemBullet":
                         bulletShapes.Add(shape);
@@ -110,7 +110,7 @@ namespace Rain.Problem
                 }
                 // Shapes that carry any PROBLEM_TYPE_TAG are also matched by name to the title and
                 // type-marker parts.
-                if (!string.IsNullOrEmpty(PPT.PPTTagUtils.GetShapeTag(shape, PPT.PPTTagUtils.PROBLEM_TYPE_TAG)))
+                if (!string.IsNullOrEmpty(PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_TYPE_TAG)))
                 {
                     switch (shape.Name)
                     {
@@ -151,8 +151,8 @@ namespace Rain.Problem
                 Shape item = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, itemsLeft, itemsTop[i], itemsWidth, itemsHeight);
                 item.Fill.Visible = MsoTriState.msoFalse;
                 item.Line.Visible = MsoTriState.msoFalse;
-                PPT.PPTTagUtils.SetShapeTag(item, PPT.PPTTagUtils.PROBLEM_TAG, "ProblemItem", IsRainCourseware);
-                PPT.PPTProblem.setTips(item, DefaultItemTips, 26);
+                PPTTagUtils.SetShapeTag(item, PPTTagUtils.PROBLEM_TAG, "ProblemItem", IsRainCourseware);
+                PPTProblem.setTips(item, DefaultItemTips, 26);
             }
 
 
@@ -214,8 +214,8 @@ namespace Rain.Problem
             // The shape type is set again after the text and fill formatting, so the requested
             // outline is the one that stays on the bullet.
             shape.AutoShapeType = type;
-            PPT.PPTTagUtils.SetShapeTag(shape, PPT.PPTTagUtils.PROBLEM_TAG, "ProblemBullet", isRainCourseware);
-            PPT.PPTTagUtils.SetShapeTag(shape, PPT.PPTTagUtils.PROBLEM_TYPE_TAG, problemType, isRainCourseware);
+            PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, "ProblemBullet", isRainCourseware);
+            PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TYPE_TAG, problemType, isRainCourseware);
             return shape;
         }
 
@@ -425,7 +425,7 @@ namespace Rain.Problem
                 for (int j = 1; j <= shapeSlide.Shapes.Count; j++)
                 {
                     Shape item = shapeSlide.Shapes[j];
-                    string shape_id = PPT.PPTTagUtils.GetShapeTag(item, "SHAPE_ID");
+                    string shape_id = PPTTagUtils.GetShapeTag(item, "SHAPE_ID");
                     if (!string.IsNullOrEmpty(shape_id))
                     {
                         Utils.GetShapeIDAndType(math[i], out string id, out _);
@@ -475,7 +475,7 @@ namespace Rain.Problem
             for (int j = 1; j <= shapeSlide.Shapes.Count; j++)
             {
                 Microsoft.Office.Interop.PowerPoint.Shape item = shapeSlide.Shapes[j];
-                string shape_id = Rain.PPT.PPTTagUtils.GetShapeTag(item, "SHAPE_ID");
+                string shape_id = PPTTagUtils.GetShapeTag(item, "SHAPE_ID");
                 if (!string.IsNullOrEmpty(shape_id))
                 {
                     Utils.GetShapeIDAndType(tagText, out string id, out _);
@@ -522,7 +522,7 @@ namespace Rain.Problem
             for (int j = 1; j <= shapeSlide.Shapes.Count; j++)
             {
                 Microsoft.Office.Interop.PowerPoint.Shape item = shapeSlide.Shapes[j];
-                string shape_id = Rain.PPT.PPTTagUtils.GetShapeTag(item, "SHAPE_ID");
+                string shape_id = PPTTagUtils.GetShapeTag(item, "SHAPE_ID");
                 if (!string.IsNullOrEmpty(shape_id))
                 {
                     if (shape_id == Utils.GetTagID(tagText))
@@ -589,7 +589,7 @@ namespace Rain.Problem
                     }
                 }
                 catch { }
-                PPT.PPTTagUtils.SetShapeTag(WarningTipShape, PPT.PPTTagUtils.PROBLEM_TAG, "ProblemWarning", IsRainCourseware);
+                PPTTagUtils.SetShapeTag(WarningTipShape, PPTTagUtils.PROBLEM_TAG, "ProblemWarning", IsRainCourseware);
             }
 
             WarningTipShape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
@@ -611,7 +611,7 @@ namespace Rain.Problem
             WarningTipShape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationHorizontal;
             WarningTipShape.Fill.Visible = MsoTriState.msoFalse;
             WarningTipShape.Line.Visible = MsoTriState.msoFalse;
-            WarningTipShape.TextFrame.TextRange.Font.Color.RGB = Rain.Common.CommonUtils.GetColorFromHtml("#E04700").ToArgb();
+            WarningTipShape.TextFrame.TextRange.Font.Color.RGB = ColorTranslator.FromHtml("#E04700").ToArgb();
             WarningTipShape.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
             WarningTipShape.TextFrame.TextRange.IndentLevel = 1;
         }
@@ -686,8 +686,8 @@ namespace Rain.Problem
             // The new textbox goes at index itemShapes.Count, which is at most itemCount - 1, so
             // this index stays within itemsTop.
             var newTextbox = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, itemsLeft, itemsTop[itemShapes.Count], itemsWidth, itemsHeight);
-            PPT.PPTTagUtils.SetShapeTag(newTextbox, PPT.PPTTagUtils.PROBLEM_TAG, "ProblemItem", IsRainCourseware);
-            PPT.PPTProblem.setTips(newTextbox, DefaultItemTips, 26);
+            PPTTagUtils.SetShapeTag(newTextbox, PPTTagUtils.PROBLEM_TAG, "ProblemItem", IsRainCourseware);
+            PPTProblem.setTips(newTextbox, DefaultItemTips, 26);
             itemShapes.Add(newTextbox);
 
 

@@ -34,7 +34,7 @@ namespace Rain.ProblemImport
         [JsonIgnore]
         internal bool Logged ;
 
-        public ImportLogItem(int action, DateTime? start, DateTime? end, bool? success)
+        public ImportLogItem(int action, DateTime? start, DateTime? end = null, bool? success = null)
             : base(action, start, end, success)
         { }
 
