@@ -24,6 +24,21 @@ namespace Microsoft.Office.Core
         [DispId(1)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void Invalidate();
+
+        [DispId(2)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        void InvalidateControl([In][MarshalAs(UnmanagedType.BStr)] string ControlID);
+
+        [DispId(3)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        void InvalidateControlMso([In][MarshalAs(UnmanagedType.BStr)] string ControlID);
+
+        /// <summary>
+        /// Brings the tab with this id to the front of the ribbon.
+        /// </summary>
+        [DispId(4)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        void ActivateTab([In][MarshalAs(UnmanagedType.BStr)] string ControlID);
     }
 
     public enum MsoEncoding
