@@ -6,6 +6,7 @@ using Microsoft.Office.Tools.Ribbon;
 using Office = Microsoft.Office.Core;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
+using Slide = Microsoft.Office.Interop.PowerPoint.Slide;
 using AxWMPLib;
 using MessagingToolkit.QRCode.Codec;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;

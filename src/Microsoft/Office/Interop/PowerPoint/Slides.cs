@@ -81,12 +81,10 @@ namespace Microsoft.Office.Interop.PowerPoint
     [ComImport]
     public interface SlideRange : Collection
     {
-        [DispId(2018)]
-        int SlideIndex { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2018)] get; }
         [DispId(11)]
         int Count { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(11)] get; }
-        [DispId(0)]
-        Slide this[[In][MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(0)] get; }
+        [DispId(2018)]
+        int SlideIndex { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2018)] get; }
     }
 
     [Guid("9149346C-5A91-11CF-8700-00AA0060263B")]
