@@ -7,6 +7,10 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
+    /// <summary>
+    /// Dispatch copies, as in Application.cs: calls go by DispId, so only the members that the add-in
+    /// calls are declared, in the order of the type library.
+    /// </summary>
     [Guid("91493469-5A91-11CF-8700-00AA0060263B")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]

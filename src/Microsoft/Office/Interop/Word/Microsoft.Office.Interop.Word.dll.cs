@@ -7,6 +7,7 @@ namespace Microsoft.Office.Interop.Word
     /// </summary>
     [System.Reflection.DefaultMemberAttribute("Name")]
     [System.Runtime.InteropServices.GuidAttribute("0002096B-0000-0000-C000-000000000046")]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface _Document
     {
