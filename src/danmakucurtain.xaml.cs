@@ -16,7 +16,6 @@ using System.Windows.Media;
 using Microsoft.Office.Core;
 using Rain.PieControls;
 using Rain.Problem;
-using Rain.FlipViewPager.ViewModels;
 using Keys = System.Windows.Forms.Keys;
 
 namespace Rain
