@@ -10,7 +10,6 @@ using WindowsForms = System.Windows.Forms;
 using WPOWPP = Microsoft.Office.Interop.PowerPoint;
 using WPOWord = Microsoft.Office.Interop.Word;
 
-using Rain.ThrowToCentralPage;
 using System.IO;
 namespace Rain
 {

@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Rain.marker;
 
 namespace Rain
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Newtonsoft.Json;
 using System.Windows.Media;
-using Rain.CS.Utils;
 using Rain;
 using System.Windows.Controls;
 using System.Windows;

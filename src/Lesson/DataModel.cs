@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Drawing;
-using Rain.Server.Api_5_0_0;
 using System.Windows.Forms;
-using Rain.Common;
 
 namespace Rain.Lesson
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Rain.PPTalk;
 using Rain.Problem;
-using Rain.APIService.PPTMaker;
 
 namespace Rain.Paper {
     /// <summary>

@@ -1,7 +1,7 @@
 namespace Rain.ProblemImport {
     using Rain;
     using Rain.Properties;
-    using Rain.ProblemImport.Common;
+
     using RainForms;
     using System;
     using System.ComponentModel;

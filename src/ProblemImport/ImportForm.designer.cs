@@ -3,7 +3,7 @@ namespace Rain.ProblemImport {
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using Rain.ProblemImport.Common;
+
     using Rain;
 
     partial class ImportForm {
