@@ -1,0 +1,131 @@
+// Stands in for PowerPoint as the add-in's host: it makes the Application, loads the add-in as the
+// VSTO runtime does (the [StartupObject] class of Rain.dll, then Initialize, InitializeDataBindings,
+// CreateRibbonObjects, FinishInitialization, the ribbon's Load), opens a blank presentation, and shows
+// the ribbon in a window; closing the window closes the presentations and shuts the add-in down.
+using System;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Office.Core;
+using Microsoft.Office.Tools;
+using Microsoft.Office.Tools.Ribbon;
+using Microsoft.VisualStudio.Tools.Applications.Runtime;
+
+namespace PowerPoint
+{
+    internal static class Program
+    {
+        [STAThread]
+        private static int Main()
+        {
+            Assembly addInAssembly = Assembly.Load("Rain");
+            Type[] types;
+            try { types = addInAssembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            Type startup = types.FirstOrDefault(t => t.IsDefined(typeof(StartupObjectAttribute), false));
+            if (startup == null)
+            {
+                Console.WriteLine("Rain.dll has no [StartupObject] class: ThisAddIn is not built yet.");
+                return 1;
+            }
+            StandIn app = NewApplication();
+            FactoryImpl factory = new FactoryImpl();
+            IEntryPoint addIn;
+            try
+            {
+                Console.WriteLine("Loading " + startup.FullName + " ...");
+                addIn = (IEntryPoint)Activator.CreateInstance(startup, factory, new HostItems(app));
+            }
+            catch (Exception e) when (Unwrap(e) is TypeLoadException)
+            {
+                Console.WriteLine(startup.FullName + " cannot be loaded here: " + Unwrap(e).Message);
+                Console.WriteLine("It holds WPF-typed state, and this runtime has no WPF; the run ends here.");
+                return Type.GetType("System.Windows.Window, PresentationFramework") == null ? 0 : 1;
+            }
+            addIn.Initialize();
+            addIn.InitializeDataBindings();
+            addIn.CreateRibbonObjects();
+            addIn.FinishInitialization();
+            RibbonFactoryImpl ribbonFactory = (RibbonFactoryImpl)factory.GetRibbonFactory();
+            ribbonFactory.OnLoad((IRibbonUI)new StandIn(typeof(IRibbonUI)).Object);
+            StandIn presentations = StandIn.Of(app.Get("Presentations"));
+            presentations.Calls["Add"](null);
+
+            object ribbons = startup.Assembly.GetType(startup.Namespace + ".Globals")
+                .GetProperty("Ribbons", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            RibbonBase[] shown = ribbons.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(p => typeof(RibbonBase).IsAssignableFrom(p.PropertyType)).Select(p => (RibbonBase)p.GetValue(ribbons)).ToArray();
+            System.Windows.Forms.Application.Run(new RibbonWindow(shown));
+
+            foreach (object pres in presentations.Items.ToArray())
+                StandIn.Of(pres).Calls["Close"](null);
+            ribbonFactory.OnClose();
+            addIn.OnShutdown();
+            return 0;
+        }
+
+        private static Exception Unwrap(Exception e)
+        {
+            return e is TargetInvocationException || e is TypeInitializationException ? Unwrap(e.InnerException) : e;
+        }
+
+        /// <summary>
+        /// The Application: version 16, its path that of this program. A new presentation comes with
+        /// its window and becomes the active one; closing one asks PresentationBeforeClose first.
+        /// </summary>
+        private static StandIn NewApplication()
+        {
+            Type type = Type.GetType("Microsoft.Office.Interop.PowerPoint.Application, Office", true);
+            StandIn app = new StandIn(type);
+            app.Set("Version", "16.0");
+            app.Set("Path", AppDomain.CurrentDomain.BaseDirectory);
+            StandIn presentations = StandIn.Of(app.Get("Presentations"));
+            presentations.Calls["Add"] = args =>
+            {
+                StandIn pres = StandIn.Of(presentations.Get("Item", presentations.Items.Count + 1));
+                pres.Set("Application", app.Object);
+                pres.Set("Name", "Presentation" + (presentations.Items.Count + 1));
+                pres.Calls["Close"] = a => Close(app, presentations, pres.Object);
+                StandIn windows = StandIn.Of(pres.Get("Windows"));
+                object window = windows.Get("Item", 1);
+                StandIn.Of(window).Set("Presentation", pres.Object);
+                windows.Items.Add(window);
+                presentations.Items.Add(pres.Object);
+                app.Set("ActivePresentation", pres.Object);
+                app.Set("ActiveWindow", window);
+                app.Raise("NewPresentation", pres.Object);
+                app.Raise("AfterNewPresentation", pres.Object);
+                app.Raise("WindowActivate", pres.Object, window);
+                return pres.Object;
+            };
+            return app;
+        }
+
+        private static object Close(StandIn app, StandIn presentations, object pres)
+        {
+            if ((bool)app.Raise("PresentationBeforeClose", pres, false)[1])
+                return null;
+            presentations.Items.Remove(pres);
+            app.Set("ActivePresentation", presentations.Items.LastOrDefault());
+            app.Raise("PresentationClose", pres);
+            return null;
+        }
+
+        /// <summary>
+        /// What the host hands to the add-in's GetHostItem: its Application.
+        /// </summary>
+        private sealed class HostItems : IServiceProvider
+        {
+            private readonly StandIn app;
+
+            public HostItems(StandIn app)
+            {
+                this.app = app;
+            }
+
+            public object GetService(Type serviceType)
+            {
+                return serviceType.IsInstanceOfType(app.Object) ? app.Object : null;
+            }
+        }
+    }
+}
