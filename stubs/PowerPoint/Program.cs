@@ -21,7 +21,7 @@ namespace PowerPoint
             Type[] types;
             try { types = addInAssembly.GetTypes(); }
             catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-            Type startup = types.FirstOrDefault(t => t.IsDefined(typeof(StartupObjectAttribute), false));
+            Type startup = types.FirstOrDefault(t => t.IsSubclassOf(typeof(AddInBase)) && t.IsDefined(typeof(StartupObjectAttribute), false));
             if (startup == null)
             {
                 Console.WriteLine("Rain.dll has no [StartupObject] class: ThisAddIn is not built yet.");
@@ -35,11 +35,11 @@ namespace PowerPoint
                 Console.WriteLine("Loading " + startup.FullName + " ...");
                 addIn = (IEntryPoint)Activator.CreateInstance(startup, factory, new HostItems(app));
             }
-            catch (Exception e) when (Unwrap(e) is TypeLoadException)
+            catch (Exception e) when (Unwrap(e) is TypeLoadException && Type.GetType("System.Windows.Window, PresentationFramework") == null)
             {
-                Console.WriteLine(startup.FullName + " cannot be loaded here: " + Unwrap(e).Message);
-                Console.WriteLine("It holds WPF-typed state, and this runtime has no WPF; the run ends here.");
-                return Type.GetType("System.Windows.Window, PresentationFramework") == null ? 0 : 1;
+                Console.WriteLine(startup.FullName + " cannot be loaded: " + Unwrap(e).Message);
+                Console.WriteLine("This runtime has no WPF, and the add-in holds WPF-typed state: the run ends here.");
+                return 0;
             }
             addIn.Initialize();
             addIn.InitializeDataBindings();

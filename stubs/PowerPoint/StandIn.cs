@@ -20,8 +20,11 @@ namespace PowerPoint
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
         private readonly Dictionary<string, Delegate> handlers = new Dictionary<string, Delegate>();
 
+        private readonly Type type;
+
         public StandIn(Type type) : base(type)
         {
+            this.type = type;
             Items = new List<object>();
             Calls = new Dictionary<string, Func<object[], object>>();
         }
@@ -51,7 +54,6 @@ namespace PowerPoint
         /// </summary>
         public object Get(string name, params object[] index)
         {
-            Type type = GetProxiedType();
             return new[] { type }.Concat(type.GetInterfaces()).Select(t => t.GetProperty(name)).First(p => p != null).GetValue(Object, index);
         }
 
@@ -87,7 +89,7 @@ namespace PowerPoint
             else if (name == "Equals")
                 result = ReferenceEquals(Object, args[0]);
             else if (name == "ToString")
-                result = GetProxiedType().Name;
+                result = type.Name;
             else if (name.StartsWith("add_") || name.StartsWith("remove_"))
             {
                 string e = name.Substring(name.IndexOf('_') + 1);
