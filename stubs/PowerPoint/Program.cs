@@ -3,6 +3,7 @@
 // CreateRibbonObjects, FinishInitialization, the ribbon's Load), opens a blank presentation, and shows
 // the ribbon in a window; closing the window closes the presentations and shuts the add-in down.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Office.Core;
@@ -69,8 +70,7 @@ namespace PowerPoint
         }
 
         /// <summary>
-        /// The Application: version 16, its path that of this program. A new presentation comes with
-        /// its window and becomes the active one; closing one asks PresentationBeforeClose first.
+        /// The Application: version 16, its path that of this program.
         /// </summary>
         private static StandIn NewApplication()
         {
@@ -79,35 +79,49 @@ namespace PowerPoint
             app.Set("Version", "16.0");
             app.Set("Path", AppDomain.CurrentDomain.BaseDirectory);
             StandIn presentations = StandIn.Of(app.Get("Presentations"));
-            presentations.Calls["Add"] = args =>
-            {
-                StandIn pres = StandIn.Of(presentations.Get("Item", presentations.Items.Count + 1));
-                pres.Set("Application", app.Object);
-                pres.Set("Name", "Presentation" + (presentations.Items.Count + 1));
-                pres.Calls["Close"] = a => Close(app, presentations, pres.Object);
-                StandIn windows = StandIn.Of(pres.Get("Windows"));
-                object window = windows.Get("Item", 1);
-                StandIn.Of(window).Set("Presentation", pres.Object);
-                windows.Items.Add(window);
-                presentations.Items.Add(pres.Object);
-                app.Set("ActivePresentation", pres.Object);
-                app.Set("ActiveWindow", window);
-                app.Raise("NewPresentation", pres.Object);
-                app.Raise("AfterNewPresentation", pres.Object);
-                app.Raise("WindowActivate", pres.Object, window);
-                return pres.Object;
-            };
+            presentations.Calls["Add"] = args => Open(app, presentations, "Presentation" + (presentations.Items.Count + 1), "NewPresentation", "AfterNewPresentation");
+            presentations.Calls["Open"] = args => Open(app, presentations, (string)args[0], "AfterPresentationOpen");
             return app;
         }
 
+        /// <summary>
+        /// A presentation comes with its window and becomes the active one.
+        /// </summary>
+        private static object Open(StandIn app, StandIn presentations, string fullName, params string[] events)
+        {
+            StandIn pres = StandIn.Of(presentations.Create("Add"));
+            pres.Set("Application", app.Object);
+            pres.Set("FullName", fullName);
+            pres.Set("Name", Path.GetFileName(fullName));
+            pres.Calls["Close"] = args => Close(app, presentations, pres.Object);
+            StandIn windows = StandIn.Of(pres.Get("Windows"));
+            windows.Items.Add(windows.Get("Item", 1));
+            StandIn.Of(windows.Items[0]).Set("Presentation", pres.Object);
+            presentations.Items.Add(pres.Object);
+            Activate(app, pres.Object);
+            foreach (string e in events)
+                app.Raise(e, pres.Object);
+            app.Raise("WindowActivate", pres.Object, app.Get("ActiveWindow"));
+            return pres.Object;
+        }
+
+        /// <summary>
+        /// Closing asks PresentationBeforeClose first; the last one left becomes the active one.
+        /// </summary>
         private static object Close(StandIn app, StandIn presentations, object pres)
         {
             if ((bool)app.Raise("PresentationBeforeClose", pres, false)[1])
                 return null;
             presentations.Items.Remove(pres);
-            app.Set("ActivePresentation", presentations.Items.LastOrDefault());
+            Activate(app, presentations.Items.LastOrDefault());
             app.Raise("PresentationClose", pres);
             return null;
+        }
+
+        private static void Activate(StandIn app, object pres)
+        {
+            app.Set("ActivePresentation", pres);
+            app.Set("ActiveWindow", pres == null ? null : StandIn.Of(StandIn.Of(pres).Get("Windows")).Items[0]);
         }
 
         /// <summary>

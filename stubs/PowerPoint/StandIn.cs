@@ -54,7 +54,15 @@ namespace PowerPoint
         /// </summary>
         public object Get(string name, params object[] index)
         {
-            return new[] { type }.Concat(type.GetInterfaces()).Select(t => t.GetProperty(name)).First(p => p != null).GetValue(Object, index);
+            return Method("get_" + name).Invoke(Object, index);
+        }
+
+        /// <summary>
+        /// A new object of the type that the method of this name hands out.
+        /// </summary>
+        public object Create(string method)
+        {
+            return New(Method(method).ReturnType);
         }
 
         public void Set(string name, object value)
@@ -119,6 +127,11 @@ namespace PowerPoint
                 }
             }
             return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+        }
+
+        private MethodInfo Method(string name)
+        {
+            return new[] { type }.Concat(type.GetInterfaces()).SelectMany(t => t.GetMethods()).First(m => m.Name == name);
         }
 
         private static string Key(string name, IEnumerable<object> args)
