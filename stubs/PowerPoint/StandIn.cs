@@ -4,7 +4,6 @@
 // time, a collection holds what is added to it, and the handlers that are added to an event are kept
 // so that the host can raise it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -19,7 +18,6 @@ namespace PowerPoint
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
         private readonly Dictionary<string, Delegate> handlers = new Dictionary<string, Delegate>();
-
         private readonly Type type;
 
         public StandIn(Type type) : base(type)
