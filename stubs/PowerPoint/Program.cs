@@ -74,8 +74,7 @@ namespace PowerPoint
         /// </summary>
         private static StandIn NewApplication()
         {
-            Type type = Type.GetType("Microsoft.Office.Interop.PowerPoint.Application, Office", true);
-            StandIn app = new StandIn(type);
+            StandIn app = new StandIn(typeof(Microsoft.Office.Interop.PowerPoint.Application));
             app.Set("Version", "16.0");
             app.Set("Path", AppDomain.CurrentDomain.BaseDirectory);
             StandIn presentations = StandIn.Of(app.Get("Presentations"));
@@ -89,7 +88,7 @@ namespace PowerPoint
         /// </summary>
         private static object Open(StandIn app, StandIn presentations, string fullName, params string[] events)
         {
-            StandIn pres = StandIn.Of(presentations.Create("Add"));
+            StandIn pres = StandIn.Of(app.Create("get_ActivePresentation"));
             pres.Set("Application", app.Object);
             pres.Set("FullName", fullName);
             pres.Set("Name", Path.GetFileName(fullName));
@@ -101,7 +100,7 @@ namespace PowerPoint
             Activate(app, pres.Object);
             foreach (string e in events)
                 app.Raise(e, pres.Object);
-            app.Raise("WindowActivate", pres.Object, app.Get("ActiveWindow"));
+            app.Raise("WindowActivate", pres.Object, windows.Items[0]);
             return pres.Object;
         }
 
