@@ -25,7 +25,7 @@ namespace PowerPoint
             Type startup = types.FirstOrDefault(t => t.IsSubclassOf(typeof(AddInBase)) && t.IsDefined(typeof(StartupObjectAttribute), false));
             if (startup == null)
             {
-                Console.WriteLine("Rain.dll has no [StartupObject] class: ThisAddIn is not built yet.");
+                Console.WriteLine("Rain.dll holds no add-in class marked [StartupObject]: nothing to load.");
                 return 1;
             }
             StandIn app = NewApplication();
