@@ -25,7 +25,7 @@ namespace Rain
             int count = 0;
             foreach (Slide slide in pres.Slides)
             {
-                PPTTagUtils.SetSlideTag(slide, METADATA_TAG, id, true);
+                slide.Tags.Add(METADATA_TAG, id);
                 count++;
             }
             ResultLabel.Text = string.Format("{0} slides converted.", count);

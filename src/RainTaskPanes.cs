@@ -15,6 +15,7 @@ namespace Rain
 {
     public partial class RainTaskPanes
     {
+        private ThisAddIn app;
         private PPT.Presentation pres;
         private VideoPreview videoPreview;
         private VideoChooser videoChooser;

@@ -86,7 +86,7 @@ namespace Rain
                     Slide slide = Globals.ThisAddIn.Application.ActiveWindow.View.Slide as Slide;
                     Shape shape = Utils.AddFakeVideoShape(slide, Resources.String_TASKPANES_VIDEOCHOOSER_TITLE, VideoInfo.Title, Resources.String_VIDEO_GENERAL_RECTANGLE_TIPS);
                     if (shape == null) return;
-                    PPTTagUtils.SetShapeTag(shape, PPTTagUtils.MOOC_VIDEO_TAG, VideoInfo.ID.ToString());
+                    PPTTagUtils.SetShapeTag(shape, PPTTagUtils.MOOC_VIDEO_TAG, VideoInfo.ID.ToString(), false);
                     VideoShape = shape;
                     SetAction("DELETE");
                 }

@@ -100,7 +100,7 @@ namespace Rain.Lesson
 
             BackgroundWorker worker = sender as BackgroundWorker;
             string dirPath = Utils.GetTemporaryDirectory();
-            string token = Utils.RainToken;
+            string token = Utils.GetRainToken();
             IOClient qnClient = new IOClient();
 
             PutExtra extra = new PutExtra();

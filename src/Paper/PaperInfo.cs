@@ -148,9 +148,9 @@ namespace Rain.Paper
 			Presentation paper = Globals.ThisAddIn.Application.Presentations.Add(MsoTriState.msoTrue);
 			// Placeholders are copied to a list first, because deleting while enumerating the live
 			// collection would shift its items.
-			foreach (Shape shape in paper.SlideMaster.Shapes.Placeholders)
+			foreach (Shape placeholder in paper.SlideMaster.Shapes.Placeholders)
 			{
-				deleteList.Add(shape);
+				deleteList.Add(placeholder);
 			}
 
 			foreach (var s in deleteList)

@@ -411,7 +411,7 @@ namespace Rain.Paper
                                     if (_pptShape.TextFrame.HasText == Office.MsoTriState.msoFalse && _pptShape.Fill.Visible == Office.MsoTriState.msoFalse && _pptShape.Line.Visible == Office.MsoTriState.msoFalse)
                                         continue;
                                 }
-                                var shape = new Shape(_pptShape);
+                                var shape = new Shape(_pptShape, null);
                                 slide.Shapes.Add(shape);
                                 var rainShapeURL = PPTTagUtils.GetRainShapeURL(_pptShape);
                                 // Shapes that already carry a stored URL are reused without export

@@ -15,6 +15,8 @@ namespace Rain.Video
 
         public int ID { get; set; }
 
+        public string Title { get; set; }
+
         /// <summary>
         /// Returns the video ID stored in the shape's tag, or -1 when the shape has no tags, the
         /// tag is empty, or it does not parse as an integer.
