@@ -5,11 +5,39 @@ namespace Microsoft.Office.Core
         msoLanguageIDUI = 2,
     }
 
+    public enum MsoArrowheadLength
+    {
+    }
+
+    public enum MsoArrowheadStyle
+    {
+    }
+
+    public enum MsoArrowheadWidth
+    {
+    }
+
     public enum MsoAutoShapeType
     {
         msoShapeRectangle = 1,
         msoShapeRoundedRectangle = 5,
         msoShapeOval = 9,
+    }
+
+    public enum MsoAutoSize
+    {
+    }
+
+    public enum MsoBevelType
+    {
+    }
+
+    public enum MsoBulletType
+    {
+    }
+
+    public enum MsoExtrusionColorType
+    {
     }
 
     public enum MsoFillType
@@ -18,15 +46,75 @@ namespace Microsoft.Office.Core
         msoFillPicture = 6,
     }
 
+    public enum MsoGradientColorType
+    {
+    }
+
+    public enum MsoGradientStyle
+    {
+    }
+
     public enum MsoHorizontalAnchor
     {
         msoAnchorNone = 1,
         msoAnchorCenter = 2,
     }
 
+    public enum MsoLightRigType
+    {
+    }
+
+    public enum MsoLineDashStyle
+    {
+    }
+
+    public enum MsoLineStyle
+    {
+    }
+
+    public enum MsoNumberedBulletStyle
+    {
+    }
+
     public enum MsoOrientation
     {
         msoOrientationVertical = 2,
+    }
+
+    public enum MsoParagraphAlignment
+    {
+    }
+
+    public enum MsoPatternType
+    {
+    }
+
+    public enum MsoPresetCamera
+    {
+    }
+
+    public enum MsoPresetExtrusionDirection
+    {
+    }
+
+    public enum MsoPresetGradientType
+    {
+    }
+
+    public enum MsoPresetLightingDirection
+    {
+    }
+
+    public enum MsoPresetMaterial
+    {
+    }
+
+    public enum MsoPresetTexture
+    {
+    }
+
+    public enum MsoPresetThreeDFormat
+    {
     }
 
     public enum MsoReflectionType
@@ -57,9 +145,29 @@ namespace Microsoft.Office.Core
         msoShadowStyleMixed = -2,
     }
 
+    public enum MsoSoftEdgeType
+    {
+    }
+
+    public enum MsoTextCaps
+    {
+    }
+
+    public enum MsoTextDirection
+    {
+    }
+
     public enum MsoTextOrientation
     {
         msoTextOrientationHorizontal = 1,
+    }
+
+    public enum MsoTextUnderlineType
+    {
+    }
+
+    public enum MsoTextureType
+    {
     }
 
     public enum MsoTriState

@@ -229,6 +229,33 @@ namespace Microsoft.Office.Interop.PowerPoint
         MsoTriState WordWrap { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2010)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2010)] [param: In] set; }
     }
 
+    [Guid("914934E5-5A91-11CF-8700-00AA0060263B")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport]
+    public interface TextFrame2
+    {
+        [DispId(100)]
+        float MarginBottom { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(100)] get; }
+        [DispId(101)]
+        float MarginLeft { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(101)] get; }
+        [DispId(102)]
+        float MarginRight { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(102)] get; }
+        [DispId(103)]
+        float MarginTop { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(103)] get; }
+        [DispId(104)]
+        MsoTextOrientation Orientation { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(104)] get; }
+        [DispId(105)]
+        MsoHorizontalAnchor HorizontalAnchor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(105)] get; }
+        [DispId(106)]
+        MsoVerticalAnchor VerticalAnchor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(106)] get; }
+        [DispId(110)]
+        MsoTriState WordWrap { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(110)] get; }
+        [DispId(111)]
+        MsoAutoSize AutoSize { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(111)] get; }
+        [DispId(114)]
+        TextRange2 TextRange { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(114)] get; }
+    }
+
     [Guid("9149348F-5A91-11CF-8700-00AA0060263B")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
@@ -292,10 +319,22 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         [DispId(2003)]
         ColorFormat Color { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2003)] get; }
+        [DispId(2004)]
+        MsoTriState Bold { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2004)] get; }
+        [DispId(2005)]
+        MsoTriState Italic { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2005)] get; }
+        [DispId(2006)]
+        MsoTriState Shadow { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2006)] get; }
+        [DispId(2007)]
+        MsoTriState Emboss { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2007)] get; }
+        [DispId(2008)]
+        MsoTriState Underline { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2008)] get; }
         [DispId(2009)]
         MsoTriState Subscript { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2009)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2009)] [param: In] set; }
         [DispId(2010)]
         MsoTriState Superscript { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2010)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2010)] [param: In] set; }
+        [DispId(2011)]
+        float BaselineOffset { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2011)] get; }
         [DispId(2014)]
         float Size { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2014)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2014)] [param: In] set; }
         [DispId(2015)]
@@ -304,8 +343,12 @@ namespace Microsoft.Office.Interop.PowerPoint
         string NameFarEast { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(2016)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2016)] [param: In] [param: MarshalAs(UnmanagedType.BStr)] set; }
         [DispId(2017)]
         string NameAscii { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(2017)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2017)] [param: In] [param: MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(2018)]
+        MsoTriState AutoRotateNumbers { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2018)] get; }
         [DispId(2019)]
         string NameOther { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(2019)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2019)] [param: In] [param: MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(2020)]
+        string NameComplexScript { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(2020)] get; }
     }
 
     [Guid("91493496-5A91-11CF-8700-00AA0060263B")]
@@ -342,6 +385,8 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         [DispId(0)]
         int RGB { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(0)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(0)] [param: In] set; }
+        [DispId(105)]
+        float Brightness { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(105)] get; }
     }
 
     [Guid("9149347E-5A91-11CF-8700-00AA0060263B")]
@@ -355,8 +400,24 @@ namespace Microsoft.Office.Interop.PowerPoint
         [DispId(17)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void UserPicture([In][MarshalAs(UnmanagedType.BStr)] string PictureFile);
+        [DispId(100)]
+        ColorFormat BackColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(100)] get; }
         [DispId(101)]
         ColorFormat ForeColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(101)] get; }
+        [DispId(102)]
+        MsoGradientColorType GradientColorType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(102)] get; }
+        [DispId(104)]
+        MsoGradientStyle GradientStyle { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(104)] get; }
+        [DispId(105)]
+        int GradientVariant { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(105)] get; }
+        [DispId(106)]
+        MsoPatternType Pattern { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(106)] get; }
+        [DispId(107)]
+        MsoPresetGradientType PresetGradientType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(107)] get; }
+        [DispId(108)]
+        MsoPresetTexture PresetTexture { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(108)] get; }
+        [DispId(110)]
+        MsoTextureType TextureType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(110)] get; }
         [DispId(111)]
         float Transparency { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(111)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(111)] [param: In] set; }
         [DispId(112)]
@@ -370,12 +431,36 @@ namespace Microsoft.Office.Interop.PowerPoint
     [ComImport]
     public interface LineFormat
     {
+        [DispId(100)]
+        ColorFormat BackColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(100)] get; }
+        [DispId(101)]
+        MsoArrowheadLength BeginArrowheadLength { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(101)] get; }
+        [DispId(102)]
+        MsoArrowheadStyle BeginArrowheadStyle { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(102)] get; }
+        [DispId(103)]
+        MsoArrowheadWidth BeginArrowheadWidth { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(103)] get; }
+        [DispId(104)]
+        MsoLineDashStyle DashStyle { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(104)] get; }
+        [DispId(105)]
+        MsoArrowheadLength EndArrowheadLength { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(105)] get; }
+        [DispId(106)]
+        MsoArrowheadStyle EndArrowheadStyle { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(106)] get; }
+        [DispId(107)]
+        MsoArrowheadWidth EndArrowheadWidth { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(107)] get; }
         [DispId(110)]
         ColorFormat ForeColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(110)] get; }
+        [DispId(111)]
+        MsoPatternType Pattern { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(111)] get; }
+        [DispId(112)]
+        MsoLineStyle Style { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(112)] get; }
+        [DispId(113)]
+        float Transparency { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(113)] get; }
         [DispId(114)]
         MsoTriState Visible { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(114)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(114)] [param: In] set; }
         [DispId(115)]
         float Weight { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(115)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(115)] [param: In] set; }
+        [DispId(116)]
+        MsoTriState InsetPen { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(116)] get; }
     }
 
     [Guid("91493480-5A91-11CF-8700-00AA0060263B")]
@@ -383,6 +468,10 @@ namespace Microsoft.Office.Interop.PowerPoint
     [ComImport]
     public interface ShadowFormat
     {
+        [DispId(100)]
+        ColorFormat ForeColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(100)] get; }
+        [DispId(101)]
+        MsoTriState Obscured { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(101)] get; }
         [DispId(102)]
         float OffsetX { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(102)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(102)] [param: In] set; }
         [DispId(103)]
@@ -391,6 +480,73 @@ namespace Microsoft.Office.Interop.PowerPoint
         float Transparency { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(104)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(104)] [param: In] set; }
         [DispId(105)]
         MsoShadowType Type { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(105)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(105)] [param: In] set; }
+        [DispId(106)]
+        MsoTriState Visible { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(106)] get; }
+        [DispId(107)]
+        MsoShadowStyle Style { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(107)] get; }
+        [DispId(108)]
+        float Blur { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(108)] get; }
+        [DispId(109)]
+        float Size { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(109)] get; }
+        [DispId(110)]
+        MsoTriState RotateWithShape { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(110)] get; }
+    }
+
+    [Guid("91493483-5A91-11CF-8700-00AA0060263B")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport]
+    public interface ThreeDFormat
+    {
+        [DispId(100)]
+        float Depth { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(100)] get; }
+        [DispId(101)]
+        ColorFormat ExtrusionColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(101)] get; }
+        [DispId(102)]
+        MsoExtrusionColorType ExtrusionColorType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(102)] get; }
+        [DispId(103)]
+        MsoTriState Perspective { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(103)] get; }
+        [DispId(104)]
+        MsoPresetExtrusionDirection PresetExtrusionDirection { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(104)] get; }
+        [DispId(105)]
+        MsoPresetLightingDirection PresetLightingDirection { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(105)] get; }
+        [DispId(107)]
+        MsoPresetMaterial PresetMaterial { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(107)] get; }
+        [DispId(108)]
+        MsoPresetThreeDFormat PresetThreeDFormat { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(108)] get; }
+        [DispId(109)]
+        float RotationX { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(109)] get; }
+        [DispId(110)]
+        float RotationY { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(110)] get; }
+        [DispId(111)]
+        MsoTriState Visible { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(111)] get; }
+        [DispId(116)]
+        float RotationZ { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(116)] get; }
+        [DispId(118)]
+        MsoPresetCamera PresetCamera { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(118)] get; }
+        [DispId(119)]
+        float LightAngle { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(119)] get; }
+        [DispId(120)]
+        MsoLightRigType PresetLighting { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(120)] get; }
+        [DispId(121)]
+        MsoTriState ProjectText { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(121)] get; }
+        [DispId(122)]
+        ColorFormat ContourColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(122)] get; }
+        [DispId(123)]
+        float ContourWidth { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(123)] get; }
+        [DispId(124)]
+        MsoBevelType BevelTopType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(124)] get; }
+        [DispId(125)]
+        float BevelTopInset { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(125)] get; }
+        [DispId(126)]
+        float BevelTopDepth { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(126)] get; }
+        [DispId(127)]
+        MsoBevelType BevelBottomType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(127)] get; }
+        [DispId(128)]
+        float BevelBottomInset { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(128)] get; }
+        [DispId(129)]
+        float BevelBottomDepth { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(129)] get; }
+        [DispId(130)]
+        float Z { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(130)] get; }
     }
 
     [Guid("914934C3-5A91-11CF-8700-00AA0060263B")]

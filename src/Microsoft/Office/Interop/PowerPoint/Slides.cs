@@ -173,6 +173,8 @@ namespace Microsoft.Office.Interop.PowerPoint
     [ComImport]
     public interface Tags : Collection
     {
+        [DispId(11)]
+        int Count { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(11)] get; }
         [DispId(0)]
         string this[[In][MarshalAs(UnmanagedType.BStr)] string Name] { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(0)] get; }
         [DispId(2003)]

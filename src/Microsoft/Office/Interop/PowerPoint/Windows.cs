@@ -29,6 +29,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         Selection Selection { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2003)] get; }
         [DispId(2004)]
         View View { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2004)] get; }
+        [DispId(2005)]
+        Presentation Presentation { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2005)] get; }
         [DispId(2006)]
         PpViewType ViewType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2006)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2006)] [param: In] set; }
         [DispId(2009)]
@@ -52,6 +54,12 @@ namespace Microsoft.Office.Interop.PowerPoint
         Panes Panes { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2023)] get; }
         [DispId(2025)]
         int SplitHorizontal { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2025)] get; }
+        [DispId(2027)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        int PointsToScreenPixelsX([In] float Points);
+        [DispId(2028)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        int PointsToScreenPixelsY([In] float Points);
     }
 
     [Guid("91493454-5A91-11CF-8700-00AA0060263B")]
