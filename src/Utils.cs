@@ -404,7 +404,7 @@ namespace Rain
             string hash = ComputeHash(Encoding.UTF8.GetBytes(sb.ToString()));
             Globals.ThisAddIn.log(hash);
         }
-        static string GetShapeString(Office.Shape shape)
+        static string GetShapeString(Ppt.Shape shape)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             sb.Append("{left:" + shape.Left + ",top:" + shape.Top + ",width:" + shape.Width + ",height:" + shape.Height + ",zorderpostion:" + shape.ZOrderPosition + ",fill:" + GetFillString(shape.Fill) + ",glow:" + GetGlowString(shape.Glow) + ",reflection:" + GetReflectionString(shape.Reflection) + ",rotation:" + shape.Rotation + ",shadow:" + GetShadowString(shape.Shadow));
