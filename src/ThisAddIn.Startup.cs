@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Slide = Microsoft.Office.Interop.PowerPoint.Slide;
@@ -22,7 +21,7 @@ namespace Rain
         {
             UNKNOWN = 0,
             None = 0,
-            WPP = 1,
+            WPP = -1,
             PPT2007 = 12,
             PPT2010 = 14,
             Version14 = 14,
@@ -132,17 +131,6 @@ namespace Rain
             Application.SlideShowNextSlide += new EApplication_SlideShowNextSlideEventHandler(DoNextSlideSlideShow);
             Application.SlideShowNextClick += new EApplication_SlideShowNextClickEventHandler(DoNextClick);
             Application.SlideShowEnd += new EApplication_SlideShowEndEventHandler(DoEndSlideShow);
-            Application.CommandBars.OnUpdate += new _CommandBarsEvents_OnUpdateEventHandler(DoCommandBarsUpdate);
-        }
-
-        private void DoCommandBarsUpdate()
-        {
-            try
-            {
-                if (!IsSlideShow)
-                    TryShowMOOCVedioButtons(Application.ActivePresentation);
-            }
-            catch { }
         }
     }
 }
