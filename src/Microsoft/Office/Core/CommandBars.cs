@@ -42,40 +42,4 @@ namespace Microsoft.Office.Core
         [DispId(6)]
         bool Connect { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(6)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(6)] [param: In] set; }
     }
-
-    /// <summary>
-    /// The command bars of the host; the add-in listens to OnUpdate, which the host raises whenever it
-    /// refreshes its commands (for example after the selection changes).
-    /// </summary>
-    [Guid("000C0302-0000-0000-C000-000000000046")]
-    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [ComImport]
-    public interface _CommandBars : _IMsoDispObj
-    {
-    }
-
-    [Guid("000C0352-0000-0000-C000-000000000046")]
-    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [ComImport]
-    public interface _CommandBarsEvents
-    {
-        [DispId(1)]
-        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        void OnUpdate();
-    }
-
-    public delegate void _CommandBarsEvents_OnUpdateEventHandler();
-
-    [ComEventInterface(typeof(_CommandBarsEvents), typeof(_CommandBarsEvents))]
-    [ComVisible(false)]
-    public interface _CommandBarsEvents_Event
-    {
-        event _CommandBarsEvents_OnUpdateEventHandler OnUpdate;
-    }
-
-    [Guid("000C0302-0000-0000-C000-000000000046")]
-    [ComImport]
-    public interface CommandBars : _CommandBars, _CommandBarsEvents_Event
-    {
-    }
 }

@@ -25,8 +25,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         Presentation ActivePresentation { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2005)] get; }
         [DispId(2006)]
         SlideShowWindows SlideShowWindows { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2006)] get; }
-        [DispId(2007)]
-        CommandBars CommandBars { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2007)] get; }
         [DispId(2008)]
         string Path { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(2008)] get; }
         [DispId(2014)]
