@@ -1,0 +1,177 @@
+using System.Linq;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using PowerPoint;
+using Rain.Problem;
+using Xunit;
+
+namespace Rain.Tests
+{
+    public class ProblemTests
+    {
+        private int ids;
+
+        // A deck whose slides and shapes keep their tags and whose Shapes hold what the Add* calls made.
+        private Presentation Deck()
+        {
+            var pres = (Presentation)new StandIn(typeof(Presentation)).Object;
+            StandIn slides = StandIn.Of(pres.Slides);
+            slides.Calls["AddSlide"] = a => { var s = Slide(pres); slides.Items.Insert((int)a[0] - 1, s); return s; };
+            slides.Items.Add(Slide(pres));
+            return pres;
+        }
+
+        private Slide Slide(Presentation pres)
+        {
+            var slide = new StandIn(typeof(Slide));
+            slide.Set("Parent", pres);
+            slide.Set("SlideIndex", ((Presentation)pres).Slides.Count + 1);
+            Keep((Tags)slide.Get("Tags"));
+            StandIn layout = StandIn.Of(slide.Get("CustomLayout"));
+            layout.Set("Width", 960f);
+            layout.Set("Height", 540f);
+            StandIn shapes = StandIn.Of(slide.Get("Shapes"));
+            System.Func<object[], object> add = a => Shape(shapes);
+            shapes.Calls["AddShape"] = shapes.Calls["AddTextbox"] = shapes.Calls["AddPicture"] = add;
+            return (Slide)slide.Object;
+        }
+
+        private object Shape(StandIn shapes)
+        {
+            var shape = new StandIn(typeof(Shape));
+            shape.Set("Id", ++ids);
+            shape.Set("HasTextFrame", MsoTriState.msoTrue);
+            StandIn.Of(shape.Get("TextFrame")).Set("HasText", MsoTriState.msoTrue);
+            Keep((Tags)shape.Get("Tags"));
+            shape.Calls["Delete"] = a => shapes.Items.Remove(shape.Object);
+            shapes.Items.Add(shape.Object);
+            return shape.Object;
+        }
+
+        private static void Keep(Tags tags)
+        {
+            StandIn t = StandIn.Of(tags);
+            t.Calls["Add"] = a => { t.Set("Item[" + a[0] + "]", a[1]); return null; };
+            t.Calls["Delete"] = a => { t.Set("Item[" + a[0] + "]", ""); return null; };
+        }
+
+        // A problem slide as the insert handlers leave it: bullets A, B, C..., the ones named in correct tagged so.
+        private Slide ProblemSlide(string type, string correct, params string[] labels)
+        {
+            Slide slide = Slide(Deck());
+            PPTTagUtils.SetSlideTag(slide, PPTTagUtils.PROBLEM_TAG, type, false);
+            foreach (string label in labels)
+            {
+                var shape = (Shape)StandIn.Of(slide.Shapes).Calls["AddShape"](null);
+                shape.TextFrame.TextRange.Text = label;
+                PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, "ProblemBullet", false);
+                PPTTagUtils.SetShapeTag(shape, PPTTagUtils.BULLET_TAG, correct.Contains(label) ? "Correct" : "Wrong", false);
+            }
+            return slide;
+        }
+
+        private static System.Collections.Generic.List<Shape> Bullets(Slide slide)
+        {
+            return StandIn.Of(slide.Shapes).Items.Cast<Shape>().Where(s => PPTTagUtils.GetShapeTag(s, PPTTagUtils.PROBLEM_TAG) == "ProblemBullet").ToList();
+        }
+
+        [Fact]
+        public void SingleChoiceTakesTheCheckedBulletAsAnswerAndKeepsItsScoreOnTheSlide()
+        {
+            Slide slide = ProblemSlide("MultipleChoice", "B", "A", "B", "C", "D");
+            var problem = new MultipleChoiceSA(slide, false);
+            string msg = null;
+            problem.AdjustBullets(false, Bullets(slide), ref msg);
+            problem.Score = 2.46f;
+
+            Assert.Equal("B", problem.Answer);
+            Assert.Equal(new[] { "A", "B", "C", "D" }, problem.Bullets.Select(b => b.Text));
+            Assert.Equal("2.5", PPTTagUtils.GetSlideTag(slide, PPTTagUtils.PROBLEM_SCORE));
+            Assert.Equal(2.5f, problem.GetScoreFromSlide());
+        }
+
+        [Fact]
+        public void SingleChoiceWithTwoCorrectBulletsKeepsTheFirstOrIsRefusedWhenStrict()
+        {
+            Slide slide = ProblemSlide("MultipleChoice", "AC", "A", "B", "C");
+            string msg = null;
+            var lenient = new MultipleChoiceSA(slide, false);
+            lenient.AdjustBullets(false, Bullets(slide), ref msg);
+            Assert.Equal("A", lenient.Answer);
+            Assert.False(lenient.Bullets[2].Checked);
+
+            slide = ProblemSlide("MultipleChoice", "AC", "A", "B", "C");
+            var strict = new MultipleChoiceSA(slide, true);
+            Assert.Equal(ProblemException.REDUNDANT_CORRECT_ITEM,
+                Assert.Throws<ProblemException>(() => strict.AdjustBullets(true, Bullets(slide), ref msg)).Status);
+        }
+
+        [Fact]
+        public void DuplicateBulletLetterIsRenamedPastTheHighest()
+        {
+            Slide slide = ProblemSlide("MultipleChoice", "B", "A", "B", "B");
+            var problem = new MultipleChoiceSA(slide, false);
+            string msg = null;
+            problem.AdjustBullets(false, Bullets(slide), ref msg);
+            Assert.Equal(new[] { "A", "B", "C" }, problem.Bullets.Select(b => b.Text));
+        }
+
+        [Fact]
+        public void MultipleChoiceJoinsEveryCorrectBulletAndCapsTheHalfScore()
+        {
+            Slide slide = ProblemSlide("MultipleChoiceMA", "AC", "A", "B", "C", "D");
+            var problem = new MultipleChoiceMA(slide, false);
+            string msg = null;
+            problem.AdjustBullets(false, Bullets(slide), ref msg);
+            problem.Score = 2;
+            problem.HalfScore = 1.95f;
+
+            Assert.Equal("AC", problem.Answer);
+            Assert.Equal(1f, problem.HalfScore);
+            Assert.Equal(1f, problem.GetHalfScoreFromSlide());
+        }
+
+        [Fact]
+        public void PollClearsAnyBulletMarkedCorrect()
+        {
+            Slide slide = ProblemSlide("Polling", "B", "A", "B", "C");
+            var problem = new Polling(slide, false);
+            string msg = null;
+            problem.AdjustBullets(false, Bullets(slide), ref msg);
+
+            Assert.DoesNotContain(problem.Bullets, b => b.Checked);
+            Assert.Equal("Wrong", PPTTagUtils.GetShapeTag(Bullets(slide)[1], PPTTagUtils.BULLET_TAG));
+        }
+
+        [Fact]
+        public void SubjectiveQuestionOfACoursewareDeckWritesItsTagsUnderTheCoursewareNames()
+        {
+            Slide slide = ProblemSlide("ShortAnswer", "");
+            slide.Tags.Add(PPTTagUtils.PROBLEM_TYPE_TAG[0], "ShortAnswer");
+            slide.Tags.Add(PPTTagUtils.PROBLEM_TYPE_TAG[1], "ShortAnswer");
+            var problem = new SubjectiveQuestion(slide, false);
+            problem.VoiceAllowed = true;
+
+            Assert.True(problem.IsRainCourseware);
+            Assert.Equal("", slide.Tags[PPTTagUtils.PROBLEM_TYPE_TAG[0]]);
+            Assert.Equal("True", slide.Tags[PPTTagUtils.PROBLEM_VOICEALLOWED[1]]);
+            Assert.Equal("", problem.Answer);
+        }
+
+        [Fact]
+        public void PollOptionsPaneLimitsTheChoicesToTheBullets()
+        {
+            Slide slide = ProblemSlide("Polling", "", "A", "B", "C");
+            var problem = new Polling(slide, false);
+            string msg = null;
+            problem.AdjustBullets(false, Bullets(slide), ref msg);
+            problem.SetAnswerTip(5);
+            var pane = new PollingOptions();
+            pane.Problem = problem;
+
+            var spin = (System.Windows.Forms.NumericUpDown)typeof(PollingOptions)
+                .GetField("opNumericUpDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pane);
+            Assert.Equal(3, spin.Value);
+        }
+    }
+}
