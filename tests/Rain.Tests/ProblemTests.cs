@@ -2,6 +2,7 @@ using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using PowerPoint;
+using Rain.PaperGenerateTool;
 using Rain.Problem;
 using Xunit;
 
@@ -172,6 +173,41 @@ namespace Rain.Tests
             var spin = (System.Windows.Forms.NumericUpDown)typeof(PollingOptions)
                 .GetField("opNumericUpDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pane);
             Assert.Equal(3, spin.Value);
+        }
+
+        // The generator settings that the ribbon's Text2Question passes.
+        private static System.Collections.Generic.List<Question> Generate(string text)
+        {
+            var handler = new PaperGenerateHandler();
+            var notParsed = new System.Collections.Generic.List<string>();
+            return handler.GeneratePaper(handler.ParseContextToStrList(text), ref notParsed, ANSWER_TYPE.EVERY_QUESTION_IN_MAINTITLE,
+                SCORE_TYPE.AGGRESSION_FRONT, EXPLAIN_TYPE.EVERY_QUESTION, false).Where(q => q.ID > 0).ToList();
+        }
+
+        [Fact]
+        public void WordHtmlBecomesQuestionsWithImageAndTableTokens()
+        {
+            HtmlParseResult res = new HtmlParserTool().parseWordHtmlStrToResult(
+                "<html><body><p class=MsoNormal>1. 图中是什么动物？（A）<img width=20 height=10 src=\"temp.files/image001.png\"></p>" +
+                "\r\n<p class=MsoNormal><span>A. 猫</span></p>\r\n<p class=MsoNormal><span>B. 狗</span></p>\r\n" +
+                "<table><tr><td width=50><p>甲</p></td><td>乙</td></tr></table></body></html>");
+
+            Assert.Equal("temp.files/image001.png", res.ImagePath[0].src);
+            Assert.Equal(new[] { "甲", "乙" }, res.TableRectData[0][0].Select(c => c.content.Trim()));
+            Question q = Generate(res.TextContent).Single();
+            Assert.Contains("#Img:0#", q.Title);
+            Assert.Equal("A", q.Answer);
+            Assert.Equal(new[] { "猫", "狗\n#Table:0#" }, q.Options.Select(o => o.content.Trim()));
+        }
+
+        [Fact]
+        public void TextImportTakesTheAnswerOutOfTheTitle()
+        {
+            Question q = Generate("1. 二加二等于几？（B）\nA. 3 B. 4 C. 5 D. 6\n").Single();
+            Assert.Equal(QUESTION_TYPE.SINGLE_CHOICE, q.Type);
+            Assert.Equal("B", q.Answer);
+            Assert.Equal(4, q.Options.Count);
+            Assert.DoesNotContain("B", q.Title);
         }
     }
 }
