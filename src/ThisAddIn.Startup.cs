@@ -22,7 +22,7 @@ namespace Rain
         {
             UNKNOWN = 0,
             None = 0,
-            WPP = 1,
+            WPP = -1,
             PPT2007 = 12,
             PPT2010 = 14,
             Version14 = 14,
