@@ -195,7 +195,8 @@ namespace Rain.Tests
             Assert.Equal("temp.files/image001.png", res.ImagePath[0].src);
             Assert.Equal(new[] { "甲", "乙" }, res.TableRectData[0][0].Select(c => c.content.Trim()));
             Question q = Generate(res.TextContent).Single();
-            Assert.Contains("#Img:0#", q.Title);
+            // The title splits into the pieces that the problem slide places: text, then image 0.
+            Assert.Equal(new[] { "Txt", "Img:0" }, TagSpliter.SplitText2MagWPair(q.Title).Select(p => p.Key + (p.Key == "Img" ? ":" + p.Value : "")));
             Assert.Equal("A", q.Answer);
             Assert.Equal(new[] { "猫", "狗\n#Table:0#" }, q.Options.Select(o => o.content.Trim()));
         }
