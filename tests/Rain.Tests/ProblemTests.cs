@@ -159,6 +159,11 @@ namespace Rain.Tests
             Assert.Equal("", problem.Answer);
         }
 
+        private static T Control<T>(object pane, string name)
+        {
+            return (T)pane.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pane);
+        }
+
         [Fact]
         public void PollOptionsPaneLimitsTheChoicesToTheBullets()
         {
@@ -170,9 +175,7 @@ namespace Rain.Tests
             var pane = new PollingOptions();
             pane.Problem = problem;
 
-            var spin = (System.Windows.Forms.NumericUpDown)typeof(PollingOptions)
-                .GetField("opNumericUpDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pane);
-            Assert.Equal(3, spin.Value);
+            Assert.Equal(3, Control<System.Windows.Forms.NumericUpDown>(pane, "opNumericUpDown").Value);
         }
 
         // The generator settings that the ribbon's Text2Question passes.
