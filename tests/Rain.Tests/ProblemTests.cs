@@ -165,7 +165,7 @@ namespace Rain.Tests
         }
 
         [Fact]
-        public void PollOptionsPaneLimitsTheChoicesToTheBullets()
+        public void PollOptionsPaneSetsTheChoiceLimitWithinTheBullets()
         {
             Slide slide = ProblemSlide("Polling", "", "A", "B", "C");
             var problem = new Polling(slide, false);
@@ -175,7 +175,14 @@ namespace Rain.Tests
             var pane = new PollingOptions();
             pane.Problem = problem;
 
-            Assert.Equal(3, Control<System.Windows.Forms.NumericUpDown>(pane, "opNumericUpDown").Value);
+            var spin = Control<System.Windows.Forms.NumericUpDown>(pane, "opNumericUpDown");
+            Assert.Equal(3, spin.Value);
+            Assert.Equal("3", problem.Answer);
+            Assert.Equal(MsoAutoShapeType.msoShapeRectangle, problem.Bullets[0].Shape.AutoShapeType);
+
+            Control<System.Windows.Forms.RadioButton>(pane, "radioButtonS").Checked = true;
+            Assert.Equal("1", problem.Answer);
+            Assert.Equal(MsoAutoShapeType.msoShapeOval, problem.Bullets[0].Shape.AutoShapeType);
         }
 
         // The generator settings that the ribbon's Text2Question passes.
