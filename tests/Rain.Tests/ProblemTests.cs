@@ -10,41 +10,22 @@ namespace Rain.Tests
 {
     public class ProblemTests
     {
-        private int ids;
-
-        // A deck whose slides and shapes keep their tags and whose Shapes hold what the Add* calls made.
-        private Presentation Deck()
-        {
-            var pres = (Presentation)new StandIn(typeof(Presentation)).Object;
-            StandIn slides = StandIn.Of(pres.Slides);
-            slides.Calls["AddSlide"] = a => { var s = Slide(pres); slides.Items.Insert((int)a[0] - 1, s); return s; };
-            slides.Items.Add(Slide(pres));
-            return pres;
-        }
-
-        private Slide Slide(Presentation pres)
+        // A slide whose tags are kept and whose Shapes hold what the Add* calls made.
+        private Slide Slide()
         {
             var slide = new StandIn(typeof(Slide));
-            slide.Set("Parent", pres);
-            slide.Set("SlideIndex", ((Presentation)pres).Slides.Count + 1);
+            slide.Set("Parent", new StandIn(typeof(Presentation)).Object);
             Keep((Tags)slide.Get("Tags"));
-            StandIn layout = StandIn.Of(slide.Get("CustomLayout"));
-            layout.Set("Width", 960f);
-            layout.Set("Height", 540f);
             StandIn shapes = StandIn.Of(slide.Get("Shapes"));
-            System.Func<object[], object> add = a => Shape(shapes);
-            shapes.Calls["AddShape"] = shapes.Calls["AddTextbox"] = shapes.Calls["AddPicture"] = add;
+            shapes.Calls["AddShape"] = shapes.Calls["AddTextbox"] = a => Shape(shapes);
             return (Slide)slide.Object;
         }
 
         private object Shape(StandIn shapes)
         {
             var shape = new StandIn(typeof(Shape));
-            shape.Set("Id", ++ids);
-            shape.Set("HasTextFrame", MsoTriState.msoTrue);
             StandIn.Of(shape.Get("TextFrame")).Set("HasText", MsoTriState.msoTrue);
             Keep((Tags)shape.Get("Tags"));
-            shape.Calls["Delete"] = a => shapes.Items.Remove(shape.Object);
             shapes.Items.Add(shape.Object);
             return shape.Object;
         }
@@ -59,7 +40,7 @@ namespace Rain.Tests
         // A problem slide as the insert handlers leave it: bullets A, B, C..., the ones named in correct tagged so.
         private Slide ProblemSlide(string type, string correct, params string[] labels)
         {
-            Slide slide = Slide(Deck());
+            Slide slide = Slide();
             PPTTagUtils.SetSlideTag(slide, PPTTagUtils.PROBLEM_TAG, type, false);
             foreach (string label in labels)
             {
