@@ -25,7 +25,11 @@ namespace MessagingToolkit.QRCode.Codec
             using (QRCodeData data = generator.CreateQrCode(content, (QRCodeGenerator.ECCLevel)QRCodeErrorCorrect, true))
             using (QRCoder.QRCode code = new QRCoder.QRCode(data))
             {
-                return code.GetGraphic(QRCodeScale, Color.Black, Color.White, false);
+                Bitmap bitmap = code.GetGraphic(QRCodeScale, Color.Black, Color.White, false);
+                // A new Bitmap under Mono carries 0 dpi, which SetResolution on a copy of it
+                // refuses; the encoder's bitmaps carry the screen's 96 dpi.
+                bitmap.SetResolution(96, 96);
+                return bitmap;
             }
         }
     }
