@@ -20,11 +20,15 @@ namespace Rain.Tests
             + "\"Stable\":{\"Version\":\"2.3.0.1\",\"DownloadURL\":\"http://127.0.0.1/\"}}";
 
         /// <summary>
-        /// Points a host of Conf.Config (the entry CONFIG_INDEX of one of its host tables) at url.
+        /// Points a host of Conf.Config (the entry CONFIG_INDEX of one of its host tables) at url
+        /// and returns the host it held.
         /// </summary>
-        private static void PointHost(string table, string url)
+        private static string PointHost(string table, string url)
         {
-            ((string[])typeof(Config).GetField(table, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[Config.CONFIG_INDEX] = url;
+            var hosts = (string[])typeof(Config).GetField(table, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            string old = hosts[Config.CONFIG_INDEX];
+            hosts[Config.CONFIG_INDEX] = url;
+            return old;
         }
 
         [Fact]
@@ -120,7 +124,7 @@ namespace Rain.Tests
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            PointHost("serverHost_HTTPS", "http://127.0.0.1:" + port);
+            string host = PointHost("serverHost_HTTPS", "http://127.0.0.1:" + port);
             new Thread(() =>
             {
                 try
@@ -138,8 +142,8 @@ namespace Rain.Tests
             }) { IsBackground = true }.Start();
             try
             {
-                // PostJSON/GetJSON first ask Globals.ThisAddIn whether the network is up; past that
-                // check they hand the request to this overload.
+                // PostJSON/GetJSON first ask Globals.ThisAddIn whether the network is up (which keeps
+                // them from compiling under Mono); past that check they hand the request on here.
                 MethodInfo send = typeof(Utils).GetMethod("GetResponse", BindingFlags.NonPublic | BindingFlags.Static, null,
                     new[] { typeof(HttpWebRequest), typeof(int), typeof(int) }, null);
                 Func<string, CallRet> get = path => (CallRet)send.Invoke(null, new object[] { WebRequest.Create(Config.SERVER_HOST + path), 0, 0 });
@@ -155,7 +159,7 @@ namespace Rain.Tests
             finally
             {
                 listener.Stop();
-                PointHost("serverHost_HTTPS", "https://www.classroom.example");
+                PointHost("serverHost_HTTPS", host);
             }
         }
     }
