@@ -17,7 +17,8 @@ namespace MessagingToolkit.QRCode.Codec
 
         /// <summary>
         /// Returns the QR code of the text as UTF-8 bytes, black on white, QRCodeScale pixels per
-        /// module and without a quiet zone.
+        /// module and without a quiet zone, at 96 dpi as a new bitmap has on Windows (Mono's has 0,
+        /// which SetResolution refuses).
         /// </summary>
         public Bitmap Encode(string content)
         {
@@ -25,7 +26,9 @@ namespace MessagingToolkit.QRCode.Codec
             using (QRCodeData data = generator.CreateQrCode(content, (QRCodeGenerator.ECCLevel)QRCodeErrorCorrect, true))
             using (QRCoder.QRCode code = new QRCoder.QRCode(data))
             {
-                return code.GetGraphic(QRCodeScale, Color.Black, Color.White, false);
+                Bitmap bitmap = code.GetGraphic(QRCodeScale, Color.Black, Color.White, false);
+                bitmap.SetResolution(96, 96);
+                return bitmap;
             }
         }
     }

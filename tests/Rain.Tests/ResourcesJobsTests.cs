@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using PowerPoint;
+using Xunit;
+using PPT = Microsoft.Office.Interop.PowerPoint;
+
+namespace Rain.Tests
+{
+    public class ResourcesJobsTests
+    {
+        static ResourcesJobsTests()
+        {
+            // Mono throws the first failed load of ThisAddIn (a WPF-typed field) and of Globals
+            // (which holds it) from wherever the JIT meets it; once failed, calling code compiles.
+            foreach (Type t in new[] { typeof(ThisAddIn), typeof(Globals) })
+                try { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle); }
+                catch (TypeLoadException) { }
+        }
+
+        /// <summary>
+        /// A host object whose Tags keep what Add puts in them, as PowerPoint's do.
+        /// </summary>
+        private static T Tagged<T>()
+        {
+            var item = new StandIn(typeof(T));
+            var tags = StandIn.Of(item.Get("Tags"));
+            var kept = new Dictionary<string, string>();
+            tags.Calls["Add"] = a => { kept[(string)a[0]] = (string)a[1]; return null; };
+            tags.Calls["get_Item"] = a => { string v; return kept.TryGetValue((string)a[0], out v) ? v : ""; };
+            tags.Calls["get_Count"] = a => kept.Count;
+            return (T)item.Object;
+        }
+
+        private static void Serve(Action<HttpListenerContext> answer, Action<string> client)
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            port.Stop();
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add(url);
+                listener.Start();
+                var server = new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            var c = listener.GetContext();
+                            answer(c);
+                            c.Response.Close();
+                        }
+                    }
+                    catch { }
+                }) { IsBackground = true };
+                server.Start();
+                client(url);
+            }
+        }
+
+        [Fact]
+        public void QrCodeDecodesBackToItsText()
+        {
+            string text = "https://www.classroom.example/lesson/qr?id=42&code=x7";
+            using (var bitmap = Utils.JPCreateQRCode(text))
+            {
+                var result = new ZXing.BarcodeReader().Decode(bitmap);
+                Assert.NotNull(result);
+                Assert.Equal(text, result.Text);
+            }
+        }
+
+        [Fact]
+        public void UploadPostsTheFileToTheUploadHostAndReturnsTheBucketUrlOfTheKey()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
+            string body = null, host = Qiniu.Conf.Config.UP_HOST;
+            try
+            {
+                Serve(c =>
+                {
+                    using (var r = new StreamReader(c.Request.InputStream, Encoding.GetEncoding("ISO-8859-1")))
+                        body = r.ReadToEnd();
+                    byte[] reply = Encoding.UTF8.GetBytes("{\"hash\":\"Fh1\",\"key\":\"k/slide_2_7.png\"}");
+                    c.Response.OutputStream.Write(reply, 0, reply.Length);
+                }, url =>
+                {
+                    Qiniu.Conf.Config.UP_HOST = url;
+                    string ret = Utils.PutFileWithoutKey(new Qiniu.IO.IOClient(), "tok-1", file, new Qiniu.IO.PutExtra());
+                    Assert.Equal(Conf.Config.QINIU_BUCKET_URL + "k/slide_2_7.png", ret);
+                });
+                Assert.Contains("name=\"token\"\r\n\r\ntok-1\r\n", body);
+                Assert.Contains("\r\n\r\n\u0089PNG\u0001\u0002\u0003\r\n--", body);
+            }
+            finally
+            {
+                Qiniu.Conf.Config.UP_HOST = host;
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void FailedUploadIsRetriedOnceThenGivesNoUrl()
+        {
+            string file = Path.GetTempFileName();
+            string host = Qiniu.Conf.Config.UP_HOST;
+            int posts = 0;
+            try
+            {
+                Serve(c => { Interlocked.Increment(ref posts); c.Response.StatusCode = 503; }, url =>
+                {
+                    Qiniu.Conf.Config.UP_HOST = url;
+                    Assert.Null(Utils.PutFileWithoutKey(new Qiniu.IO.IOClient(), "tok-1", file, new Qiniu.IO.PutExtra()));
+                });
+                Assert.Equal(2, posts);
+            }
+            finally
+            {
+                Qiniu.Conf.Config.UP_HOST = host;
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void DeckWhoseCoverCarriesThePaperTagUploadsAsPaper()
+        {
+            var pres = new StandIn(typeof(PPT.Presentation));
+            var slides = StandIn.Of(pres.Get("Slides"));
+            PPT.Slide cover = Tagged<PPT.Slide>();
+            slides.Items.Add(cover);
+            Assert.False(Paper.PaperInfo.IsPaper((PPT.Presentation)pres.Object));
+
+            // The tag as PreparePaper writes it on the new paper's cover.
+            PPTTagUtils.SetSlideTag(cover, PPTTagUtils.PAPER_TAG, "PaperTitle", false);
+            Assert.True(Paper.PaperInfo.IsPaper((PPT.Presentation)pres.Object));
+        }
+
+        [Fact]
+        public void MoocVideoShapeGivesBackTheIdThePreviewTaggedItWith()
+        {
+            PPT.Shape shape = Tagged<PPT.Shape>();
+            Assert.Equal(-1, Video.MOOCVideo.GetMOOCVideoID(shape));
+            PPTTagUtils.SetShapeTag(shape, PPTTagUtils.MOOC_VIDEO_TAG, "1234", false);
+            Assert.Equal(1234, Video.MOOCVideo.GetMOOCVideoID(shape));
+        }
+
+        [Fact]
+        public void CoursewareThatCannotBeConfirmedIsRefused()
+        {
+            var decoded = new Dictionary<string, string>();
+            var denied = new Dictionary<string, RainCourseInfo>();
+            Exception ex;
+            RainCoursewareHelper.CheckSlide(Tagged<PPT.Slide>(), ref decoded, ref denied, out ex);
+            Assert.Null(ex);
+
+            // No signed-in user and no server here: nothing can confirm the licence.
+            PPT.Slide paid = Tagged<PPT.Slide>();
+            paid.Tags.Add("METADATA", "rc-77");
+            RainCoursewareHelper.CheckSlide(paid, ref decoded, ref denied, out ex);
+            Assert.NotNull(ex);
+            Assert.Empty(decoded);
+        }
+
+        [Fact]
+        public void ShareLinkTokenDecryptsWithTheUsersKeyToAuthAndTime()
+        {
+            string input = "token-1001" + "1765700000";
+            Exception err;
+            string crypt = Utils.GetEncryptString(input, "RainID" + 1001, out err);
+            Assert.Null(err);
+
+            byte[] key = Convert.FromBase64String("RainID1001" + new string('A', 33) + "=");
+            var iv = new byte[16];
+            Array.Copy(key, iv, 16);
+            using (var aes = new RijndaelManaged { Key = key, IV = iv, Mode = CipherMode.CBC, Padding = PaddingMode.None })
+            {
+                byte[] data = Convert.FromBase64String(crypt);
+                byte[] plain = aes.CreateDecryptor().TransformFinalBlock(data, 0, data.Length);
+                Assert.Equal(32, plain.Length);
+                Assert.Equal(input, Encoding.UTF8.GetString(plain, 0, plain.Length - plain[plain.Length - 1]));
+            }
+        }
+    }
+}
