@@ -46,14 +46,12 @@ namespace Rain.Paper
                         {
                             // Only pictures, SmartArt and charts that overlap the bullets reach
                             // this branch; text shapes there score 0.
-                            float bulletTop = ScoreItem.Bullet.Top;
-                            float bulletBottom = ScoreItem.Bullet.Top + ScoreItem.Bullet.Height;
                             float shapeTop = ScoreItem.Shape.Top;
                             float shapeBottom = ScoreItem.Shape.Top + ScoreItem.Shape.Height;
                             int num = 0;
                             foreach (Bullet bullet in Bullets)
                             {
-                                if (bulletTop >= shapeTop && bulletBottom <= shapeBottom)
+                                if (bullet.Top >= shapeTop && bullet.Top + bullet.Height <= shapeBottom)
                                     num++;
                                 if (num > 1)
                                     break;
@@ -160,8 +158,8 @@ namespace Rain.Paper
         }
 
         /// <summary>
-        /// Bullet stays null here; LocationScoreStrategy reads ScoreItem.Bullet, so items scored by
-        /// it need the five-argument constructor.
+        /// Bullet stays null here; LocationScoreStrategy reads ScoreItem.Bullet of option items, so
+        /// those need the five-argument constructor.
         /// </summary>
         public ScoreItem(ScoreDimention scoreDimention, ScoreElement scoreElement, Rain.PPTalk.Shape shape, float score)
             : this()

@@ -16,6 +16,8 @@ namespace Rain.Video
         {
             InitializeComponent();
             ResetWebVideoTips();
+            // As the help dialog does, each opening fetches the server's site list and patterns.
+            new System.Threading.Thread(WebVideo.UpdateVideoRegulars) { IsBackground = true }.Start();
         }
 
         public void ResetWebVideoTips()

@@ -170,6 +170,30 @@ namespace Rain.Tests
         }
 
         [Fact]
+        public void PictureTaggedAsStemOverTwoOptionsScoresAsTheStem()
+        {
+            Func<float, float, PPT.Shape> at = (top, height) =>
+            {
+                PPT.Shape s = Tagged<PPT.Shape>();
+                StandIn.Of(s).Set("Top", top);
+                StandIn.Of(s).Set("Height", height);
+                StandIn.Of(s).Set("Width", 100f);
+                return s;
+            };
+            var bullets = new List<Problem.Bullet> { new Problem.Bullet(at(150, 20), false), new Problem.Bullet(at(100, 20), false) };
+            PPT.Shape picture = at(90, 100);
+            StandIn.Of(picture).Set("Type", Microsoft.Office.Core.MsoShapeType.msoPicture);
+            PPTTagUtils.SetShapeTag(picture, PPTTagUtils.PROBLEM_TAG, "ProblemBody", false);
+            var shape = new PPTalk.Shape(picture, null);
+
+            var manager = new Paper.ScoreManager(new[] { shape }, bullets);
+            manager.Score();
+            Paper.ScoreResult result = manager.GetScoreResult(shape);
+            Assert.Equal(Paper.ScoreElement.ProblemBody, result.ScoreElement);
+            Assert.Equal(1f, result.Score);
+        }
+
+        [Fact]
         public void ShareLinkTokenDecryptsWithTheUsersKeyToAuthAndTime()
         {
             string input = "token-1001" + "1765700000";
