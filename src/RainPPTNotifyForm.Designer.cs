@@ -35,6 +35,7 @@ namespace Rain
             // 
             this.CoursewareListBox.Location = new System.Drawing.Point(20, 60);
             this.CoursewareListBox.Name = "CoursewareListBox";
+            this.CoursewareListBox.DisplayMember = "ID";
             this.CoursewareListBox.Size = new System.Drawing.Size(360, 100);
             this.CoursewareListBox.TabIndex = 1;
             // 

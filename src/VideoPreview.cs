@@ -53,7 +53,7 @@ namespace Rain
             if (VideoInfo != null && VideoInfo.ID == videoId) return;
             _loadingID = videoId;
             VideoInfo = MOOCVideo.LoadingMOOCVideo;
-            Player.Navigate(Config.SERVER_HOST + "/" + string.Format(Config.XTVIDEO_INFO, videoId));
+            Player.Navigate(Config.SERVER_HOST + Config.API_KEYWORD + string.Format(Config.XTVIDEO_INFO, videoId));
         }
 
         public void PausePlayer()
