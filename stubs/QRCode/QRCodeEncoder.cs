@@ -17,7 +17,8 @@ namespace MessagingToolkit.QRCode.Codec
 
         /// <summary>
         /// Returns the QR code of the text as UTF-8 bytes, black on white, QRCodeScale pixels per
-        /// module and without a quiet zone.
+        /// module and without a quiet zone, at 96 dpi as a new bitmap has on Windows (Mono's has 0,
+        /// which SetResolution refuses).
         /// </summary>
         public Bitmap Encode(string content)
         {
