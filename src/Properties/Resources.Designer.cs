@@ -336,7 +336,7 @@ namespace Rain.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to A class named {0} already exists..
+        ///   Looks up a localized string similar to A class with that name already exists. Suggested name: {0}.
         /// </summary>
         internal static string String_LESSONCLASSROOM_WARNINGMSG_CLASSROOMNAMEEXISTSFORMAT {
             get {
@@ -345,7 +345,7 @@ namespace Rain.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to A course named {0} already exists..
+        ///   Looks up a localized string similar to A course with that name already exists. Suggested name: {0}.
         /// </summary>
         internal static string String_LESSONCLASSROOM_WARNINGMSG_COURSENAMEEXISTSFORMAT {
             get {
