@@ -13,6 +13,11 @@ namespace Rain.Tests
 {
     public class AccountTests
     {
+        static AccountTests()
+        {
+            MonoLoad.Prime();
+        }
+
         // The whole server message, as RainProtocol hands it on for "loginsuccess".
         private const string LoginSuccess = "{\"op\":\"loginsuccess\",\"loginid\":\"L1\",\"UserID\":1001,\"Auth\":\"token-1001\",\"Name\":\"Teacher Wang\",\"Nickname\":\"wang\","
             + "\"School\":\"\",\"DateJoined\":\"2020-03-04T05:06:07\",\"PPT_Config_Data\":{\"DanmukuConfig\":{\"SpeedRatio\":0.115}},"

@@ -8,6 +8,11 @@ namespace Rain.Tests
 {
     public class LessonTests
     {
+        static LessonTests()
+        {
+            MonoLoad.Prime();
+        }
+
         [Fact]
         public void NewClassroomNamedLikeAnExistingOneGetsASuggestedNameBeforeAnyRequest()
         {

@@ -13,6 +13,11 @@ namespace Rain.Tests
 {
     public class MoreTests
     {
+        static MoreTests()
+        {
+            MonoLoad.Prime();
+        }
+
         /// <summary>
         /// The ribbon's constructor reads Config.PRODUCT_NAME, which names ThisAddIn.AppVersion:
         /// Mono fails the first load of ThisAddIn (its WPF-typed fields) and passes the later ones.

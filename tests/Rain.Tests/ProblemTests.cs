@@ -10,6 +10,11 @@ namespace Rain.Tests
 {
     public class ProblemTests
     {
+        static ProblemTests()
+        {
+            MonoLoad.Prime();
+        }
+
         // A slide whose tags are kept and whose Shapes hold what the Add* calls made.
         private Slide Slide()
         {

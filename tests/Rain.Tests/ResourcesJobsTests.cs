@@ -16,11 +16,7 @@ namespace Rain.Tests
     {
         static ResourcesJobsTests()
         {
-            // Mono throws the first failed load of ThisAddIn (a WPF-typed field) and of Globals
-            // (which holds it) from wherever the JIT meets it; once failed, calling code compiles.
-            foreach (Type t in new[] { typeof(ThisAddIn), typeof(Globals) })
-                try { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle); }
-                catch (TypeLoadException) { }
+            MonoLoad.Prime();
         }
 
         /// <summary>
