@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Runtime.CompilerServices;
 
 namespace Rain.Tests
@@ -13,6 +14,10 @@ namespace Rain.Tests
     {
         internal static void Prime()
         {
+            // AngleSharp registers the code-pages encoding provider, whose default code page Mono
+            // reads through a Windows call that it lacks; HttpListener's request parser looks its
+            // encodings up once, so that happens here, before any test parses HTML.
+            RuntimeHelpers.RunClassConstructor(typeof(HttpListener).Assembly.GetType("System.Net.HttpListenerRequestUriBuilder").TypeHandle);
             try { LoadGlobals(); }
             catch (TypeLoadException) { }
             try { NameThisAddIn(); }
