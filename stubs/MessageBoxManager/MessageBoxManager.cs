@@ -33,19 +33,5 @@ namespace System.Windows.Forms
         {
             return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton);
         }
-
-        /// <summary>
-        /// Shows the message box on the thread of the first open form when called from another
-        /// thread.
-        /// </summary>
-        public static DialogResult Show_InvokeRequired(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
-        {
-            Form form = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
-            if (form != null && form.InvokeRequired)
-            {
-                return (DialogResult)form.Invoke(new Func<DialogResult>(() => MessageBox.Show(text, caption, buttons, icon, defaultButton)));
-            }
-            return MessageBox.Show(text, caption, buttons, icon, defaultButton);
-        }
     }
 }

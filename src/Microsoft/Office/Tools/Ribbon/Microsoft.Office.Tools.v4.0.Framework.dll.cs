@@ -24,22 +24,10 @@ namespace Microsoft.Office.Tools.Ribbon
             set;
         }
         
-        string Label
-        {
-            get;
-            set;
-        }
-        
         /// <summary>
         /// OfficeImageId names a built-in Office icon and is an alternative to Image.
         /// </summary>
         string OfficeImageId
-        {
-            get;
-            set;
-        }
-        
-        string ScreenTip
         {
             get;
             set;
