@@ -104,6 +104,11 @@ namespace Rain
             Participations = new SignInList();
             LanguageHelperObj = new LanguageHelper();
             ResourcesManager.ApplyCulture();
+            Utils.initQiniu();
+            if (AppVersion == ApplicationVersion.PPT2007)
+                Globals.Ribbons.RainRibbon.DisableFor2007();
+            else if (AppVersion != ApplicationVersion.WPP && AppVersion < ApplicationVersion.PPT2007)
+                Globals.Ribbons.RainRibbon.Disable();
 
             msgWin = new MessageWin();
             msgForm = new MsgNetWin();
