@@ -1,7 +1,8 @@
-// Stands in for PowerPoint as the add-in's host: it makes the Application, loads the add-in as the
-// VSTO runtime does (the [StartupObject] class of Rain.dll, then Initialize, InitializeDataBindings,
-// CreateRibbonObjects, FinishInitialization, the ribbon's Load), opens a blank presentation, and shows
-// the ribbon in a window; closing the window closes the presentations and shuts the add-in down.
+// Stands in for PowerPoint as the add-in's host: it makes the Application, registers the add-in as an
+// installation does, loads it as the VSTO runtime does (the [StartupObject] class of Rain.dll, then
+// Initialize, InitializeDataBindings, CreateRibbonObjects, FinishInitialization, the ribbon's Load),
+// opens a blank presentation, and shows the ribbon in a window; closing the window closes the
+// presentations and shuts the add-in down.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,6 +10,7 @@ using System.Reflection;
 using Microsoft.Office.Core;
 using Microsoft.Office.Tools;
 using Microsoft.Office.Tools.Ribbon;
+using Microsoft.Win32;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 
 namespace PowerPoint
@@ -28,6 +30,7 @@ namespace PowerPoint
                 Console.WriteLine("Rain.dll holds no add-in class marked [StartupObject]: nothing to load.");
                 return 1;
             }
+            Register(addInAssembly);
             StandIn app = NewApplication();
             FactoryImpl factory = new FactoryImpl();
             IEntryPoint addIn;
@@ -62,6 +65,16 @@ namespace PowerPoint
             ribbonFactory.OnClose();
             addIn.OnShutdown();
             return 0;
+        }
+
+        /// <summary>
+        /// As an installation does: the add-in's registry entry, its manifest in the add-in's folder.
+        /// </summary>
+        private static void Register(Assembly addInAssembly)
+        {
+            string manifest = Path.Combine(Path.GetDirectoryName(addInAssembly.Location), addInAssembly.GetName().Name + ".vsto");
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Office\\PowerPoint\\Addins\\rain_classroom"))
+                key.SetValue("Manifest", "file:///" + manifest + "|vstolocal");
         }
 
         private static Exception Unwrap(Exception e)
