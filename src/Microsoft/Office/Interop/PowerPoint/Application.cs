@@ -29,15 +29,15 @@ namespace Microsoft.Office.Interop.PowerPoint
         string Path { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(2008)] get; }
         [DispId(2014)]
         string Version { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(2014)] get; }
-        [DispId(2029)]
-        int HWND { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2029)] get; }
         [DispId(2031)]
+        int HWND { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2031)] get; }
+        [DispId(2033)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void Activate();
-        [DispId(2036)]
-        LanguageSettings LanguageSettings { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2036)] get; }
-        [DispId(2063)]
-        ProtectedViewWindow ActiveProtectedViewWindow { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2063)] get; }
+        [DispId(2038)]
+        LanguageSettings LanguageSettings { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2038)] get; }
+        [DispId(2064)]
+        ProtectedViewWindow ActiveProtectedViewWindow { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2064)] get; }
     }
 
     /// <summary>
@@ -177,11 +177,11 @@ namespace Microsoft.Office.Interop.PowerPoint
         void Close();
         [DispId(2047)]
         SlideShowWindow SlideShowWindow { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2047)] get; }
-        [DispId(2077)]
+        [DispId(2108)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void PublishSlides([In][MarshalAs(UnmanagedType.BStr)] string SlideLibraryUrl, [In] bool Overwrite = false, [In] bool UseSlideOrder = false);
-        [DispId(2083)]
-        bool Final { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2083)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2083)] [param: In] set; }
+        [DispId(2104)]
+        bool Final { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2104)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2104)] [param: In] set; }
     }
 
     [Guid("9149349D-5A91-11CF-8700-00AA0060263B")]

@@ -28,7 +28,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.Interface)]
         Slide FindBySlideID([In] int SlideID);
-        [DispId(2011)]
+        [DispId(2008)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.Interface)]
         Slide AddSlide([In] int Index, [In][MarshalAs(UnmanagedType.Interface)] CustomLayout pCustomLayout);
@@ -70,8 +70,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         [DispId(2025)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void Export([In][MarshalAs(UnmanagedType.BStr)] string FileName, [In][MarshalAs(UnmanagedType.BStr)] string FilterName, [In] int ScaleWidth = 0, [In] int ScaleHeight = 0);
-        [DispId(2033)]
-        CustomLayout CustomLayout { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2033)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2033)] [param: In] set; }
+        [DispId(2034)]
+        CustomLayout CustomLayout { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2034)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2034)] [param: In] set; }
     }
 
     [Guid("9149346A-5A91-11CF-8700-00AA0060263B")]
@@ -147,10 +147,10 @@ namespace Microsoft.Office.Interop.PowerPoint
         float Height { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2008)] get; }
         [DispId(2009)]
         float Width { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2009)] get; }
-        [DispId(2011)]
-        MsoTriState DisplayMasterShapes { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2011)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2011)] [param: In] set; }
-        [DispId(2012)]
-        MsoTriState FollowMasterBackground { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2012)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2012)] [param: In] set; }
+        [DispId(2022)]
+        MsoTriState DisplayMasterShapes { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2022)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2022)] [param: In] set; }
+        [DispId(2023)]
+        MsoTriState FollowMasterBackground { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2023)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2023)] [param: In] set; }
     }
 
     [Guid("91493466-5A91-11CF-8700-00AA0060263B")]

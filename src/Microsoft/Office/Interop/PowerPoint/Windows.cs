@@ -35,29 +35,29 @@ namespace Microsoft.Office.Interop.PowerPoint
         PpViewType ViewType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2006)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2006)] [param: In] set; }
         [DispId(2009)]
         PpWindowState WindowState { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2009)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2009)] [param: In] set; }
+        [DispId(2010)]
+        float Left { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2010)] get; }
         [DispId(2011)]
-        float Left { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2011)] get; }
+        float Top { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2011)] get; }
         [DispId(2012)]
-        float Top { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2012)] get; }
+        float Width { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2012)] get; }
         [DispId(2013)]
-        float Width { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2013)] get; }
-        [DispId(2014)]
-        float Height { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2014)] get; }
-        [DispId(2016)]
+        float Height { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2013)] get; }
+        [DispId(2015)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void Activate();
+        [DispId(2020)]
+        int HWND { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2020)] get; }
         [DispId(2021)]
-        int HWND { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2021)] get; }
+        Pane ActivePane { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2021)] get; }
         [DispId(2022)]
-        Pane ActivePane { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2022)] get; }
-        [DispId(2023)]
-        Panes Panes { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2023)] get; }
-        [DispId(2025)]
-        int SplitHorizontal { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2025)] get; }
-        [DispId(2027)]
+        Panes Panes { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2022)] get; }
+        [DispId(2024)]
+        int SplitHorizontal { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2024)] get; }
+        [DispId(2026)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         int PointsToScreenPixelsX([In] float Points);
-        [DispId(2028)]
+        [DispId(2027)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         int PointsToScreenPixelsY([In] float Points);
     }
@@ -101,14 +101,14 @@ namespace Microsoft.Office.Interop.PowerPoint
     [ComImport]
     public interface Pane
     {
-        [DispId(2002)]
+        [DispId(2001)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void Activate();
-        [DispId(2005)]
-        PpViewType ViewType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2005)] get; }
+        [DispId(2004)]
+        PpViewType ViewType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2004)] get; }
     }
 
-    [Guid("914934F9-5A91-11CF-8700-00AA0060263B")]
+    [Guid("BA72E55A-4FF5-48F4-8215-5505F990966F")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface ProtectedViewWindow
@@ -204,7 +204,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         PpSlideShowRangeType RangeType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2014)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(2014)] [param: In] set; }
     }
 
-    [Guid("914934FE-5A91-11CF-8700-00AA0060263B")]
+    [Guid("BA72E552-4FF5-48F4-8215-5505F990966F")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface Player

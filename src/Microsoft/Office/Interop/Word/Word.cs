@@ -51,10 +51,10 @@ namespace Microsoft.Office.Interop.Word
         ProofreadingErrors SpellingErrors { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(316)] get; }
         [DispId(319)]
         InlineShapes InlineShapes { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(319)] get; }
-        [DispId(1005)]
-        int NoProofing { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(1005)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(1005)] [param: In] set; }
-        [DispId(1306)]
-        OMaths OMaths { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(1306)] get; }
+        [DispId(323)]
+        int NoProofing { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(323)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(323)] [param: In] set; }
+        [DispId(346)]
+        OMaths OMaths { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(346)] get; }
     }
 
     [DefaultMember("Caption")]
@@ -142,7 +142,7 @@ namespace Microsoft.Office.Interop.Word
         [DispId(120)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void Copy();
-        [DispId(128)]
+        [DispId(524)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void WholeStory();
     }
@@ -172,7 +172,7 @@ namespace Microsoft.Office.Interop.Word
         void Delete();
     }
 
-    [Guid("000209D3-0000-0000-C000-000000000046")]
+    [Guid("873E774B-926A-4CB1-878D-635A45187595")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface OMaths
@@ -183,13 +183,13 @@ namespace Microsoft.Office.Interop.Word
         IEnumerator GetEnumerator();
     }
 
-    [Guid("000209D4-0000-0000-C000-000000000046")]
+    [Guid("E4442A83-F623-459C-8E95-8BFB44DCF23A")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface OMath
     {
-        [DispId(100)]
-        Range Range { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(100)] get; }
+        [DispId(103)]
+        Range Range { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(103)] get; }
     }
 
     [Guid("000209B0-0000-0000-C000-000000000046")]
@@ -207,7 +207,7 @@ namespace Microsoft.Office.Interop.Word
     [ComImport]
     public interface ListFormat
     {
-        [DispId(185)]
+        [DispId(186)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void ConvertNumbersToText([In][Optional][MarshalAs(UnmanagedType.Struct)] ref object NumberType);
     }
@@ -228,7 +228,7 @@ namespace Microsoft.Office.Interop.Word
     [ComImport]
     public interface Table
     {
-        [DispId(18)]
+        [DispId(19)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.Interface)]
         Range ConvertToText([In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Separator, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object NestedTables);
