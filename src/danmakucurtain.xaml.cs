@@ -544,7 +544,7 @@ namespace Rain
                     // Results are applied only if the chart is still visible and the slide still
                     // holds the same problem. A response that arrives after the teacher moved on
                     // is dropped.
-                    if (columnChartGrid.Visibility == Visibility.Visible && ProblemSlide != null && ProblemSlide.Problem != null && ProblemSlide.Problem.ProblemID == mc.RM.ProblemID)
+                    if (this.Dispatcher.Invoke(() => columnChartGrid.Visibility) == Visibility.Visible && ProblemSlide != null && ProblemSlide.Problem != null && ProblemSlide.Problem.ProblemID == mc.RM.ProblemID)
                     {
                         this.Dispatcher.Invoke(new Action(() =>
                         {

@@ -74,6 +74,7 @@ namespace Rain
         private Timer timer;
 
         private HotKeys _hotKeys;
+        private USBDeviceChecker _usbDeviceChecker;
 
         private DateTime f8Time;
         private ProcHook _procHook;
@@ -407,6 +408,10 @@ namespace Rain
             this._hotKeys.Regist(HotKeys.KeyModifierKeys.MOD_ALT | HotKeys.KeyModifierKeys.MOD_CONTROL | HotKeys.KeyModifierKeys.MOD_SHIFT, Forms.Keys.F7);
             this._hotKeys.Regist(HotKeys.KeyModifierKeys.MOD_ALT | HotKeys.KeyModifierKeys.MOD_CONTROL | HotKeys.KeyModifierKeys.MOD_SHIFT, Forms.Keys.F8);
             this._hotKeys.Regist(HotKeys.KeyModifierKeys.MOD_ALT | HotKeys.KeyModifierKeys.MOD_CONTROL | HotKeys.KeyModifierKeys.MOD_SHIFT, Forms.Keys.F9);
+            // Each device change starts a receiver check; one check now finds a receiver already plugged in.
+            this._usbDeviceChecker = new USBDeviceChecker(this);
+            this._usbDeviceChecker.USBDeviceChangedCallBack += () => CheckUSBDeviceChangedAsync();
+            CheckUSBDeviceChangedAsync();
         }
 
         /// <summary>
