@@ -9,7 +9,7 @@ namespace Qiniu.Conf
         /// The host that IOClient posts files to. Init takes the UP_HOST app setting when one is
         /// given, so a run can point uploads at another host.
         /// </summary>
-        public static string UP_HOST = "http://up.qiniu.com";
+        public static string UP_HOST = "http://up.static.example";
 
         public static void Init()
         {

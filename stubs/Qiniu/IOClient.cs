@@ -15,7 +15,6 @@ namespace Qiniu.IO
     public class PutRet
     {
         public HttpStatusCode StatusCode { get; internal set; }
-        public string Hash { get; internal set; }
         public string key { get; internal set; }
         public Exception Exception { get; internal set; }
     }
@@ -25,8 +24,8 @@ namespace Qiniu.IO
         public IWebProxy Proxy { get; set; }
 
         /// <summary>
-        /// Uploads the file and lets the server name it. The reply's status, hash and key go into
-        /// the result; a failure goes into its Exception instead of being thrown.
+        /// Uploads the file and lets the server name it. Once the reply is read, its key and status
+        /// go into the result; a failure goes into its Exception instead of being thrown.
         /// </summary>
         public PutRet PutFileWithoutKey(string upToken, string localFile, PutExtra extra)
         {
@@ -54,10 +53,9 @@ namespace Qiniu.IO
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                 {
-                    ret.StatusCode = response.StatusCode;
                     JObject reply = JObject.Parse(reader.ReadToEnd());
-                    ret.Hash = (string)reply["hash"];
                     ret.key = (string)reply["key"];
+                    ret.StatusCode = response.StatusCode;
                 }
             }
             catch (WebException e)

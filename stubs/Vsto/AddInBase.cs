@@ -22,8 +22,6 @@ namespace Microsoft.Office.Tools
 
         public event EventHandler Shutdown;
 
-        public CustomTaskPaneCollection CustomTaskPanes { get; set; }
-
         protected ICachedDataProvider DataHost
         {
             get { return serviceProvider.GetService(typeof(ICachedDataProvider)) as ICachedDataProvider; }
