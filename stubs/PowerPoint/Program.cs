@@ -1,8 +1,10 @@
 // Stands in for PowerPoint as the add-in's host: it makes the Application, loads the add-in as the
 // VSTO runtime does (the [StartupObject] class of Rain.dll, then Initialize, InitializeDataBindings,
-// CreateRibbonObjects, FinishInitialization, the ribbon's Load), opens a blank presentation, and shows
-// the ribbon in a window; closing the window closes the presentations and shuts the add-in down.
+// CreateRibbonObjects, FinishInitialization, the ribbon's Load), opens a blank presentation of one
+// slide, and shows the ribbon in a window; closing the window closes the presentations and shuts the
+// add-in down.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -10,6 +12,7 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Tools;
 using Microsoft.Office.Tools.Ribbon;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
+using PPT = Microsoft.Office.Interop.PowerPoint;
 
 namespace PowerPoint
 {
@@ -49,7 +52,8 @@ namespace PowerPoint
             RibbonFactoryImpl ribbonFactory = (RibbonFactoryImpl)factory.GetRibbonFactory();
             ribbonFactory.OnLoad((IRibbonUI)new StandIn(typeof(IRibbonUI)).Object);
             StandIn presentations = StandIn.Of(app.Get("Presentations"));
-            presentations.Calls["Add"](null);
+            PPT.Presentation blank = (PPT.Presentation)presentations.Calls["Add"](null);
+            blank.Slides.AddSlide(1, blank.SlideMaster.CustomLayouts[1]).Select();
 
             object ribbons = startup.Assembly.GetType(startup.Namespace + ".Globals")
                 .GetProperty("Ribbons", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -70,13 +74,14 @@ namespace PowerPoint
         }
 
         /// <summary>
-        /// The Application: version 16, its path that of this program.
+        /// The Application: version 16, its path that of this program, its UI language that of the user.
         /// </summary>
         private static StandIn NewApplication()
         {
-            StandIn app = new StandIn(typeof(Microsoft.Office.Interop.PowerPoint.Application));
+            StandIn app = new StandIn(typeof(PPT.Application));
             app.Set("Version", "16.0");
             app.Set("Path", AppDomain.CurrentDomain.BaseDirectory);
+            StandIn.Of(app.Get("LanguageSettings")).Set("LanguageID[" + MsoAppLanguageID.msoLanguageIDUI + "]", CultureInfo.CurrentUICulture.LCID);
             StandIn presentations = StandIn.Of(app.Get("Presentations"));
             presentations.Calls["Add"] = args => Open(app, presentations, "Presentation" + (presentations.Items.Count + 1), "NewPresentation", "AfterNewPresentation");
             presentations.Calls["Open"] = args => Open(app, presentations, (string)args[0], "AfterPresentationOpen");
@@ -84,7 +89,8 @@ namespace PowerPoint
         }
 
         /// <summary>
-        /// A presentation comes with its window and becomes the active one.
+        /// A presentation comes with its window, in normal view with the slide pane as pane 2, and
+        /// becomes the active one.
         /// </summary>
         private static object Open(StandIn app, StandIn presentations, string fullName, params string[] events)
         {
@@ -93,15 +99,43 @@ namespace PowerPoint
             pres.Set("FullName", fullName);
             pres.Set("Name", Path.GetFileName(fullName));
             pres.Calls["Close"] = args => Close(app, presentations, pres.Object);
+            StandIn.Of(pres.Get("SlideShowSettings")).Calls["Run"] = args => Show(app, pres);
             StandIn windows = StandIn.Of(pres.Get("Windows"));
             windows.Items.Add(windows.Get("Item", 1));
-            StandIn.Of(windows.Items[0]).Set("Presentation", pres.Object);
+            StandIn window = StandIn.Of(windows.Items[0]);
+            window.Set("Presentation", pres.Object);
+            window.Set("ViewType", PPT.PpViewType.ppViewNormal);
+            StandIn.Of(StandIn.Of(window.Get("Panes")).Get("Item", 2)).Set("ViewType", PPT.PpViewType.ppViewSlide);
             presentations.Items.Add(pres.Object);
             Activate(app, pres.Object);
             foreach (string e in events)
                 app.Raise(e, pres.Object);
             app.Raise("WindowActivate", pres.Object, windows.Items[0]);
             return pres.Object;
+        }
+
+        /// <summary>
+        /// A slide show of the presentation: its window shows the first slide and is one of the
+        /// Application's SlideShowWindows until its view exits, which ends the show.
+        /// </summary>
+        private static object Show(StandIn app, StandIn pres)
+        {
+            StandIn wnd = StandIn.Of(pres.Create("get_SlideShowWindow"));
+            wnd.Set("Presentation", pres.Object);
+            StandIn view = StandIn.Of(wnd.Get("View"));
+            view.Set("Slide", StandIn.Of(pres.Get("Slides")).Items.FirstOrDefault());
+            StandIn shows = StandIn.Of(app.Get("SlideShowWindows"));
+            view.Calls["Exit"] = args =>
+            {
+                shows.Items.Remove(wnd.Object);
+                pres.Set("SlideShowWindow", null);
+                app.Raise("SlideShowEnd", pres.Object);
+                return null;
+            };
+            shows.Items.Add(wnd.Object);
+            pres.Set("SlideShowWindow", wnd.Object);
+            app.Raise("SlideShowBegin", wnd.Object);
+            return wnd.Object;
         }
 
         /// <summary>

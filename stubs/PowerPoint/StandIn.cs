@@ -1,8 +1,11 @@
 // Stands in for PowerPoint's object model: the Application and every object, collection and event that
 // the add-in reaches from it is one of these proxies over its Office interface. A property keeps what
 // is set on it (the host sets the read-only ones), a getter or indexer hands out the same object each
-// time, a collection holds what is added to it, and the handlers that are added to an event are kept
-// so that the host can raise it.
+// time (an object that a property hands out has its owner as Parent), a collection holds what its Add*
+// methods make (at the Index given, with the collection's Parent as theirs) and the names and values
+// that a void Add(name, value) keeps until Delete(name), a slide's SlideIndex is its place, Select on a
+// slide shows it in its presentation's window, and the handlers that are added to an event are kept so
+// that the host can raise it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +22,7 @@ namespace PowerPoint
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
         private readonly Dictionary<string, Delegate> handlers = new Dictionary<string, Delegate>();
         private readonly Type type;
+        private StandIn holder;
 
         public StandIn(Type type) : base(type)
         {
@@ -105,6 +109,32 @@ namespace PowerPoint
             }
             else if (name.StartsWith("set_"))
                 values[Key(name.Substring(4), args.Take(args.Length - 1))] = args[args.Length - 1];
+            else if (name.StartsWith("Add") && method.ReturnType == typeof(void))
+            {
+                values[Key("Item", args.Take(1))] = args[1];
+                Items.Remove(args[0]);
+                Items.Add(args[0]);
+            }
+            else if (name == "Delete" && args.Length == 1)
+            {
+                values.Remove(Key("Item", args));
+                Items.Remove(args[0]);
+            }
+            else if (name.StartsWith("Add") && method.ReturnType.IsInterface)
+            {
+                result = New(method.ReturnType);
+                StandIn item = Of(result);
+                item.holder = this;
+                object parent;
+                if (values.TryGetValue("Parent", out parent))
+                    item.values["Parent"] = parent;
+                ParameterInfo at = method.GetParameters().FirstOrDefault(p => p.Name == "Index");
+                Items.Insert(at == null ? Items.Count : (int)args[at.Position] - 1, result);
+            }
+            else if (name == "get_SlideIndex" && holder != null)
+                result = holder.Items.IndexOf(Object) + 1;
+            else if (name == "Select" && type == typeof(Microsoft.Office.Interop.PowerPoint.Slide))
+                Of(Of(Of(Of(values["Parent"]).Get("Windows")).Get("Item", 1)).Get("View")).Set("Slide", Object);
             else if (name == "GetEnumerator")
                 result = Items.ToList().GetEnumerator();
             else if (name == "get_Count" && !values.ContainsKey("Count"))
@@ -120,8 +150,8 @@ namespace PowerPoint
                     result = New(method.ReturnType);
                     if (getter || name == "Item")
                         values[key] = result;
-                    if (name == "Add" && result != null)
-                        Items.Add(result);
+                    if (getter && name != "get_Item" && method.ReturnType.IsInterface)
+                        Of(result).values["Parent"] = Object;
                 }
             }
             return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);

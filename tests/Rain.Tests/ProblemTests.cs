@@ -15,42 +15,16 @@ namespace Rain.Tests
             MonoLoad.Prime();
         }
 
-        // A slide whose tags are kept and whose Shapes hold what the Add* calls made.
-        private Slide Slide()
-        {
-            var slide = new StandIn(typeof(Slide));
-            slide.Set("Parent", new StandIn(typeof(Presentation)).Object);
-            Keep((Tags)slide.Get("Tags"));
-            StandIn shapes = StandIn.Of(slide.Get("Shapes"));
-            shapes.Calls["AddShape"] = shapes.Calls["AddTextbox"] = a => Shape(shapes);
-            return (Slide)slide.Object;
-        }
-
-        private object Shape(StandIn shapes)
-        {
-            var shape = new StandIn(typeof(Shape));
-            StandIn.Of(shape.Get("TextFrame")).Set("HasText", MsoTriState.msoTrue);
-            Keep((Tags)shape.Get("Tags"));
-            shapes.Items.Add(shape.Object);
-            return shape.Object;
-        }
-
-        private static void Keep(Tags tags)
-        {
-            StandIn t = StandIn.Of(tags);
-            t.Calls["Add"] = a => { t.Set("Item[" + a[0] + "]", a[1]); return null; };
-            t.Calls["Delete"] = a => { t.Set("Item[" + a[0] + "]", ""); return null; };
-        }
-
         // A problem slide as the insert handlers leave it: bullets A, B, C..., the ones named in correct tagged so.
         private Slide ProblemSlide(string type, string correct, params string[] labels)
         {
-            Slide slide = Slide();
+            Slide slide = ((Presentation)new StandIn(typeof(Presentation)).Object).Slides.AddSlide(1, null);
             PPTTagUtils.SetSlideTag(slide, PPTTagUtils.PROBLEM_TAG, type, false);
             foreach (string label in labels)
             {
-                var shape = (Shape)StandIn.Of(slide.Shapes).Calls["AddShape"](null);
+                Shape shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 0, 0, 20, 20);
                 shape.TextFrame.TextRange.Text = label;
+                StandIn.Of(shape.TextFrame).Set("HasText", MsoTriState.msoTrue);
                 PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, "ProblemBullet", false);
                 PPTTagUtils.SetShapeTag(shape, PPTTagUtils.BULLET_TAG, correct.Contains(label) ? "Correct" : "Wrong", false);
             }

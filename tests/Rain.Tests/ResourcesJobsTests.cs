@@ -19,18 +19,9 @@ namespace Rain.Tests
             MonoLoad.Prime();
         }
 
-        /// <summary>
-        /// A host object whose Tags keep what Add puts in them, as PowerPoint's do.
-        /// </summary>
         private static T Tagged<T>()
         {
-            var item = new StandIn(typeof(T));
-            var tags = StandIn.Of(item.Get("Tags"));
-            var kept = new Dictionary<string, string>();
-            tags.Calls["Add"] = a => { kept[(string)a[0]] = (string)a[1]; return null; };
-            tags.Calls["get_Item"] = a => { string v; return kept.TryGetValue((string)a[0], out v) ? v : ""; };
-            tags.Calls["get_Count"] = a => kept.Count;
-            return (T)item.Object;
+            return (T)new StandIn(typeof(T)).Object;
         }
 
         private static void Serve(Action<HttpListenerContext> answer, Action<string> client)
@@ -128,15 +119,13 @@ namespace Rain.Tests
         [Fact]
         public void DeckWhoseCoverCarriesThePaperTagUploadsAsPaper()
         {
-            var pres = new StandIn(typeof(PPT.Presentation));
-            var slides = StandIn.Of(pres.Get("Slides"));
-            PPT.Slide cover = Tagged<PPT.Slide>();
-            slides.Items.Add(cover);
-            Assert.False(Paper.PaperInfo.IsPaper((PPT.Presentation)pres.Object));
+            var pres = (PPT.Presentation)new StandIn(typeof(PPT.Presentation)).Object;
+            PPT.Slide cover = pres.Slides.AddSlide(1, null);
+            Assert.False(Paper.PaperInfo.IsPaper(pres));
 
             // The tag as PreparePaper writes it on the new paper's cover.
             PPTTagUtils.SetSlideTag(cover, PPTTagUtils.PAPER_TAG, "PaperTitle", false);
-            Assert.True(Paper.PaperInfo.IsPaper((PPT.Presentation)pres.Object));
+            Assert.True(Paper.PaperInfo.IsPaper(pres));
         }
 
         [Fact]
