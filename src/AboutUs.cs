@@ -23,6 +23,11 @@ namespace Rain
             if (_thanks == null)
             {
                 _thanks = new SpecialThanksTo();
+                _thanks.BeginApplyResources();
+                _thanks.ApplyResources();
+                _thanks.EndApplyResources();
+                _thanks.ResetUIAfterApplyResources();
+                this.ClientSize = new System.Drawing.Size(this.ClientSize.Width, _thanks.Height);
                 _thanks.Dock = DockStyle.Fill;
                 this.Controls.Add(_thanks);
             }

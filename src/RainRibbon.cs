@@ -2122,6 +2122,9 @@ namespace Rain
 
         private void ImportBtn_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)
         {
+            // ShowImportResult2 leaves newPres set, so an import into the current deck starts
+            // from null here and does not retitle the last paper deck.
+            newPres = null;
             string fileName = null;
             // WPP skips the file picker and opens confirmation on the text input tab, locked
             // there.

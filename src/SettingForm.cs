@@ -20,7 +20,7 @@ namespace Rain
             InitializeComponent();
             ImprovementPlanCheckBox.Checked = Settings.Default.IMPROVEMENTPLAN;
             ScoreModeComboBox.SelectedIndex = Utils.GetUserSettingsValue(MultipleChoiceMA.SCOREMODE_KEY) == MultipleChoiceMA.SCOREMODE_HALFALLOWED ? SCOREMODEINDEX_HALFALLOWED : SCOREMODEINDEX_STRICT;
-            LanguageComboBox.SelectedIndex = Math.Max(0, Array.IndexOf(LANGUAGES, ResourcesManager.CurrentUsedCultureName));
+            LanguageComboBox.SelectedIndex = Array.IndexOf(LANGUAGES, ResourcesManager.AdjustCultureName(ResourcesManager.CurrentUsedCultureName));
         }
 
         private void OKBtn_Click(object sender, EventArgs e)

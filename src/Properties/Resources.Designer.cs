@@ -669,7 +669,7 @@ namespace Rain.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Not now.
+        ///   Looks up a localized string similar to Skip this version.
         /// </summary>
         internal static string String_PRODUCTUPDATE_BUTTON_FORGETIT {
             get {
@@ -678,7 +678,7 @@ namespace Rain.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Skip this version.
+        ///   Looks up a localized string similar to Not now.
         /// </summary>
         internal static string String_PRODUCTUPDATE_BUTTON_IGNORE {
             get {

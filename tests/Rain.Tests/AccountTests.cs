@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -74,6 +75,29 @@ namespace Rain.Tests
                 Assert.False(digits.Enabled);
                 form.SendCode("L1");
                 Assert.True(digits.Enabled);
+            }
+        }
+
+        [Fact]
+        public void SignInByQRCode_DialogShowsOneCodeStatusAndNoRememberMeTipUnasked()
+        {
+            // Load ends in Connect, which reaches Globals.ThisAddIn: not loadable here.
+            ThreadExceptionEventHandler swallow = (s, e) => { };
+            Application.ThreadException += swallow;
+            try
+            {
+                using (var form = new QRLoginForm())
+                {
+                    form.Show();
+                    form.ShowQRCode("https://127.0.0.1/login?id=L1", "L1", 3600);
+                    Assert.Equal(new[] { "RememberMeCheckBox", "CodeStatusLabel_ToGetCode", "SubtitleLabel", "TitleLabel", "CodeMainPanel", "QRCodePicBox" },
+                        form.Controls.Find("QRCodePanel", false)[0].Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Name));
+                    form.Hide();
+                }
+            }
+            finally
+            {
+                Application.ThreadException -= swallow;
             }
         }
 

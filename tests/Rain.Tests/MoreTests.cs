@@ -73,12 +73,17 @@ namespace Rain.Tests
         [Fact]
         public void SettingsFormSavesWhatTheProblemsAndTheImportRead()
         {
-            CultureInfo culture = Resources.Culture;
+            CultureInfo culture = Resources.Culture, current = CultureInfo.CurrentCulture;
             string scoreMode = Utils.GetUserSettingsValue(MultipleChoiceMA.SCOREMODE_KEY);
             bool plan = Settings.Default.IMPROVEMENTPLAN;
-            Resources.Culture = CultureInfo.GetCultureInfo(ResourcesManager.LANGUAGE_CONFIGVALUE_EN_US);
             try
             {
+                // A culture with no resources of its own is shown in English, and offered so.
+                Resources.Culture = null;
+                CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("fr-FR");
+                using (var form = new SettingForm())
+                    Assert.Equal(1, Find<ComboBox>(form, "LanguageComboBox").SelectedIndex);
+                Resources.Culture = CultureInfo.GetCultureInfo(ResourcesManager.LANGUAGE_CONFIGVALUE_EN_US);
                 foreach (int index in new[] { 1, 0 })
                 {
                     using (var form = new SettingForm())
@@ -100,6 +105,7 @@ namespace Rain.Tests
             finally
             {
                 Utils.UpdateUserSettings(MultipleChoiceMA.SCOREMODE_KEY, scoreMode);
+                CultureInfo.CurrentCulture = current;
                 Settings.Default.IMPROVEMENTPLAN = plan;
                 Settings.Default.Save();
                 Resources.Culture = culture;
