@@ -3,9 +3,9 @@
 // is set on it (the host sets the read-only ones), a getter or indexer hands out the same object each
 // time (an object that a property hands out has its owner as Parent), a collection holds what its Add*
 // methods make (at the Index given, with the collection's Parent as theirs) and the names and values
-// that a void Add(name, value) keeps until Delete(name), a slide's SlideIndex is its place, Select on a
-// slide shows it in its presentation's window, and the handlers that are added to an event are kept so
-// that the host can raise it.
+// that a void Add(name, value) keeps until Delete(name), a text frame HasText when its TextRange has
+// text, a slide's SlideIndex is its place, Select on a slide shows it in its presentation's window, and
+// the handlers that are added to an event are kept so that the host can raise it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -131,6 +131,8 @@ namespace PowerPoint
                 ParameterInfo at = method.GetParameters().FirstOrDefault(p => p.Name == "Index");
                 Items.Insert(at == null ? Items.Count : (int)args[at.Position] - 1, result);
             }
+            else if (name == "get_HasText" && !values.ContainsKey("HasText"))
+                result = string.IsNullOrEmpty(((Microsoft.Office.Interop.PowerPoint.TextFrame)Object).TextRange.Text) ? Microsoft.Office.Core.MsoTriState.msoFalse : Microsoft.Office.Core.MsoTriState.msoTrue;
             else if (name == "get_SlideIndex" && holder != null)
                 result = holder.Items.IndexOf(Object) + 1;
             else if (name == "Select" && type == typeof(Microsoft.Office.Interop.PowerPoint.Slide))

@@ -24,7 +24,6 @@ namespace Rain.Tests
             {
                 Shape shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 0, 0, 20, 20);
                 shape.TextFrame.TextRange.Text = label;
-                StandIn.Of(shape.TextFrame).Set("HasText", MsoTriState.msoTrue);
                 PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, "ProblemBullet", false);
                 PPTTagUtils.SetShapeTag(shape, PPTTagUtils.BULLET_TAG, correct.Contains(label) ? "Correct" : "Wrong", false);
             }
