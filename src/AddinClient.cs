@@ -364,6 +364,11 @@ namespace Rain
                 heartbeatCount_NoReply = 0;
                 heartbeatCount_Timeout = 0;
                 CloseConnection();
+                if (_connectThread != null)
+                {
+                    _connectThread.Join();
+                }
+                initConnection();
                 ReconnectCountDown.Change(0, _reconnectInterval);
             }
         }
@@ -373,6 +378,7 @@ namespace Rain
             if (heartbeatThread != null)
             {
                 heartbeatThread.Abort();
+                heartbeatThread = null;
             }
             heartbeatCount = 0;
             xintiaoNeeded = false;
@@ -1263,7 +1269,7 @@ namespace Rain
             }
             byte[] dataByte = byteList.GetRange(12, 4).ToArray();
             int userID = BitConverter.ToInt32(dataByte, 0);
-            if (Globals.ThisAddIn.BluetoothLogin && Globals.ThisAddIn.ActiveUser != null && userID == Globals.ThisAddIn.ActiveUser.UserID && !Globals.ThisAddIn.BluetoothLoginDialog.IsShow)
+            if (Globals.ThisAddIn.BluetoothLogin && Globals.ThisAddIn.ActiveUser != null && userID == Globals.ThisAddIn.ActiveUser.UserID && (Globals.ThisAddIn.BluetoothLoginDialog == null || !Globals.ThisAddIn.BluetoothLoginDialog.IsShow))
             {
                 Globals.ThisAddIn.RainMessager.WSSend(new
                 {
@@ -2035,7 +2041,10 @@ namespace Rain
                                 (Globals.ThisAddIn.LoginDialog != null && Globals.ThisAddIn.LoginDialog.BluetoothLogin)
                                 )
                             {
-                                Globals.ThisAddIn.BluetoothLoginDialog.SetLoginSuccess(userID);
+                                if (Globals.ThisAddIn.BluetoothLoginDialog != null)
+                                {
+                                    Globals.ThisAddIn.BluetoothLoginDialog.SetLoginSuccess(userID);
+                                }
                                 Globals.ThisAddIn.BluetoothLogin = true;
                                 Globals.ThisAddIn.BluetoothConnected = true;
                             }
