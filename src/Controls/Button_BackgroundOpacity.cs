@@ -115,7 +115,7 @@ namespace Rain.Controls
             if (!string.IsNullOrEmpty(this.Text))
             {
                 SizeF size = e.Graphics.MeasureString(this.Text, this.Font);
-                RectangleF rect = e.ClipRectangle;
+                RectangleF rect = this.ClientRectangle;
 
                 rect.X = (rect.Width - size.Width) / 2;
                 rect.Width = size.Width;
