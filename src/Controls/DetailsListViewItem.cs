@@ -188,9 +188,9 @@ namespace Rain.Controls
         {
             if (this.ParentView != null)
             {
-                // Only the first normal colour is used; neither the selection state, IndexInView
-                // nor BackColor_Selected is read here.
-                Color c = this.ParentView.BackColors_Normal[0];
+                // A selected row uses BackColor_Selected; otherwise only the first normal colour
+                // is used and IndexInView is not read here.
+                Color c = this._selected ? this.ParentView.BackColor_Selected : this.ParentView.BackColors_Normal[0];
                 if (this.BackColor != c)
                 {
                     this.BackColor = c;
