@@ -37,7 +37,10 @@ namespace Rain.Controls
                 base.Text = value;
                 // Resizing happens on every text change, before the repaint, so the new size is
                 // known when drawing.
-                AdjustSize(this.CreateGraphics());
+                using (Graphics g = this.CreateGraphics())
+                {
+                    AdjustSize(g);
+                }
                 this.Invalidate();
             }
         }
@@ -65,17 +68,20 @@ namespace Rain.Controls
             if (!string.IsNullOrEmpty(this.Text))
             {
                 SizeF size = e.Graphics.MeasureString(this.Text, this.Font);
-                RectangleF rect = e.ClipRectangle;
+                RectangleF rect = this.ClientRectangle;
 
-                // The text is centred inside the clip rectangle, not the client area. A partial
-                // repaint therefore centres against the invalidated part only.
+                // The text is centred inside the client area, so a partial repaint draws it at
+                // the same position as a full one.
                 rect.X = (rect.Width - size.Width) / 2;
                 rect.Width = size.Width;
 
                 rect.Y = (rect.Height - size.Height) / 2;
                 rect.Height = size.Height;
 
-                e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), rect);
+                using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                {
+                    e.Graphics.DrawString(this.Text, this.Font, brush, rect);
+                }
             }
         }
 
@@ -99,6 +105,8 @@ namespace Rain.Controls
                 controlSize.Height = (int)System.Math.Floor(size.Height);
                 controlSize.Width += 4;
             }
+
+            this.Size = controlSize;
         }
 
         private System.ComponentModel.IContainer components;
