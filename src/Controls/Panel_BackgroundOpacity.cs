@@ -101,16 +101,16 @@ namespace Rain.Controls
                             if (c != parent)
                             {
                                 Region childRegion = region.Clone();
-                                childRegion.Intersect(c.Region);
-
-                                if (c is Panel_BackgroundOpacity)
+                                if (c.Region != null)
                                 {
-                                    (c as Panel_BackgroundOpacity).Invalidate(childRegion);
+                                    childRegion.Intersect(c.Region);
                                 }
                                 else
                                 {
-                                    c.Invalidate(childRegion);
+                                    childRegion.Intersect(new Rectangle(Point.Empty, c.Size));
                                 }
+
+                                c.Invalidate(childRegion);
                             }
                         }
                     }
