@@ -36,6 +36,7 @@ namespace Rain
             string url = "/api/danmu/danmu_list";//接口地址
             int timeOut = 100000;//超时时间
             CallRet ret = Utils.PostJSON(url, data, timeOut);
+            Danmu_List = new List<DanmuInfo>();
             if (ret.OK)
             {
                 try
