@@ -241,11 +241,16 @@ namespace Rain
                 }
                 if (Utils.ContainsPicExtension(ReplyItem.Pic))
                 {
+                    SubjQuesReplyInfo item = ReplyItem;
                     System.Threading.Thread limhThreadPic = new System.Threading.Thread(() =>
                     {
-                        ReplyItem.PicImage = Utils.BitmapImageToImageSource(ReplyItem.Pic);
-                        ReplyItem.PicLoaded = true;
-                        ReplyItem.HasPic = true;
+                        ImageSource image = Utils.BitmapImageToImageSource(item.Pic);
+                        if (image != null)
+                        {
+                            item.PicImage = image;
+                            item.PicLoaded = true;
+                        }
+                        item.HasPic = true;
                     });
                     limhThreadPic.Start();
                 }
@@ -528,11 +533,11 @@ namespace Rain
             for (int i = 0; i < texts.Length; i++)
             {
                 string[] tis = GetTypeID(texts[i]);
-                if (tis != null)
+                if (tis != null && tis.Length > 1)
                 {
                     // Only the part between the first and second colon is kept, so anything after
                     // a second colon in an item is dropped. An Img or Table segment with no colon
-                    // has no second element.
+                    // is kept as text.
                     KeyValuePair<string, string> pair = new KeyValuePair<string, string>(tis[0], tis[1].Trim());
                     lists.Add(pair);
                 }
@@ -560,7 +565,7 @@ namespace Rain
             for (int i = 0; i < TYPE_LIST.Length; i++)
             {
                 // The prefix match is case-sensitive and does not need a colon. Any segment that
-                // starts with "Img" or "Table" is treated as an item; otherwise null is returned.
+                // starts with "Img" or "Table" is split at its colons; otherwise null is returned.
                 if (text.StartsWith(TYPE_LIST[i]))
                 {
                     Strings = text.Split(':');
