@@ -28,7 +28,7 @@ namespace Rain
                 {
                     result = !((bool)values[0]) && result;
                 }
-                else if (values[0] is Nullable<bool>)
+                else if (values[0] == null || values[0] is Nullable<bool>)
                 {
                     Nullable<bool> val = (Nullable<bool>)values[0];
 
@@ -46,7 +46,7 @@ namespace Rain
                         result = !((bool)values[1]) && result;
 
                     }
-                    else if (values[1] is Nullable<bool>)
+                    else if (values[1] == null || values[1] is Nullable<bool>)
                     {
                         Nullable<bool> val2 = (Nullable<bool>)values[1];
 
