@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 using System.Windows;
 
@@ -11,14 +12,18 @@ namespace Rain
     {
         protected override Size MeasureOverride(Size availableSize)
         {
+            Size desired = new Size();
             foreach (UIElement uIElement in InternalChildren)
             {
                 if (uIElement != null)
                 {
                     uIElement.Measure(availableSize);
+                    desired.Width = Math.Max(desired.Width, uIElement.DesiredSize.Width);
+                    desired.Height = Math.Max(desired.Height, uIElement.DesiredSize.Height);
                 }
             }
-            return availableSize;
+            return new Size(double.IsInfinity(availableSize.Width) ? desired.Width : availableSize.Width,
+                double.IsInfinity(availableSize.Height) ? desired.Height : availableSize.Height);
         }
         protected override Size ArrangeOverride(Size finalSize)
         {
