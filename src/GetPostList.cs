@@ -370,6 +370,7 @@ namespace Rain
             // the last ID received and asks for no more than rest_num.
             while (count > 0)
             {
+                ret = new PostRet();
                 List<PostInfo> posts = ret.GetPostList(startid, count,
                                                        LessonID, 0);
                 // Set when at least one newly added entry missed the cache, so image loading runs
@@ -425,9 +426,9 @@ namespace Rain
                     {
                         posts[i].HasPic = Utils.ContainsPicExtension(posts[i].Pic);
                         PostList.Add(posts[i]);
-                        // Overwritten on each entry, so image loading depends on whether the last
-                        // added entry missed the cache.
-                        bCache = !GetCache(PostList.Count - 1);
+                        // Stays set once any added entry missed the cache, so image loading runs
+                        // whenever something new needs images.
+                        bCache |= !GetCache(PostList.Count - 1);
                     }
                 }
             }
