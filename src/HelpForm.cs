@@ -58,15 +58,10 @@ namespace Rain
                         {
                             using (var m = new System.IO.MemoryStream(img))
                             {
-                                // The stream is constructed over img already, so this write
-                                // appends a second copy after the first; Image.FromStream is
-                                // handed the stream positioned past the data it was built from.
-                                m.Write(img, 0, img.Length);
-
                                 var image = Image.FromStream(m);
                                 if (image != null)
                                 {
-                                    HelpForm.MINIP_QRCODE = image;
+                                    HelpForm.MINIP_QRCODE = new Bitmap(image);
                                 }
                             }
                         }   
@@ -231,9 +226,10 @@ namespace Rain
                         {
                             using (var m = new System.IO.MemoryStream(data))
                             {
-                                // Bitmap built from a stream needs that stream kept open for its
-                                // lifetime; this one is disposed when the using block ends.
-                                var image = new Bitmap(m);
+                                // A Bitmap built from a stream needs that stream kept open, so a
+                                // copy is kept; this stream is disposed when the using block ends.
+                                Bitmap image;
+                                using (var src = new Bitmap(m)) image = new Bitmap(src);
                                 if (image != null)
                                 {
                                     HelpForm.MINIP_QRCODE = image;
