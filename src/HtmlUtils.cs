@@ -326,7 +326,7 @@ namespace Rain
                                 FontSize = bf.Size,
                                 Left = version == ThisAddIn.ApplicationVersion.WPP ? trs[0].BoundLeft - shape.Left : lineLen,
                                 Top = trs[0].BoundTop - shape.Top,
-                                Width = version == ThisAddIn.ApplicationVersion.WPP ? trs[0].Characters(1, 1).BoundWidth - bf.Size : lineLen - trs[0].BoundLeft,
+                                Width = version == ThisAddIn.ApplicationVersion.WPP ? trs[0].Characters(1, 1).BoundWidth - bf.Size : trs[0].BoundLeft - shape.Left - lineLen,
                                 Height = trs[0].BoundHeight
                             };
                             p.BulletBound = pb;
@@ -490,7 +490,7 @@ namespace Rain
                                 FontSize = bf.Size,
                                 Left = version == ThisAddIn.ApplicationVersion.WPP ? trs[0].BoundLeft - shape.Left : lineLen,
                                 Top = trs[0].BoundTop - shape.Top,
-                                Width = version == ThisAddIn.ApplicationVersion.WPP ? trs[0].Characters(1, 1).BoundWidth - bf.Size : lineLen - trs[0].BoundLeft,
+                                Width = version == ThisAddIn.ApplicationVersion.WPP ? trs[0].Characters(1, 1).BoundWidth - bf.Size : trs[0].BoundLeft - shape.Left - lineLen,
                                 Height = trs[0].BoundHeight
                             };
                             p.BulletBound = pb;
