@@ -520,9 +520,10 @@ namespace Rain.Lesson
                                     using (System.IO.MemoryStream ms = new System.IO.MemoryStream(bytes))
                                     {
                                         // GDI+ Bitmaps made from a stream may need that stream to
-                                        // stay open, so this relies on the image having been fully
-                                        // decoded here.
-                                        bmp = new Bitmap(ms);
+                                        // stay open, so a copy that does not depend on the stream
+                                        // is kept.
+                                        using (Bitmap src = new Bitmap(ms))
+                                            bmp = new Bitmap(src);
                                         c.UniversityLogoImage = bmp;
                                         cache[c.University_Logo] = bmp;
                                     }
