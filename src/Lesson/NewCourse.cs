@@ -204,9 +204,11 @@ namespace Rain.Lesson
 
         private void AddCourseAndClassroom()
         {
+            string courseName = courseNameTb.Text;
+            string className = classNameTb.Text;
             Thread thread = new Thread(new ThreadStart(() =>
             {
-                var post = new { Id = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth, apiver = "1.2", locale = ResourcesManager.CurrentUsedCultureName, name = courseNameTb.Text, classroomName = classNameTb.Text };
+                var post = new { Id = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth, apiver = "1.2", locale = ResourcesManager.CurrentUsedCultureName, name = courseName, classroomName = className };
                 CallRet postRet = null;
                 postRet = Utils.PostJSON("/api/new_classroom", post, 100000, 0, 0);
                 // Once the chooser is closing, the result is dropped so nothing is shown or
@@ -272,13 +274,13 @@ namespace Rain.Lesson
                 this.Invoke(new MethodInvoker(() =>
                 {
                     bool err = false;
-                    if (postRet == null || !postRet.OK) { err = true; }
-                    else if (postRet != null && postRet.StatusCode == HttpStatusCode.Forbidden)
+                    if (postRet != null && postRet.StatusCode == HttpStatusCode.Forbidden)
                     {
                         MessageBoxManager.Show(this, Properties.Resources.String_LESSONCLASSROOM_ERRORMSG_403_TANEWCLASSROOM, Rain.Properties.Resources.String_GENERAL_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         OptionPanel.Enabled = true;
                         return;
                     }
+                    else if (postRet == null || !postRet.OK) { err = true; }
                     else
                     {
                         try
