@@ -155,7 +155,7 @@ namespace Rain.Lesson
 
         internal void DoKeyDown(KeyEventArgs e)
         {
-            if (this.Visibility == Visibility.Visible && e.Handled)
+            if (this.Visibility == Visibility.Visible && !e.Handled)
             {
                 // If any modifier is held, as in Ctrl+Enter, the key is left alone.
                 if (e.KeyboardDevice.Modifiers != ModifierKeys.None) return;
