@@ -38,7 +38,7 @@ namespace Rain.Lesson
                         (this.RenderSize.Width - (this.chart.PieWidth * 1.25)) / 2, 50, 0, 0);
             else
                 this.chart.Margin = new Thickness(
-                        50, (this.RenderSize.Height - this.chart.Height) / 2, 0, 0);
+                        50, (this.RenderSize.Height - this.chart.PieHeight) / 2, 0, 0);
         }
 
         public void ShowDataResult()
