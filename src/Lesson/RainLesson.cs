@@ -32,9 +32,7 @@ namespace Rain.Lesson
 			get { return _doubtCount; }
 			set {
 				_doubtCount = value;
-				// Raises "Doubts", not "Doubt_Count"; bindings on Doubt_Count itself get no
-				// notice.
-				OnPropertyChanged(new PropertyChangedEventArgs("Doubts"));
+				OnPropertyChanged(new PropertyChangedEventArgs("Doubt_Count"));
 			}
 		}
 		/// <summary>
