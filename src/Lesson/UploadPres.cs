@@ -63,6 +63,7 @@ namespace Rain.Lesson
                     exportWorker.ReportProgress(si.SlideID);
                     
                 }
+                e.Result = ppt;
             }
             catch (Exception exp)
             {
@@ -75,7 +76,6 @@ namespace Rain.Lesson
         private void UpdateExportProgress(object sender, ProgressChangedEventArgs e)
         {
             int i = e.ProgressPercentage;
-            uploadWorker.RunWorkerAsync();
         }
 
         private void CompletedExportWork(object sender, RunWorkerCompletedEventArgs e)
@@ -86,6 +86,10 @@ namespace Rain.Lesson
             else if (e.Cancelled)
             {
                 return;
+            }
+            else if (e.Result != null)
+            {
+                uploadWorker.RunWorkerAsync(e.Result);
             }
         }
 
