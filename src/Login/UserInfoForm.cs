@@ -114,13 +114,16 @@ namespace Rain.Login
         
 
         /// <summary>
-        /// Closing is always cancelled and the form hidden, so one instance can be reused;
+        /// Closing by the user is cancelled and the form hidden, so one instance can be reused;
         /// FormClosed and the unsubscribe only run if the form is disposed another way.
         /// </summary>
         private void Form_UserInfo_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = true;
-            this.Hide();
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
         #endregion
     }
