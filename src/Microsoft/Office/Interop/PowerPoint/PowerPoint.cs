@@ -16,6 +16,8 @@ namespace Microsoft.Office.Interop.PowerPoint
     [ComImport]
     public interface TimeLine
     {
+        void _VtblGap1_2();
+
         [DispId(2003)]
         Sequence MainSequence { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(2003)] get; }
         [DispId(2004)]
@@ -52,8 +54,11 @@ namespace Microsoft.Office.Interop.PowerPoint
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         IEnumerator GetEnumerator();
 
+        void _VtblGap1_1();
+
         /// <summary>
-        /// The collection is read through Count and indexing; the enumerator above serves foreach.
+        /// The collection is read through Count; the enumerator above serves foreach, and the gap
+        /// holds the slot of the indexer, which is not declared.
         /// </summary>
         [DispId(11)]
         int Count { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [DispId(11)] get; }
