@@ -136,27 +136,33 @@ namespace Rain.PPTalk
                         }
                     }
                 }
-                this.sampleSlide.Export(path, "PNG");
-                // The steps below put visibility back as it was before the export.
-                if (originalMixed == MsoTriState.msoTrue) 
+                try
                 {
-                    try
-                    {
-                        this.sampleSlide.Shapes.Range(System.Type.Missing).Visible = MsoTriState.msoTrue;
-                    }
-                    catch (Exception e) { }
+                    this.sampleSlide.Export(path, "PNG");
                 }
-                else if (originalMixed == MsoTriState.msoTriStateMixed 
-                    && mixedShapes!=null && mixedShapes.Count>0)
+                finally
                 {
-                    foreach(var shape in mixedShapes)
+                    // The steps below put visibility back as it was before the export.
+                    if (originalMixed == MsoTriState.msoTrue) 
                     {
-                        shape.Visible = MsoTriState.msoTrue;
+                        try
+                        {
+                            this.sampleSlide.Shapes.Range(System.Type.Missing).Visible = MsoTriState.msoTrue;
+                        }
+                        catch (Exception e) { }
                     }
-                }
-                if (_hasBackground && originalMasterVisible)
-                {
-                    this.sampleSlide.DisplayMasterShapes = MsoTriState.msoTrue;
+                    else if (originalMixed == MsoTriState.msoTriStateMixed 
+                        && mixedShapes!=null && mixedShapes.Count>0)
+                    {
+                        foreach(var shape in mixedShapes)
+                        {
+                            shape.Visible = MsoTriState.msoTrue;
+                        }
+                    }
+                    if (_hasBackground && originalMasterVisible)
+                    {
+                        this.sampleSlide.DisplayMasterShapes = MsoTriState.msoTrue;
+                    }
                 }
                 return true;
             }
