@@ -1514,6 +1514,7 @@ namespace Rain.PPTalk
             this.backgroundTable.Clear();
             this.hiddenSlides.Clear();
             this.exportIndex = this.uploadIndex = 0;
+            this.uploadSucCount = this.uploadErrCount = 0;
             this.tdir = Utils.GetTemporaryDirectory();
 
             this.cardsWorker.RunWorkerAsync();
