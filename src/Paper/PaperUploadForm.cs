@@ -408,7 +408,7 @@ namespace Rain.Paper
                                 // text, fill or line. A visible line of zero height is still kept.
                                 if (_pptShape.Height == 0 || _pptShape.Width == 0)
                                 {
-                                    if (_pptShape.TextFrame.HasText == Office.MsoTriState.msoFalse && _pptShape.Fill.Visible == Office.MsoTriState.msoFalse && _pptShape.Line.Visible == Office.MsoTriState.msoFalse)
+                                    if ((_pptShape.HasTextFrame == Office.MsoTriState.msoFalse || _pptShape.TextFrame.HasText == Office.MsoTriState.msoFalse) && _pptShape.Fill.Visible == Office.MsoTriState.msoFalse && _pptShape.Line.Visible == Office.MsoTriState.msoFalse)
                                         continue;
                                 }
                                 var shape = new Shape(_pptShape, null);
