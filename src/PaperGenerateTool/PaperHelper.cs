@@ -181,7 +181,7 @@ namespace Rain.PaperGenerateTool
                     {
                         childText += Regex.Replace(i.TextContent, "\n", "");
                     }
-                    else
+                    else if (i is IElement)
                     {
                         IElement childPara = (i as IElement);
                         childText += ForceParseElementToText(childPara);
@@ -270,7 +270,7 @@ namespace Rain.PaperGenerateTool
                     {
                         childText += Regex.Replace(i.TextContent, "\n", "");
                     }
-                    else
+                    else if (i is IElement)
                     {
                         IElement childPara = (i as IElement);
                         childText += parseTextByElement(childPara, curResult, replaceMode, tableReplaceImageMode, tag);
@@ -312,7 +312,7 @@ namespace Rain.PaperGenerateTool
                     {
                         ret += Regex.Replace(CellChild.TextContent, "\n", "");
                     }
-                    else
+                    else if (CellChild is IElement)
                     {
                         IElement childPara = (CellChild as IElement);
                         ret += ForceParseElementToText(childPara);
@@ -343,7 +343,7 @@ namespace Rain.PaperGenerateTool
                     {
                         ret += Regex.Replace(Child.TextContent, "\n", "");
                     }
-                    else
+                    else if (Child is IElement)
                     {
                         IElement childPara = (Child as IElement);
                         if (childPara.LocalName == "tr" ||
@@ -392,8 +392,8 @@ namespace Rain.PaperGenerateTool
             var tdsMap2 = new Dictionary<string, List<INode>>();
 
             // Second pass: each cell is rebuilt as an empty element of the same name that holds
-            // only its flattened text. Cell attributes such as width and height do not survive
-            // this.
+            // only its flattened text. Of the cell attributes, only width and height are carried
+            // over.
             result = parseTableContent(table, tdsMap2);
             foreach(var i in tdsMap2)
             {
@@ -403,6 +403,11 @@ namespace Rain.PaperGenerateTool
                     {
                         var td = (tdItem as IElement);
                         var textNode = doc.CreateElement(td.LocalName);
+                        foreach (var attrName in new[] { "width", "height" })
+                        {
+                            if (td.HasAttribute(attrName))
+                                textNode.SetAttribute(attrName, td.GetAttribute(attrName));
+                        }
                         textNode.TextContent = i.Key;
                         td.ParentElement.ReplaceChild(textNode, td);
                     }
@@ -484,7 +489,7 @@ namespace Rain.PaperGenerateTool
                     // Top-level text nodes lose their inner newlines but always end with one.
                     result += Regex.Replace(Child.TextContent, "\n", "") + "\n";
                 }
-                else
+                else if (Child is IElement)
                 {
                     IElement childPara = (Child as IElement);
                     if (childPara.LocalName == "p")
