@@ -157,7 +157,7 @@ namespace Rain.PaperGenerateTool {
         /// 图片替代魔法词
         /// </summary>
         public string[] REGEX_TO_IMG_MAGIC_WORD = new string[] {
-            @"#Img:\d#"
+            @"#Img:\d+#"
         };
 
         /// <summary>
