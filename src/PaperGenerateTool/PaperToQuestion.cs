@@ -1353,6 +1353,7 @@ namespace Rain.PaperGenerateTool
                 type2_remove += judge_array[i];
             }
             type2_pattern_key += judge_array[judge_array.Length - 1];
+            type2_remove += judge_array[judge_array.Length - 1];
             // Alternatives are tried in array order, so "True" is found before "T". Only ASCII
             // brackets and underscores are treated as delimiters.
             string pattern = String.Format("{0}({1}){2}", type2_pattern_tag1, type2_pattern_key, type2_pattern_tag2);
