@@ -18,7 +18,7 @@ namespace Rain.PaperGenerateTool
         private List<QueOption> options = new List<QueOption>();
 
         /// <summary>
-        /// Options passed in are not stored; the list always starts empty, so callers fill Options
+        /// Options passed in are stored; when none are passed, the list starts empty, so callers fill Options
         /// afterwards.
         /// </summary>
         public Question(int _id = -1, string _title = "", int _score= -1,List<QueOption> _options = null
@@ -30,6 +30,10 @@ namespace Rain.PaperGenerateTool
             if(_options == null)
             {
                 options = new List<QueOption>();
+            }
+            else
+            {
+                options = _options;
             }
             answer = _answer;
             answerList = new List<string>();
@@ -328,7 +332,7 @@ namespace Rain.PaperGenerateTool
 
         /// <summary>
         /// Returns an empty string for an empty question unless its type is INFORMATION. Values are
-        /// inserted without escaping, and each object and option ends with a comma, so callers join
+        /// inserted with JSON escaping, and each object and option ends with a comma, so callers join
         /// these pieces themselves.
         /// </summary>
         public string QuestionToJson()
@@ -336,19 +340,25 @@ namespace Rain.PaperGenerateTool
             String output_string = "";
             if(!IsEmpty() || type == QUESTION_TYPE.INFORMATION)
             {
-                string main_title_field = "\"maintitle\":\"" + title + "\",";
+                string main_title_field = "\"maintitle\":\"" + EscapeJson(title) + "\",";
                 string options_field = "\"options\":[";
                 foreach(QueOption option in options)
                 {
-                    options_field += "{\"title\":\"" + option.title + "\",\"content\":\"" + option.content + "\"},";
+                    options_field += "{\"title\":\"" + EscapeJson(option.title) + "\",\"content\":\"" + EscapeJson(option.content) + "\"},";
                 }
                 options_field += "],";
-                string answer_field = "\"answer\":\"" + answer + "\",";
-                string explain_field = "\"explain\":\"" + explain + "\"";
+                string answer_field = "\"answer\":\"" + EscapeJson(answer) + "\",";
+                string explain_field = "\"explain\":\"" + EscapeJson(explain) + "\"";
 
                 output_string = "{" + main_title_field + options_field + answer_field + explain_field + "},";
             }
             return output_string;
+        }
+
+        private static string EscapeJson(string value)
+        {
+            string quoted = JsonConvert.ToString(value ?? "");
+            return quoted.Substring(1, quoted.Length - 2);
         }
     }
 }
