@@ -25,7 +25,7 @@ namespace Rain
                     JsonConvert.PopulateObject(callRet.Response, this);
                     if (this.OK)
                     {
-                        JsonConvert.PopulateObject(this.Data.ToString(), this);
+                        JsonConvert.PopulateObject(this.Data.ToString(), this.Quiz_data);
                     }
                 }
                 catch
