@@ -832,7 +832,7 @@ namespace Rain
                 pres = Globals.ThisAddIn.ActivePres.PresentationID,
                 ops = ops
             };
-            string oString = Newtonsoft.Json.JsonConvert.SerializeObject(o, Newtonsoft.Json.Formatting.None);
+            string oString = Newtonsoft.Json.JsonConvert.SerializeObject(ops, Newtonsoft.Json.Formatting.None);
             // The timeout argument is 100000; going by the 1000-to-1 scale of
             // TimeSpan.FromMilliseconds, that would be 100 seconds.
             CallRet cr = Utils.PostJSON("/api/lesson/change_presentation", o, 100000, 0, 0);
