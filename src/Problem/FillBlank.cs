@@ -338,7 +338,7 @@ namespace Rain.Problem
                                 // Until the first mismatch, the saved BlankInfo objects are reused
                                 // as they are. From the first mismatch on, copies are made and
                                 // given the new sequential number. A number not found in origin
-                                // adds no BlankInfo and does not advance num.
+                                // gets a new BlankInfo with one empty answer.
                                 if (info != null && !flag)
                                 {
                                     BlankDic[shape.Id].Add(info);
@@ -348,6 +348,14 @@ namespace Rain.Problem
                                 {
                                     BlankInfo inf = new BlankInfo(info);
                                     inf.Num = num;
+                                    BlankDic[shape.Id].Add(inf);
+                                    num++;
+                                }
+                                else
+                                {
+                                    BlankInfo inf = new BlankInfo();
+                                    inf.Num = num;
+                                    inf.Answers.Add("");
                                     BlankDic[shape.Id].Add(inf);
                                     num++;
                                 }
@@ -362,7 +370,10 @@ namespace Rain.Problem
                                 }
                                 res[i] = "#" + s;
                             }
-                            catch { }
+                            catch
+                            {
+                                res[i] = Resources.String_RAINPROBLEM_BLANK_LEFT + keyWord + res[i];
+                            }
                         }
                         else
                         {
