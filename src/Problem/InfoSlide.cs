@@ -166,7 +166,8 @@ namespace Rain.Problem
                 //1.添加当前数学公式
                 ShapeRange mathShapeRange = CopyShape(shapeSlide, formulas[idx], shapeLeft, top + height);
                 // The next piece starts where this formula ends.
-                shapeLeft = mathShapeRange.Left + mathShapeRange.Width;
+                if (mathShapeRange != null)
+                    shapeLeft = mathShapeRange.Left + mathShapeRange.Width;
                 //换行
                 if (shapeLeft >= InfomationSlide.CustomLayout.Width)
                 {
@@ -224,6 +225,8 @@ namespace Rain.Problem
                                 // The placeholder text is the spliter, the math tag, the spliter
                                 // and "_". The pasted content replaces it inside the new text box.
                                 TextRange textRange = returnShape.TextFrame.TextRange.Find(Utils.Spliter + math[j] + Utils.Spliter + "_", 0, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
+                                if (textRange == null)
+                                    break;
                                 textRange.Paste();
                                 // Removes the first line break in the pasted range, which keeps
                                 // the inline content on one line.
@@ -257,8 +260,8 @@ namespace Rain.Problem
                     {
                         System.Windows.Forms.Clipboard.Clear();
                         shape.Copy();
-                        // Returns null when no shape matches, and the caller then reads Left and
-                        // Width from it.
+                        // Returns null when no shape matches; the caller then keeps its current left
+                        // position.
                         container = InfomationSlide.Shapes.Paste();
                         container.Left = left;
                         // The pasted shape is aligned by its bottom edge, so formulas of different
