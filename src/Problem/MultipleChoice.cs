@@ -371,8 +371,9 @@ namespace Rain.Problem
                         }
                     }
                     // CopyShape returns null when no shape on shapeSlide carries the bookmark's
-                    // SHAPE_ID, and the next line then dereferences it.
+                    // SHAPE_ID, and that bookmark is then skipped.
                     Microsoft.Office.Interop.PowerPoint.ShapeRange newShape = CopyShape(shapeSlide, bookmarks[i], lastWidth, top, height);
+                    if (newShape == null) continue;
                     lastWidth = newShape.Left + newShape.Width;
                     if (lastWidth >= Pres.PageSetup.SlideWidth)
                     {
@@ -693,10 +694,10 @@ namespace Rain.Problem
 
 
             //处理最后一个选项的圈圈添加
-            float left = bulletShapes[0].Left;
+            float left = bulletShapes.Count > 0 ? bulletShapes[0].Left : (itemsLeft - bodyLeft > diam * 1.2f ? (itemsLeft + bodyLeft - diam) / 2 : itemsLeft - diam * 1.1f);
             float top = itemsTop[(itemCount - 1)] + (itemsHeight - diam) / 2;
-            float width = bulletShapes[0].Width;
-            float height = bulletShapes[0].Height;
+            float width = bulletShapes.Count > 0 ? bulletShapes[0].Width : diam;
+            float height = bulletShapes.Count > 0 ? bulletShapes[0].Height : diam;
 
             string _msg = null;
             // AdjustBullets returns the character code of the last label in use. The base returns
