@@ -302,7 +302,7 @@ namespace Rain.Problem
             // clearing them can change SelectedIndex.
             int selectedIndex = comboBox_SwitchProblemType.SelectedIndex;
             resources.ApplyResources(comboBox_SwitchProblemType, "comboBox_SwitchProblemType", culture);
-            comboBox_SwitchProblemType.SelectedIndexChanged -= comboBox_ScoreMode_SelectedIndexChanged;
+            comboBox_SwitchProblemType.SelectedIndexChanged -= comboBox_SwitchProblemType_SelectedIndexChanged;
             // The three items are overwritten in place when present, which keeps the selection;
             // otherwise the list is rebuilt in the order that MCTYPEINDEX_SA, MCTYPEINDEX_MA and
             // MCTYPEINDEX_POLL index into.
@@ -323,7 +323,7 @@ namespace Rain.Problem
             {
                 comboBox_SwitchProblemType.SelectedIndex = selectedIndex;
             }
-            comboBox_SwitchProblemType.SelectedIndexChanged -= comboBox_ScoreMode_SelectedIndexChanged;
+            comboBox_SwitchProblemType.SelectedIndexChanged += comboBox_SwitchProblemType_SelectedIndexChanged;
             resources.ApplyResources(label_SwitchProblemType, "label_SwitchProblemType", culture);
             // The variable named panel2Collapsed is reused here to hold the Panel1 collapse state
             // of the outer container.
