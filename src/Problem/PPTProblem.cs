@@ -1243,6 +1243,7 @@ namespace Rain.Problem
 
             for (int i = 0; i < stuff.Count; ++i)
             {
+                showItem = null;
                 switch (stuff[i].Key)
                 {
                     case "Img":
@@ -1417,8 +1418,8 @@ namespace Rain.Problem
                         #endregion
                         break;
                 }
-                // showItem keeps the last shape created, even from an earlier segment. A segment
-                // that adds nothing therefore adds that earlier shape to shapeList again.
+                // showItem holds the last shape created in this segment, or null if the segment
+                // added nothing.
                 if (showItem != null)
                 {
                     if (!string.IsNullOrEmpty(tag))
