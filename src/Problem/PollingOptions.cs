@@ -132,7 +132,10 @@ namespace Rain.Problem
                 // then is the spinner reset to 2 in single mode.
                 bool diffProblem = (_problem == null || value == null || _problem.ProblemSlide != value.ProblemSlide);
                 _problem = value;
-                UpdateUI(diffProblem);
+                if (_problem != null)
+                {
+                    UpdateUI(diffProblem);
+                }
             }
         }
 
@@ -283,8 +286,8 @@ namespace Rain.Problem
         {
             NumericUpDown numeric = sender as NumericUpDown;
             // A value above the bullet count steps back by one. That change fires this handler
-            // again, so the value keeps dropping until it fits.
-            if ((int)numeric.Value > _problem.Bullets.Count)
+            // again, so the value keeps dropping until it fits or reaches the spinner's minimum.
+            if ((int)numeric.Value > _problem.Bullets.Count && numeric.Value > numeric.Minimum)
             {
                 numeric.Value--;
             }
