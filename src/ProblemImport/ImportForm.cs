@@ -261,7 +261,7 @@ namespace Rain.ProblemImport {
                 if(mp != this._mouseLocation_Screen) {
                     // Moves by the mouse delta since the last event, then stores the new position
                     // so each step is relative; skipping equal positions avoids needless moves.
-                    this.SetDesktopLocation(this.Location.X + (mp.X - this._mouseLocation_Screen.X), this.Location.Y + (mp.Y - this._mouseLocation_Screen.Y));
+                    this.Location = new Point(this.Location.X + (mp.X - this._mouseLocation_Screen.X), this.Location.Y + (mp.Y - this._mouseLocation_Screen.Y));
                     this._mouseLocation_Screen = mp;
                 }
             }
