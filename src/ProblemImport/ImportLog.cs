@@ -130,9 +130,9 @@ namespace Rain.ProblemImport
 
             if (!s_logs.ContainsKey(log.LocalWord.ToLower()) && !s_loggedRecord.ContainsKey(log.LocalWord.ToLower()))
             {
-                // Queued only if the document exists and the lock is free right now; if the worker
-                // holds the lock, this call does not queue the item.
-                if (File.Exists(log.LocalWord) && Monitor.TryEnter(s_dataLocker))
+                // Queued only if the document exists; if the worker holds the lock, this call
+                // waits for it.
+                if (File.Exists(log.LocalWord) && Monitor.TryEnter(s_dataLocker, Timeout.Infinite))
                 {
                     try
                     {
@@ -464,13 +464,17 @@ namespace Rain.ProblemImport
                         int urlReadyNum = 0;
                         int unloggedNum = 0;
 
-                        for (int index = 0; index < s_logs.Count; index++)
+                        List<ImportLogItem> items;
+                        lock (s_dataLocker)
+                        {
+                            items = s_logs.Values.ToList();
+                        }
+
+                        for (int index = 0; index < items.Count; index++)
                         {
                             try
                             {
-                                string key = s_logs.Keys.ElementAt(index);
-
-                                ImportLogItem value = s_logs[key];
+                                ImportLogItem value = items[index];
                                 if (value.Logged) continue;
 
                                 // Items with neither message nor success are not ready; they are
