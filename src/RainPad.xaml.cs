@@ -698,7 +698,10 @@ namespace Rain
             if (this._btnShowFullScreen_MouseHoverTime <= 2) this._btnShowFullScreen_MouseHoverTime++;
             if (this._btnShowFullScreen_MouseHoverTime >= 2 && (_launch_RemainingTime <= 0))
             {
-                this.button_ShowFullScreen_MouseLeave(this, null);
+                this.Dispatcher.Invoke(new System.Action(delegate()
+                    {
+                        this.button_ShowFullScreen_MouseLeave(this, null);
+                    }));
             }
             else
             {
