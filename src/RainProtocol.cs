@@ -472,9 +472,9 @@ namespace Rain
                             while (_wsNoError && ws.IsConnected)
                             {
                                 // Messages go out strictly in queue order, and the index advances
-                                // only when Send reports success. A failed send is retried on the
-                                // same message right away, so one message that keeps failing holds
-                                // this loop here. messageSendIndex is kept across reconnects, so
+                                // only when Send reports success. A failed send ends this pass,
+                                // and the same message is tried again when the loop next wakes.
+                                // messageSendIndex is kept across reconnects, so
                                 // anything unsent is sent on the next connection.
                                 for (; messageSendIndex < messageOutList.Count; )
                                 {
@@ -482,6 +482,10 @@ namespace Rain
                                     if (sendDone)
                                     {
                                         messageSendIndex++;
+                                    }
+                                    else
+                                    {
+                                        break;
                                     }
                                 }
 
@@ -1072,7 +1076,7 @@ namespace Rain
                             int messageid = (int)jo["messageid"];
                             if (messageid == messageSendIndex)
                             {
-                                MessageStatus.ChangeStatus(messageOutList[messageSendIndex], 1);
+                                MessageStatus.ChangeStatus(messageOutList[messageSendIndex - 1], 1);
                             }
                         }
                         break;
