@@ -925,14 +925,20 @@ namespace Rain
             object missing = System.Reflection.Missing.Value;
             object FileName1 = filePath;
             object ReadOnly = true;
-            Document doc = currentApp.Documents.Open(ref FileName1, ref missing, ref ReadOnly, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+            Document doc = null;
+            Document doct = null;
+            string Text = "";
+            bool readFailed = false;
+            try
+            {
+            doc = currentApp.Documents.Open(ref FileName1, ref missing, ref ReadOnly, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
             // The whole source document is copied into a fresh document through the clipboard. The
             // file opened read-only is never edited, and later edits such as table conversion and
             // shape replacement only touch the copy.
             doc.ActiveWindow.Selection.WholeStory();
             doc.ActiveWindow.Selection.Copy();
 
-            Document doct = currentApp.Documents.Add(ref missing, ref missing, ref missing, ref missing);
+            doct = currentApp.Documents.Add(ref missing, ref missing, ref missing, ref missing);
             doct.SpellingChecked = false;
             doct.ShowSpellingErrors = false;
             doct.Paragraphs.Add(ref missing);
@@ -987,7 +993,7 @@ namespace Rain
             // unique across both. For example, two equations and three pictures get ids 1 and 2,
             // then 3, 4 and 5. Dispatcher.Invoke blocks until the delegate finishes, so the
             // closure reads the counter before the increment that follows it.
-            foreach (OMath math in range.OMaths)
+            foreach (OMath math in range.OMaths.Cast<OMath>().ToList())
             {
 
                 Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
@@ -1027,7 +1033,7 @@ namespace Rain
             // Pictures follow the same copy, tag and replace steps as equations. Any other inline
             // shape type, or any picture that fails, is replaced by a placeholder and reported
             // through exMsg.
-            foreach (InlineShape shape in range.InlineShapes)
+            foreach (InlineShape shape in range.InlineShapes.Cast<InlineShape>().ToList())
             {
                 Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
                 {
@@ -1062,8 +1068,6 @@ namespace Rain
                 i++;
             }
 
-            string Text = "";
-            bool readFailed = false;
             Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
             {
                 try
@@ -1075,10 +1079,16 @@ namespace Rain
                     readFailed = true;
                 }
             }));
-            ((_Document)doc).Close(ref missing, ref missing, ref missing);
+            }
+            finally
+            {
+            if (doc != null)
+                ((_Document)doc).Close(ref missing, ref missing, ref missing);
             Object SaveOptions = WdSaveOptions.wdDoNotSaveChanges;
-            ((_Document)doct).Close(ref SaveOptions, ref missing, ref missing);
+            if (doct != null)
+                ((_Document)doct).Close(ref SaveOptions, ref missing, ref missing);
             ((Microsoft.Office.Interop.Word._Application)currentApp).Quit(ref missing, ref missing, ref missing);
+            }
             msg.AddRange(exMsg);
             // An empty result is reported in one of two ways: "read failed" when reading the range
             // threw, or "no content" when the document simply had no text.
@@ -1091,6 +1101,21 @@ namespace Rain
                 else
                 {
                     System.Windows.Forms.MessageBox.Show("word文件无内容", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+                Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
+                {
+                    try
+                    {
+                        this.clipboardSlide.Delete();
+                    }
+                    catch
+                    {
+                    }
+                }));
+                msg.Add("读取失败，请检查Word文档");
+                if (this.ImportRF != null && this.ImportRF.Completed != null)
+                {
+                    this.ImportRF.Completed(msg, false);
                 }
                 return;
             }
@@ -1616,6 +1641,7 @@ namespace Rain
                 }
                 if (confirmForm.ShowDialog() == DialogResult.OK)
                 {
+                    this.newPres = null;
                     // For a new paper, the imported slides start after the first slide of the
                     // prepared presentation. When the import came from a file, that slide's title
                     // is set to the file name without its extension.
@@ -1636,10 +1662,10 @@ namespace Rain
                         }
                         this.newPres.Slides[1].Select();
                     }
-                    this.ShowImportResult2(confirmForm.Data, confirmForm.ImportFile);
-                    // ImportRF is shown modally and receives progress and completion from the
-                    // import thread.
                     this.ImportRF = new ImportResForm();
+                    // ImportRF is shown modally, and the import thread starts once it is shown, so
+                    // the dialog receives its progress and completion.
+                    this.ImportRF.Shown += delegate { this.ShowImportResult2(confirmForm.Data, confirmForm.ImportFile); };
                     this.ImportRF.ShowDialog();
 
                 }
