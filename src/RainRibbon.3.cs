@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Office.Tools.Ribbon;
 using Microsoft.Office.Interop.PowerPoint;
@@ -265,16 +266,22 @@ namespace Rain
             object miss = System.Reflection.Missing.Value;
             object path = filePath;
             object readOnly = true;
+            Word.Document docs = null;
+            Word.Document document = null;
+            string Text = "";
+            bool readFailed = false;
+            try
+            {
             // The source file is opened read-only. All later edits are made on a copy, so the file
             // on disk is never changed.
-            Word.Document docs = wordApp.Documents.Open(ref path, ref miss, ref readOnly, ref miss, ref miss, ref miss,
+            docs = wordApp.Documents.Open(ref path, ref miss, ref readOnly, ref miss, ref miss, ref miss,
                                                         ref miss, ref miss, ref miss, ref miss, ref miss, ref miss,
                                                         ref miss, ref miss, ref miss, ref miss);
             // The whole source is copied into a new blank document, and tables, formulas and
             // pictures are rewritten there.
             docs.ActiveWindow.Selection.WholeStory();
             docs.ActiveWindow.Selection.Copy();
-            Word.Document document = wordApp.Documents.Add(ref miss, ref miss, ref miss, ref miss);
+            document = wordApp.Documents.Add(ref miss, ref miss, ref miss, ref miss);
             document.SpellingChecked = false;
             document.ShowSpellingErrors = false;
             document.Paragraphs.Add(ref miss);
@@ -335,7 +342,7 @@ namespace Rain
 
             //read from omath
             int shapeIndex = 1;
-            foreach (Word.OMath math in range.OMaths)
+            foreach (Word.OMath math in range.OMaths.Cast<Word.OMath>().ToList())
             {
                 ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
                 {
@@ -374,7 +381,7 @@ namespace Rain
             }
 
             //read from inline shape
-            foreach (Word.InlineShape shape in range.InlineShapes)
+            foreach (Word.InlineShape shape in range.InlineShapes.Cast<Word.InlineShape>().ToList())
             {
                 ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
                 {
@@ -413,8 +420,6 @@ namespace Rain
                 }));
                 shapeIndex++;
             }
-            string Text = "";
-            bool readFailed = false;
             ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
             {
                 try
@@ -428,14 +433,18 @@ namespace Rain
                     readFailed = true;
                 }
             }));
+            }
+            finally
+            {
             // Both Word documents are closed without saving, and the Word instance started above
             // is quit.
-            docs.Close(ref miss, ref miss, ref miss);
-            document.Close(Word.WdSaveOptions.wdDoNotSaveChanges);
+            if (docs != null) docs.Close(ref miss, ref miss, ref miss);
+            if (document != null) document.Close(Word.WdSaveOptions.wdDoNotSaveChanges);
             wordApp.Quit(ref miss, ref miss, ref miss);
+            }
             msg.AddRange(exMsg);
-            // Empty or whitespace-only text stops the import here. No slides are built, and only
-            // the message box reports the result.
+            // Empty or whitespace-only text stops the import here. No slides are built, the
+            // scratch slide is removed, and Completed reports the failure after the message box.
             if (string.IsNullOrWhiteSpace(Text.Trim()))
             {
                 ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
@@ -452,7 +461,19 @@ namespace Rain
                         RainData.Properties.Resources.String_GENERAL_PROMPT, MessageBoxButtons.OK, MessageBoxIcon.Asterisk,
                         MessageBoxDefaultButton.Button1);
                     }
+                    try
+                    {
+                        clipboardSlide.Delete();
+                    }
+                    catch
+                    {
+                    }
                 }));
+                msg.Add(RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_DOC_ERRORMSG_READINGFROMDOCFAILED);
+                if (ImportRF != null && ImportRF.Completed != null)
+                {
+                    ImportRF.Completed.Invoke(msg, false);
+                }
                 return;
             }
             TexttoProblems(Text, ref msg);
