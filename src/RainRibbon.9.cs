@@ -82,10 +82,10 @@ namespace Rain
                 return;
             }
             //利用下载数据加载新图标
-            using (MemoryStream ms = new MemoryStream(e.Result))
+            MemoryStream ms = new MemoryStream(e.Result);
             {
-                // The image is created while the stream is still open and is stored on ActiveUser,
-                // so the user center panel can show it without downloading again.
+                // The stream stays open for the image, which is stored on ActiveUser, so the user
+                // center panel can show it without downloading again.
                 Image img = Image.FromStream(ms);
                 Globals.ThisAddIn.ActiveUser.avatarImage = img;//将图像保存至ActiveUser信息中
                 avatarBtn.Image = Utils.GenerateIconImage(img, 32, 32);//最佳大小：200x200;
