@@ -478,13 +478,13 @@ namespace Rain
 
         public void ShowVideoPreview(bool backLink, bool clearSelection = true)
         {
-            // videoPreview must already exist, because this line uses the field directly. It is
-            // created by an earlier GetVideoPreview or GetVideoChooser call.
+            // videoPreview is created here on demand if no earlier GetVideoPreview or
+            // GetVideoChooser call has created it.
             HideAllPanesExcept(PaneType.VIDEO_PREVIEW);
 
             // A backLink of true puts the preview in INSERT mode, and false puts it in DELETE
             // mode.
-            videoPreview.SetAction(backLink?"INSERT":"DELETE");
+            GetVideoPreview().SetAction(backLink?"INSERT":"DELETE");
 
             if (!VideoPreviewPane.Visible)
             {
