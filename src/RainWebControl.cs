@@ -1,6 +1,8 @@
 using Microsoft.Office.Core;
 using Rain.Properties;
 using System;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 
 namespace Rain
@@ -27,12 +29,16 @@ namespace Rain
         }
 
         /// <summary>
-        /// Reads the browser's current user agent from the navigator object of a blank page.
+        /// Reads the browser's current user agent from the navigator object of the current page,
+        /// or of a blank page if none is loaded.
         /// Returns null if the document is not available yet.
         /// </summary>
         private string GetUserAgent()
         {
-            RainBrowser.Navigate("about:blank");
+            if (RainBrowser.Document == null)
+            {
+                RainBrowser.Navigate("about:blank");
+            }
             if (RainBrowser.Document != null)
             {
                 Object webBrowser = RainBrowser.Document.Window.DomWindow;
@@ -40,6 +46,18 @@ namespace Rain
                 return window.GetType().InvokeMember("userAgent", System.Reflection.BindingFlags.GetProperty, null, window, new Object[] { }).ToString();
             }
             return null;
+        }
+
+        [DllImport("urlmon.dll", CharSet = CharSet.Ansi)]
+        private static extern int ObtainUserAgentString(int dwOption, StringBuilder pcszUAOut, ref int cbSize);
+
+        private static string GetDefaultUserAgent()
+        {
+            int size = 0;
+            ObtainUserAgentString(0, new StringBuilder(), ref size);
+            if (size <= 0) return null;
+            StringBuilder buffer = new StringBuilder(size);
+            return ObtainUserAgentString(0, buffer, ref size) == 0 ? buffer.ToString() : null;
         }
 
         internal void ApplyResources()
@@ -56,7 +74,8 @@ namespace Rain
             bool hasUpdated = false;
             if (userAgent == null)
             {
-                userAgent = _rainUserAgent;
+                userAgent = GetDefaultUserAgent();
+                userAgent = userAgent == null ? _rainUserAgent : string.Format("{0} {1}", userAgent, _rainUserAgent);
                 hasUpdated = true;
             }
             else if (!userAgent.Contains(_rainUserAgent))
