@@ -92,13 +92,15 @@ namespace Rain
         static Image FromBase64String(string base64Str)
         {
             Image image = null;
-            using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream())
+            // The stream stays open for the lifetime of the image, as GDI+ reads from it lazily.
+            System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
             {
                 // Invalid base64 or unreadable image bytes return null instead of throwing.
                 try
                 {
                     byte[] buffer = Convert.FromBase64String(base64Str);
                     memoryStream.Write(buffer, 0, buffer.Length);
+                    memoryStream.Position = 0;
                     image = Image.FromStream(memoryStream);
                 }
                 catch (Exception e)
