@@ -29,7 +29,10 @@ namespace Rain
                 if (_lessonID != value)
                 {
                     AbortThreads();
-                    _students.Clear();
+                    lock (_students)
+                    {
+                        _students.Clear();
+                    }
                     _uid_called.Clear();
                     _lessonID = value;
                 }
@@ -43,16 +46,25 @@ namespace Rain
         {
             get
             {
-                return _students.Count;
+                lock (_students)
+                {
+                    return _students.Count;
+                }
             }
         }
         public List<StudentInfo> GetList()
         {
-            return _students.Values.ToList();
+            lock (_students)
+            {
+                return _students.Values.ToList();
+            }
         }
         public bool SignedIn(int uid)
         {
-            return _students.ContainsKey(uid);
+            lock (_students)
+            {
+                return _students.ContainsKey(uid);
+            }
         }
         /// <summary>
         /// Newest call goes first, so GetCalledListTop returns the most recent calls.
@@ -67,18 +79,21 @@ namespace Rain
         /// </summary>
         public void Add(StudentInfo student)
         {
-            if (_students.ContainsKey(student.UID))
+            lock (_students)
             {
-                _students[student.UID].Update(student);
-            }
-            else
-            {
-                student.Modified_Avatar = true;
-                _students[student.UID] = student;
-            }
-            if (_students[student.UID].Modified_Avatar)
-            {
-                StartUpdateAvatars();
+                if (_students.ContainsKey(student.UID))
+                {
+                    _students[student.UID].Update(student);
+                }
+                else
+                {
+                    student.Modified_Avatar = true;
+                    _students[student.UID] = student;
+                }
+                if (_students[student.UID].Modified_Avatar)
+                {
+                    StartUpdateAvatars();
+                }
             }
         }
         public void StartUpdateList()
@@ -117,8 +132,11 @@ namespace Rain
         public StudentInfo GetRandomCard()
         {
             Random random = new Random();
-            int random_index = random.Next(0, this.Count);
-            return _students.Values.ElementAt(random_index);
+            lock (_students)
+            {
+                int random_index = random.Next(0, this.Count);
+                return _students.Values.ElementAt(random_index);
+            }
         }
         /// <summary>
         /// Walks students in dictionary order and wraps round; divides by zero when the list is
@@ -126,17 +144,23 @@ namespace Rain
         /// </summary>
         public StudentInfo GetNextCard()
         {
-            _index++;
-            if (_index >= _students.Count)
+            lock (_students)
             {
-                _index %= _students.Count;
+                _index++;
+                if (_index >= _students.Count)
+                {
+                    _index %= _students.Count;
+                }
+                return _students.Values.ElementAt(_index);
             }
-            return _students.Values.ElementAt(_index);
         }
         public StudentInfo GetCardByUID(int uid)
         {
-            if (_students.ContainsKey(uid))
-                return _students[uid];
+            lock (_students)
+            {
+                if (_students.ContainsKey(uid))
+                    return _students[uid];
+            }
             return null;
         }
         /// <summary>
@@ -146,13 +170,16 @@ namespace Rain
         public List<StudentInfo> GetCalledListTop(int maxN)
         {
             List<StudentInfo> students = new List<StudentInfo>();
-            for (int i = 0; i < _uid_called.Count; i++)
+            lock (_students)
             {
-                if (_students.ContainsKey(_uid_called[i]))
+                for (int i = 0; i < _uid_called.Count; i++)
                 {
-                    students.Add(_students[_uid_called[i]]);
+                    if (_students.ContainsKey(_uid_called[i]))
+                    {
+                        students.Add(_students[_uid_called[i]]);
+                    }
+                    if (students.Count >= maxN) break;
                 }
-                if (students.Count >= maxN) break;
             }
             return students;
         }
@@ -276,11 +303,15 @@ namespace Rain
                 {
                     if (_students.Count == 0) break;
                     bool bDirty = false;
-                    // Indexes the live dictionary while other threads may add entries; any
+                    // Each entry is read under the lock, but entries may be added between reads; any
                     // exception is swallowed and the pass retried.
                     for (int i = 0; i < _students.Count; i++)
                     {
-                        StudentInfo info = _students.Values.ElementAt(i);
+                        StudentInfo info;
+                        lock (_students)
+                        {
+                            info = _students.Values.ElementAt(i);
+                        }
                         if (info.Modified_Avatar)
                         {
                             if (string.IsNullOrEmpty(info.Avatar))
@@ -290,8 +321,8 @@ namespace Rain
                             }
                             else
                             {
-                                info.AvatarImage = Utils.BitmapImageToImageSource(info.Avatar);
                                 info.Modified_Avatar = false;
+                                info.AvatarImage = Utils.BitmapImageToImageSource(info.Avatar);
                             }
                             bDirty = true;
                         }
