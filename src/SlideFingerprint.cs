@@ -205,7 +205,10 @@ namespace Rain
         /// </summary>
         public static void InitExCoverOne(EventHandler uploadCompleted, Slide slide)
         {
-            slideList.Add(slide);
+            lock (slideList)
+            {
+                slideList.Add(slide);
+            }
 
             if (UploadCompleted == null && uploadCompleted != null)
             {
@@ -240,7 +243,10 @@ namespace Rain
             }
             catch
             { }
-            slideList.Clear();
+            lock (slideList)
+            {
+                slideList.Clear();
+            }
         }
 
         /// <summary>
@@ -310,7 +316,15 @@ namespace Rain
                         {
                             bool? errFlag = null;
                             //处理slide.Cover
-                            var slide = slideList[0];
+                            Slide slide;
+                            lock (slideList)
+                            {
+                                if (slideList.Count == 0)
+                                {
+                                    break;
+                                }
+                                slide = slideList[0];
+                            }
 
                             errFlag = null;
                             if (!string.IsNullOrEmpty(slide.Cover))
@@ -525,7 +539,13 @@ namespace Rain
 
                             }
 
-                            slideList.RemoveAt(0);
+                            lock (slideList)
+                            {
+                                if (slideList.Count > 0 && ReferenceEquals(slideList[0], slide))
+                                {
+                                    slideList.RemoveAt(0);
+                                }
+                            }
 
                             // The event is raised if any image has been uploaded since the thread
                             // started, not only for this slide. uploaded is never reset, so every
