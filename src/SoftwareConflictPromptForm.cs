@@ -219,6 +219,7 @@ namespace Rain
             ApplyResources();
             // Reapplies localized texts whenever the UI culture changes while the form is open.
             ResourcesManager.CultureChanged += ResourcesManager_CultureChanged;
+            FormClosed += (s, args) => ResourcesManager.CultureChanged -= ResourcesManager_CultureChanged;
         }
 
         private void ResourcesManager_CultureChanged(object sender, EventArgs e)
