@@ -1434,7 +1434,7 @@ namespace Rain
                             {
                                 // The first error shows at once; repeats for the same slide within
                                 // 5000 ms are suppressed, and problemSession stores the time.
-                                if ((problemSession == null) || ((problemSession.Problem.ProblemSlide == slide) && ((DateTime.Now - problemSession.TimeStamp).TotalMilliseconds > 5000)))
+                                if ((problemSession == null) || (problemSession.Problem.ProblemSlide != slide) || ((DateTime.Now - problemSession.TimeStamp).TotalMilliseconds > 5000))
                                 {
                                     Globals.ThisAddIn.ClearMouseSelect();
                                     System.Windows.Forms.MessageBoxManager.Show_InvokeRequired(ex.Message, Conf.Config_Addin.PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
