@@ -1033,6 +1033,7 @@ namespace Rain
             if (n != null && n.p.SlideShowWnd != null)
             {
                 IsSlideShow = false;
+                if (ActivePres != null)
                 foreach (var slide in ActivePres.Slides)
                 {
                     if (slide.Problem != null)
