@@ -1081,7 +1081,7 @@ namespace Rain
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(putRet.Exception.Message) && putRet.Exception.Message.Contains("401"))
+                            if (putRet.Exception != null && !string.IsNullOrEmpty(putRet.Exception.Message) && putRet.Exception.Message.Contains("401"))
                             {
                                 // token expired
                                 try
@@ -1133,7 +1133,7 @@ namespace Rain
                         }
                         else
                         {
-                            if (!string.IsNullOrEmpty(putRet.Exception.Message) && putRet.Exception.Message.Contains("401"))
+                            if (putRet.Exception != null && !string.IsNullOrEmpty(putRet.Exception.Message) && putRet.Exception.Message.Contains("401"))
                             {
                                 // token expired
                                 try
