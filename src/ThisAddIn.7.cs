@@ -749,6 +749,7 @@ namespace Rain
             }
             catch(Exception ex) { 
                 string ip = ex.Message;
+                coverRemain = 0;
             }
         }
 
@@ -790,6 +791,7 @@ namespace Rain
             }
             catch (Exception ex) { 
                 string ip = ex.Message;
+                thumbRemain = 0;
             }
         }
         #endregion
