@@ -27,24 +27,36 @@ namespace Rain
         /// </summary>
         public static void InitExCoverOne(EventHandler uploadCompleted, int slideIndex)
         {
-            // The list is not synchronised; this Add and the worker's reads and RemoveAt(0) happen
-            // on different threads.
-            s_slideIndexes.Add(slideIndex);
-            if (!IsExCoverOneAlive())
+            // The list is shared with the worker thread, so every access to it takes its lock.
+            lock (s_slideIndexes)
             {
-                if (UploadCompleted == null && uploadCompleted != null)
+                s_slideIndexes.Add(slideIndex);
+                if (!IsExCoverOneAlive())
                 {
-                    UploadCompleted += uploadCompleted;
+                    if (UploadCompleted == null && uploadCompleted != null)
+                    {
+                        UploadCompleted += uploadCompleted;
+                    }
+                    s_uploadSlideThread = new Thread(StartExCoverOne);
+                    s_uploadSlideThread.IsBackground = true;
+                    s_uploadSlideThread.Start();
                 }
-                s_uploadSlideThread = new Thread(StartExCoverOne);
-                s_uploadSlideThread.IsBackground = true;
-                s_uploadSlideThread.Start();
             }
         }
 
         public static bool IsExCoverOneAlive()
         {
             return s_uploadSlideThread != null && s_uploadSlideThread.IsAlive;
+        }
+
+        private static bool HasQueuedSlideIndex()
+        {
+            lock (s_slideIndexes)
+            {
+                if (s_slideIndexes.Count > 0) return true;
+                if (s_uploadSlideThread == Thread.CurrentThread) s_uploadSlideThread = null;
+                return false;
+            }
         }
 
         /// <summary>
@@ -62,7 +74,10 @@ namespace Rain
             }
             catch
             { }
-            s_slideIndexes.Clear();
+            lock (s_slideIndexes)
+            {
+                s_slideIndexes.Clear();
+            }
         }
 
         /// <summary>
@@ -133,7 +148,7 @@ namespace Rain
                 DateTime lastRefreshTime = DateTime.UtcNow;
                 // The loop ends when the queue is empty. If the lock is held, nothing is dequeued
                 // and it spins until the lock frees.
-                while (s_slideIndexes.Count > 0)
+                while (HasQueuedSlideIndex())
                 {
                     // Throttles the event: it fires at most once every 2 seconds, and only after a
                     // successful upload since the previous raise.
@@ -148,7 +163,8 @@ namespace Rain
                         try
                         {
                             bool? needExport = null;
-                            int slideIndex = s_slideIndexes[0];
+                            int slideIndex;
+                            lock (s_slideIndexes) { slideIndex = s_slideIndexes[0]; }
                             Globals.ThisAddIn.Dispatcher.Invoke(new Action(() =>
                             {
                                 try
@@ -380,7 +396,7 @@ namespace Rain
                             // The index is dequeued whether it succeeded, failed or was out of
                             // range. An early return when the slideshow ends leaves it in the
                             // queue.
-                            s_slideIndexes.RemoveAt(0);
+                            lock (s_slideIndexes) { s_slideIndexes.RemoveAt(0); }
                         }
                         finally
                         {
