@@ -162,6 +162,7 @@ namespace Rain
                     }
                 }));
                 int startIndex = 1;
+                int jumpedSlide = 0;
                 while (true)
                 {
                     // Tri-state per image. null means it was never attempted, false means it
@@ -410,11 +411,12 @@ namespace Rain
                                 int curSlideIndex = slideIndex;
                                 slideIndex = curSlideIndex + 1;
                                 // If the presenter is on a slide that still lacks a cover or
-                                // thumbnail, processing jumps there next. startIndex is set too,
-                                // so the pass is not treated as complete from 1; the outer loop
-                                // restarts at 1 afterwards to cover the skipped slides.
+                                // thumbnail, processing jumps there next, unless it was the last
+                                // slide jumped to. startIndex is set too, so the pass is not treated
+                                // as complete from 1; the outer loop restarts at 1 afterwards to
+                                // cover the skipped slides.
                                 int curSlide = Globals.ThisAddIn.CurrentSlideIndex;
-                                if (curSlide != slideIndex && curSlide >= 1 && curSlide <= slidesCount)
+                                if (curSlide != slideIndex && curSlide != jumpedSlide && curSlide >= 1 && curSlide <= slidesCount)
                                 {
                                     if (string.IsNullOrEmpty(activePres.Slides[curSlide - 1].Cover) ||
                                         activePres.Slides[curSlide - 1].Cover.StartsWith(URLPREFIX_ERROR) ||
@@ -423,6 +425,7 @@ namespace Rain
                                     {
                                         slideIndex = curSlide;
                                         startIndex = curSlide;
+                                        jumpedSlide = curSlide;
                                     }
                                 }
                             }
