@@ -213,7 +213,10 @@ namespace Rain
                     {
                         sb.Append(GetShapeString(s) + ",");
                     }
-                    sb.Remove(sb.Length - 1, 1);
+                    if (sb[sb.Length - 1] == ',')
+                    {
+                        sb.Remove(sb.Length - 1, 1);
+                    }
                     sb.Append("]");
                 }
                 sb.Append("]}");
