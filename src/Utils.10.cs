@@ -421,6 +421,10 @@ namespace Rain
                     }
                 }
                 CallRet ret = GetResponse(request, retryTimes, sleepBeforeRetry);
+                if (ret == null)
+                {
+                    return GetResponse(url_sub, method, useIEProxy, usingConfigProxy, jsonObj, timeout, retryTimes - 1, sleepBeforeRetry);
+                }
                 // The proxy choice that worked is saved to the config, so later calls start with
                 // it.
                 if (Conf.Config.USEIEPROXY != useIEProxy)
@@ -473,7 +477,8 @@ namespace Rain
                         sw.Close();
                     }
                 }
-                return GetResponse(request, retryTimes, sleepBeforeRetry);
+                CallRet ret = GetResponse(request, retryTimes, sleepBeforeRetry);
+                return ret ?? PutJSON(url, jsonObj, timeout, retryTimes - 1, sleepBeforeRetry);
             }
             catch (Exception ex)
             {
@@ -482,7 +487,8 @@ namespace Rain
         }
 
         /// <summary>
-        /// Sends the request, retrying up to retryTimes with an optional sleep before each attempt.
+        /// Sends the request once. When a retry is due while retryTimes remain, it sleeps and
+        /// returns null so the caller can build and send a new request.
         /// Trust and connect failures are rethrown so the caller can fall back. Other exceptions
         /// become a BadRequest result once retries run out.
         /// </summary>
@@ -512,7 +518,7 @@ namespace Rain
                     {
                         System.Threading.Thread.Sleep(sleepBeforeRetry);
                     }
-                    return GetResponse(httpWebRequest, retryTimes - 1, sleepBeforeRetry);
+                    return null;
                 }
             }
             if (response != null)
@@ -535,7 +541,8 @@ namespace Rain
                                 {
                                     System.Threading.Thread.Sleep(sleepBeforeRetry);
                                 }
-                                return GetResponse(httpWebRequest, retryTimes - 1, sleepBeforeRetry);
+                                response.Close();
+                                return null;
                             }
                     }
                 }
