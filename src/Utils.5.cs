@@ -23,7 +23,7 @@ namespace Rain
 			{
 				// All reads happen in one expression, so if any single property or helper fails,
 				// every value is discarded.
-				result = "{autoscalefont:" + l.AutoScaleFont + "border:" + GetBorderString(l.Border) + ",fill:" + GetFillString(l.Fill) + ",font:" + GetFontString(l.Font) + ",format:" + GetFormatString(l.Format) + ",height:" + l.Height + ",includeinlayout:" + l.IncludeInLayout + ",interior:" + GetInteriorString(l.Interior) + ",left:" + l.Left + ",name:" + l.Name + ",position:" + l.Position + ",shadow:" + l.Shadow + ",top:" + l.Top + ",width:" + l.Width + "}";
+				result = "{autoscalefont:" + l.AutoScaleFont + ",border:" + GetBorderString(l.Border) + ",fill:" + GetFillString(l.Fill) + ",font:" + GetFontString(l.Font) + ",format:" + GetFormatString(l.Format) + ",height:" + l.Height + ",includeinlayout:" + l.IncludeInLayout + ",interior:" + GetInteriorString(l.Interior) + ",left:" + l.Left + ",name:" + l.Name + ",position:" + l.Position + ",shadow:" + l.Shadow + ",top:" + l.Top + ",width:" + l.Width + "}";
 			}
 			catch (Exception)
 			{
