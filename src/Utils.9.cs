@@ -532,12 +532,12 @@ namespace Rain
         }
 
         /// <summary>
-        /// Seconds since 1970-01-01, counted from the server time. The epoch is an unspecified-kind
-        /// DateTime, so no zone conversion happens before the subtraction.
+        /// Seconds since 1970-01-01, counted from the server time. The server time is converted
+        /// to UTC before it is measured against the epoch.
         /// </summary>
         public static string GetServerTimeStamp()
         {
-            DateTime dt = GetServerDateTime();
+            DateTime dt = GetServerDateTime().ToUniversalTime();
             long timeStamp = (long)(dt - new DateTime(1970, 1, 1, 0, 0, 0)).TotalSeconds;
             return timeStamp.ToString();
         }
@@ -789,13 +789,13 @@ namespace Rain
         }
 
         /// <summary>
-        /// Joins every item except the last one, each followed by s. For example, ["a","b","c"]
-        /// with ',' gives "a,b,". An empty list gives an empty builder.
+        /// Joins every item, each followed by s. For example, ["a","b","c"]
+        /// with ',' gives "a,b,c,". An empty list gives an empty builder.
         /// </summary>
         public static StringBuilder ToString(List<string> list, char s)
         {
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < list.Count - 1; ++i)
+            for (int i = 0; i < list.Count; ++i)
             {
                 sb.Append(list[i]);
                 sb.Append(s);
