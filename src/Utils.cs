@@ -344,7 +344,10 @@ namespace Rain
                             string relationshipnId = (sss as P.SlideId).RelationshipId;
                             DocumentFormat.OpenXml.Packaging.SlidePart slidePart = (DocumentFormat.OpenXml.Packaging.SlidePart)presentationPart.GetPartById(relationshipnId);
                             var imagePartId = slidePart.AddImagePart(ImagePartType.Png);
-                            imagePartId.FeedData(System.IO.File.Open(@"H:\myImage.png", System.IO.FileMode.Open));
+                            using (var imageStream = System.IO.File.Open(@"H:\myImage.png", System.IO.FileMode.Open))
+                            {
+                                imagePartId.FeedData(imageStream);
+                            }
                         }
                     }
                     presentationPart.Presentation.Save();
