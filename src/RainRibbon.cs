@@ -285,7 +285,7 @@ namespace Rain
                             {
                                 webClient.Proxy = new System.Net.WebProxy();
                             }
-                            using (System.IO.MemoryStream ms = new System.IO.MemoryStream(webClient.DownloadData(user.Avatar)))
+                            System.IO.MemoryStream ms = new System.IO.MemoryStream(webClient.DownloadData(user.Avatar));
                             {
                                 // The image is applied on the add-in's dispatcher, not on this
                                 // worker thread.
