@@ -36,11 +36,7 @@ namespace Rain
                 int macthCount = 0;
                 int unmatchCount = 0;
                 ImportLogItem importLogItem = null;
-                // ShowImportResult2 starts this thread before ImportBtn_Click assigns ImportRF and
-                // shows it; the short pause gives that dialog a chance to exist before the first
-                // progress call. Every later ImportRF read is null-checked, because the form may
-                // still be missing.
-                Thread.Sleep(100);
+                // ShowImportResult2 starts this thread once ImportBtn_Click has shown ImportRF.
                 try
                 {
                     if (importFile)
@@ -767,10 +763,10 @@ namespace Rain
                 }
                 newPres.Slides[1].Select();
             }
-            // The import thread must start before the modal result form is shown, since ShowDialog
-            // blocks here until that form closes.
-            ShowImportResult2(cfr.Data, cfr.ImportFile);
+            // The import thread starts once the modal result form is shown, so its progress and
+            // completion reach that form.
             ImportRF = new ImportResForm();
+            ImportRF.Shown += delegate { ShowImportResult2(cfr.Data, cfr.ImportFile); };
             Globals.ThisAddIn.HasForm = true;
             ImportRF.ShowDialog();
             Globals.ThisAddIn.HasForm = false;

@@ -2168,10 +2168,10 @@ namespace Rain
                 }
                 newPres.Slides[1].Select();
             }
-            // The worker starts before the result dialog is created. It reports progress and
-            // completion through ImportRF, checking it for null each time.
-            ShowImportResult2(cForm.Data, cForm.ImportFile);
+            // The worker starts once the result dialog is shown, so its progress and completion
+            // reach this dialog.
             ImportRF = new Rain.ProblemImport.ImportResForm();
+            ImportRF.Shown += delegate { ShowImportResult2(cForm.Data, cForm.ImportFile); };
             Rain.Globals.ThisAddIn.HasForm = true;
             ImportRF.ShowDialog();
             Rain.Globals.ThisAddIn.HasForm = false;
