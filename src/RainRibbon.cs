@@ -1115,9 +1115,15 @@ namespace Rain
 
                     readonly_ = (object)true;
 
+            Microsoft.Office.Interop.Word.Document doc_0 = null;
+            Microsoft.Office.Interop.Word.Document doc = null;
+            string Text = "";
+            bool readFailed = false;
+            try
+            {
             // The source is opened read-only. All edits below happen in a new document that holds
             // a pasted copy.
-            Microsoft.Office.Interop.Word.Document doc_0 = app.Documents.Open(ref unknown, ref missing, ref readonly_, ref missing,
+            doc_0 = app.Documents.Open(ref unknown, ref missing, ref readonly_, ref missing,
 
                 ref missing, ref missing, ref missing, ref missing, ref missing,
 
@@ -1128,7 +1134,7 @@ namespace Rain
 
             doc_0.ActiveWindow.Selection.Copy();
 
-            Microsoft.Office.Interop.Word.Document doc = app.Documents.Add(ref missing, ref missing, ref missing, ref missing);
+            doc = app.Documents.Add(ref missing, ref missing, ref missing, ref missing);
 
             doc.SpellingChecked = false;
 
@@ -1208,7 +1214,11 @@ namespace Rain
 
             //处理公式
 
-            foreach (Microsoft.Office.Interop.Word.OMath math in range.OMaths)
+            // Formulas and pictures are listed first, because each one is deleted from the range
+            // while the loop runs.
+            List<Microsoft.Office.Interop.Word.OMath> maths = new List<Microsoft.Office.Interop.Word.OMath>();
+            foreach (Microsoft.Office.Interop.Word.OMath math in range.OMaths) maths.Add(math);
+            foreach (Microsoft.Office.Interop.Word.OMath math in maths)
 
             {
 
@@ -1264,7 +1274,9 @@ namespace Rain
 
             //处理图片
 
-            foreach (Microsoft.Office.Interop.Word.InlineShape shape in range.InlineShapes)
+            List<Microsoft.Office.Interop.Word.InlineShape> shapes = new List<Microsoft.Office.Interop.Word.InlineShape>();
+            foreach (Microsoft.Office.Interop.Word.InlineShape shape in range.InlineShapes) shapes.Add(shape);
+            foreach (Microsoft.Office.Interop.Word.InlineShape shape in shapes)
 
             {
                 Rain.Globals.ThisAddIn.Dispatcher.Invoke(new System.Windows.Forms.MethodInvoker(() =>
@@ -1324,8 +1336,6 @@ namespace Rain
 
             }
 
-            string Text = "";
-            bool readFailed = false;
             // The final text is read after all replacements, so the markers are part of the text
             // handed to TexttoProblems.
             Rain.Globals.ThisAddIn.Dispatcher.Invoke(new System.Windows.Forms.MethodInvoker(() =>
@@ -1341,15 +1351,21 @@ namespace Rain
                 }
 
             }));
-            ((Microsoft.Office.Interop.Word._Document)doc_0).Close(ref missing, ref missing, ref missing);
+            }
+            finally
+            {
+            if (doc_0 != null)
+                ((Microsoft.Office.Interop.Word._Document)doc_0).Close(ref missing, ref missing, ref missing);
 
             // The source closes with default options. The working copy is discarded unsaved, then
-            // Word quits.
+            // Word quits, also when a Word call above threw.
             object saveOption = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
 
-            ((Microsoft.Office.Interop.Word._Document)doc).Close(ref saveOption, ref missing, ref missing);
+            if (doc != null)
+                ((Microsoft.Office.Interop.Word._Document)doc).Close(ref saveOption, ref missing, ref missing);
 
             ((Microsoft.Office.Interop.Word._Application)app).Quit(ref missing, ref missing, ref missing);
+            }
 
             msg.AddRange(exMsg);
 
@@ -1361,6 +1377,16 @@ namespace Rain
                     System.Windows.Forms.MessageBoxManager.Show(Rain.Properties.Resources.String_RAINPROBLEM_IMPORT_DOC_ERRORMSG_READINGFROMDOCFAILED, Rain.Properties.Resources.String_GENERAL_PROMPT);
                 else
                     System.Windows.Forms.MessageBoxManager.Show(Rain.Properties.Resources.String_RAINPROBLEM_IMPORT_DOC_ERRORMSG_DOCISEMPTY, Rain.Properties.Resources.String_GENERAL_PROMPT);
+                Rain.Globals.ThisAddIn.Dispatcher.Invoke(new System.Windows.Forms.MethodInvoker(() =>
+                {
+                    try
+                    {
+                        clipboardSlide.Delete();
+                    }
+                    catch { }
+                }));
+                msg.Add(Rain.Properties.Resources.String_RAINPROBLEM_IMPORT_DOC_ERRORMSG_READINGFROMDOCFAILED);
+                if (ImportRF != null && ImportRF.Completed != null) ImportRF.Completed(msg, false);
                 return;
             }
 
