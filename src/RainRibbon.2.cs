@@ -184,7 +184,7 @@ namespace Rain
             // then shows the default icon.
             try
             {
-                using (MemoryStream ms = new MemoryStream(e.Result))
+                MemoryStream ms = new MemoryStream(e.Result);
                 {
                     RefreshUserInfo(System.Drawing.Image.FromStream(ms));
                 }
