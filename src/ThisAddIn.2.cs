@@ -399,11 +399,10 @@ namespace Rain
                         //另一个用户登录解除本机登录状态情况下会弹框无法关闭
                         try
                         {
-                            // Parse errors are shown only when no error is pending, or when the
-                            // same slide fails again more than 5000 ms after the last message.
-                            // Errors on other slides in between are not shown. A successful parse
-                            // clears problemSession.
-                            if (problemSession == null || (problemSession.Problem.ProblemSlide == slide && (DateTime.Now - problemSession.TimeStamp).TotalMilliseconds > 5000))
+                            // Parse errors are shown at once, except a repeat for the same slide
+                            // within 5000 ms of the last message. A successful parse clears
+                            // problemSession.
+                            if (problemSession == null || problemSession.Problem.ProblemSlide != slide || (DateTime.Now - problemSession.TimeStamp).TotalMilliseconds > 5000)
                                 System.Windows.Forms.MessageBox.Show(pe.Message, Rain.Conf.Config.PRODUCT_NAME, 
                                     System.Windows.Forms.MessageBoxButtons.OK, 
                                     System.Windows.Forms.MessageBoxIcon.Stop);

@@ -864,7 +864,7 @@ namespace Rain
                         // only alert once for the same problem
                         try
                         {
-                            if ((problemSession == null) || ((problemSession.Problem.ProblemSlide == slide) && (DateTime.Now - problemSession.TimeStamp).TotalMilliseconds > 5000))
+                            if ((problemSession == null) || (problemSession.Problem.ProblemSlide != slide) || (DateTime.Now - problemSession.TimeStamp).TotalMilliseconds > 5000)
                             {
                                 // check current is selecting. and clear it.
                                 ClearMouseSelect();
