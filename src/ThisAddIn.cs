@@ -1747,6 +1747,7 @@ namespace Rain
 
                     EndPresentation();
 
+                    if (ActivePres != null)
                     foreach (Rain.Lesson.Slide slide in ActivePres.Slides)
                     {
                         if (slide.Problem != null)
