@@ -349,7 +349,7 @@ namespace Rain
                 {
                     // A 401 means the token was refused, so a fresh one is forced before the
                     // retry. Other failures retry with the same token.
-                    if (!string.IsNullOrEmpty(ret.Exception.Message) && ret.Exception.Message.Contains("401"))
+                    if (ret.Exception != null && !string.IsNullOrEmpty(ret.Exception.Message) && ret.Exception.Message.Contains("401"))
                     {
                         try
                         {
