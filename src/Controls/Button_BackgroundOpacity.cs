@@ -123,7 +123,10 @@ namespace Rain.Controls
                 rect.Y = (rect.Height - size.Height) / 2;
                 rect.Height = size.Height;
 
-                e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), rect);
+                using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                {
+                    e.Graphics.DrawString(this.Text, this.Font, brush, rect);
+                }
             }
         }
 

@@ -195,8 +195,10 @@ namespace Rain.Controls
         /// <param name="drawColor"></param>
         protected static void PaintBackground(Graphics g, RectangleF rect, Color drawColor)
         {
-            SolidBrush brush = new SolidBrush(drawColor);
-            g.FillRectangle(brush, rect);
+            using (SolidBrush brush = new SolidBrush(drawColor))
+            {
+                g.FillRectangle(brush, rect);
+            }
         }
 
         private System.ComponentModel.IContainer components;
