@@ -440,7 +440,7 @@ namespace Rain
                     {
                         posts[i].HasPic = Utils.ContainsPicExtension(posts[i].Pic);
                         PostList.Insert(0, posts[i]);
-                        bCache = !GetCache(0);
+                        bCache |= !GetCache(0);
                     }
                 }
             }
