@@ -145,10 +145,10 @@ namespace Rain.Lesson
 
                 // The post can wait up to 100000 ms, so it runs off the UI thread; background so
                 // it cannot keep the process alive on exit.
+                string className = classNameTb.Text;
                 Thread _th = new Thread(() =>
                 {
-                    // Text box is read from the worker thread here, before any Invoke.
-                    var param = new { Id = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth, apiver = "1.2", locale = ResourcesManager.CurrentUsedCultureName, nocid = course.ID, classroomName = classNameTb.Text };
+                    var param = new { Id = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth, apiver = "1.2", locale = ResourcesManager.CurrentUsedCultureName, nocid = course.ID, classroomName = className };
                     CallRet postRet =null;
                     postRet = Utils.PostJSON("/api/new_classroom", param, 100000, 0, 0);
 

@@ -263,9 +263,10 @@ namespace Rain.Lesson
 
         private void AddClassroomOnly()
         {
+            string className = classNameTb.Text;
             Thread thread = new Thread(new ThreadStart(() =>
             {
-                var post = new { Id = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth, apiver = "1.2", locale = ResourcesManager.CurrentUsedCultureName, nocid = course.ID, classroomName = classNameTb.Text };
+                var post = new { Id = Globals.ThisAddIn.ActiveUser.UserID, Auth = Globals.ThisAddIn.ActiveUser.Auth, apiver = "1.2", locale = ResourcesManager.CurrentUsedCultureName, nocid = course.ID, classroomName = className };
                 CallRet postRet = null;
                 // The same endpoint as for a new course; nocid names the existing course instead
                 // of sending a course name.
