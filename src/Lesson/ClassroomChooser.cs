@@ -138,7 +138,7 @@ namespace Rain.Lesson {
 			if(_mouseDown) {
 				Point newPos = Control.MousePosition;
 				if(newPos != _mouseLocation_Screen) {
-					this.SetDesktopLocation(this.Location.X + (newPos.X - _mouseLocation_Screen.X), this.Location.Y + (newPos.Y - _mouseLocation_Screen.Y));
+					this.Location = new Point(this.Location.X + (newPos.X - _mouseLocation_Screen.X), this.Location.Y + (newPos.Y - _mouseLocation_Screen.Y));
 					_mouseLocation_Screen = newPos;
 				}
 			}
