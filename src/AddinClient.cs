@@ -2091,7 +2091,7 @@ namespace Rain
                         {
                             if ((int)jcmd["messageid"] == messageSendIndex)
                             { //if current message
-                                MessageStatus.ChangeStatus(messageOutList[messageSendIndex], 1, null);
+                                MessageStatus.ChangeStatus(messageOutList[messageSendIndex - 1], 1, null);
                             }
                             break;
                         }
