@@ -243,7 +243,7 @@ namespace Rain.Problem
                             {
                                 // A number that does not match the running count marks the shape
                                 // for renumbering. A non-numeric number throws, and the catch
-                                // skips that blank.
+                                // puts that text back unchanged.
                                 if (Convert.ToInt32(numRes[0]) != num)
                                 {
                                     flag = true;
@@ -276,7 +276,10 @@ namespace Rain.Problem
                                 // blank in front of the remaining text.
                                 res[j] = "#" + s1;
                             }
-                            catch { }
+                            catch
+                            {
+                                res[j] = Resources.String_RAINPROBLEM_BLANK_LEFT + keyWord + res[j];
+                            }
                         }
                         else
                         {
