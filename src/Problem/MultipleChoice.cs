@@ -441,6 +441,8 @@ namespace Rain.Problem
                                 // Spliter + "_" and pastes the formula text over it, so the
                                 // placeholder text is replaced in place.
                                 TextRange relink = shape.TextFrame.TextRange.Find(Utils.Spliter + math[i] + Utils.Spliter + "_", 0, MsoTriState.msoFalse, MsoTriState.msoFalse);
+                                if (relink == null)
+                                    break;
                                 relink.Paste();
                                 //删除选项中多余的换行符，不然OMath会因为换行符位于其下而位于选项下面
                                 relink.Find("\r", 0, MsoTriState.msoFalse, MsoTriState.msoFalse).Delete();
