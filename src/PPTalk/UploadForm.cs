@@ -488,7 +488,8 @@ namespace Rain.PPTalk
                                 if (pptShape.Height == 0 || pptShape.Width == 0)
                                 {
                                     if (
-                                            pptShape.TextFrame.HasText == Office.MsoTriState.msoFalse &&
+                                            (pptShape.HasTextFrame == Office.MsoTriState.msoFalse ||
+                                            pptShape.TextFrame.HasText == Office.MsoTriState.msoFalse) &&
                                             pptShape.Fill.Visible == Office.MsoTriState.msoFalse &&
                                             pptShape.Line.Visible == Office.MsoTriState.msoFalse
                                         )
