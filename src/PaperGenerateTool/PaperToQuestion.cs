@@ -138,7 +138,7 @@ namespace Rain.PaperGenerateTool
         // 匹配形如 #Img:4# 的魔术字段
         public string[] REGEX_TO_IMG_MAGIC_WORD = new string[]
         {
-            "#Img:\\d#"
+            "#Img:\\d+#"
         };
         // 匹配能够判断 Ｔｒｕｅ/Ｆａｌｓｅ、正确/错误的标识符
         private string[] REGEX_JUDGEMENT_CORRECT_WRONG = new string[]
@@ -1868,8 +1868,7 @@ namespace Rain.PaperGenerateTool
         }
 
         /// <summary>
-        /// Removes "#Img:N#" tags (single digit) so image placeholders do not affect line
-        /// classification.
+        /// Removes "#Img:N#" tags so image placeholders do not affect line classification.
         /// </summary>
         public string PurifyTagStr(string s)
         {
