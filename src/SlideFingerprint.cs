@@ -229,6 +229,20 @@ namespace Rain
         }
 
         /// <summary>
+        /// On an empty queue the worker clears s_uploadSlideThread under the queue's lock, so a
+        /// slide queued after that starts a new worker.
+        /// </summary>
+        private static bool HasQueuedSlide()
+        {
+            lock (slideList)
+            {
+                if (slideList.Count > 0) return true;
+                if (s_uploadSlideThread == Thread.CurrentThread) s_uploadSlideThread = null;
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Aborting the thread can interrupt an upload partway through. The queue is cleared so
         /// that the next InitExCoverOne starts from a clean state.
         /// </summary>
@@ -307,7 +321,7 @@ namespace Rain
 
                 // Spins without sleeping while another thread holds _locker_ProcessingOne. The
                 // lock serialises exports and uploads with other processing.
-                while (slideList.Count > 0)
+                while (HasQueuedSlide())
                 {
                     //互斥执行
                     if (Monitor.TryEnter(UploadHelper._locker_ProcessingOne))
