@@ -144,6 +144,22 @@ namespace Rain.Tests
             Assert.Equal(MsoAutoShapeType.msoShapeOval, problem.Bullets[0].Shape.AutoShapeType);
         }
 
+        [Fact]
+        public void PollOptionsPaneOfASingleBulletStopsAtTheSpinnerMinimum()
+        {
+            Slide slide = ProblemSlide("Polling", "", "A");
+            var problem = new Polling(slide, false);
+            string msg = null;
+            problem.AdjustBullets(false, Bullets(slide), ref msg);
+            problem.SetAnswerTip(2);
+            var pane = new PollingOptions();
+            pane.Problem = problem;
+
+            var spin = Control<System.Windows.Forms.NumericUpDown>(pane, "opNumericUpDown");
+            spin.Value = 3;
+            Assert.Equal(2, spin.Value);
+        }
+
         // The generator settings that the ribbon's Text2Question passes.
         private static System.Collections.Generic.List<Question> Generate(string text)
         {
@@ -168,6 +184,27 @@ namespace Rain.Tests
             Assert.Equal(new[] { "Txt", "Img:0" }, TagSpliter.SplitText2MagWPair(q.Title).Select(p => p.Key + (p.Key == "Img" ? ":" + p.Value : "")));
             Assert.Equal("A", q.Answer);
             Assert.Equal(new[] { "猫", "狗\n#Table:0#" }, q.Options.Select(o => o.content.Trim()));
+        }
+
+        [Fact]
+        public void WordHtmlWithCommentNodesKeepsItsQuestionAndTheTableCellSize()
+        {
+            HtmlParseResult res = new HtmlParserTool().parseWordHtmlStrToResult(
+                "<html><body><!--StartFragment--><p class=MsoListParagraph><!--[if !supportLists]--><span>1.</span><!--[endif]--> 二加二等于几？（B）</p>" +
+                "\r\n<p class=MsoNormal><span>A. 3 B. 4</span></p>\r\n" +
+                "<table><tr><td width=50 height=20><!--x--><p>甲</p></td></tr><![if !supportMisalignedColumns]><tr height=0><td></td></tr><![endif]></table></body></html>");
+
+            Assert.Equal("甲", res.TableRectData[0][0][0].content.Trim());
+            Assert.Equal("50", res.TableRectData[0][0][0].width);
+            Assert.Equal("20", res.TableRectData[0][0][0].height);
+            Assert.Equal("B", Generate(res.TextContent).Single().Answer);
+        }
+
+        [Fact]
+        public void TitleTextThatStartsLikeAnImageOrTableTokenStaysText()
+        {
+            Assert.Equal(new[] { "Txt:Table salt is a compound", "Img:0" },
+                TagSpliter.SplitText2MagWPair("Table salt is a compound#Img:0#").Select(p => p.Key + ":" + p.Value));
         }
 
         [Fact]
