@@ -205,7 +205,10 @@ namespace Rain
         /// </summary>
         public static void InitExCoverOne(EventHandler uploadCompleted, Slide slide)
         {
-            slideList.Add(slide);
+            lock (slideList)
+            {
+                slideList.Add(slide);
+            }
 
             if (UploadCompleted == null && uploadCompleted != null)
             {
@@ -226,6 +229,20 @@ namespace Rain
         }
 
         /// <summary>
+        /// On an empty queue the worker clears s_uploadSlideThread under the queue's lock, so a
+        /// slide queued after that starts a new worker.
+        /// </summary>
+        private static bool HasQueuedSlide()
+        {
+            lock (slideList)
+            {
+                if (slideList.Count > 0) return true;
+                if (s_uploadSlideThread == Thread.CurrentThread) s_uploadSlideThread = null;
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Aborting the thread can interrupt an upload partway through. The queue is cleared so
         /// that the next InitExCoverOne starts from a clean state.
         /// </summary>
@@ -240,7 +257,10 @@ namespace Rain
             }
             catch
             { }
-            slideList.Clear();
+            lock (slideList)
+            {
+                slideList.Clear();
+            }
         }
 
         /// <summary>
@@ -301,7 +321,7 @@ namespace Rain
 
                 // Spins without sleeping while another thread holds _locker_ProcessingOne. The
                 // lock serialises exports and uploads with other processing.
-                while (slideList.Count > 0)
+                while (HasQueuedSlide())
                 {
                     //互斥执行
                     if (Monitor.TryEnter(UploadHelper._locker_ProcessingOne))
@@ -310,7 +330,15 @@ namespace Rain
                         {
                             bool? errFlag = null;
                             //处理slide.Cover
-                            var slide = slideList[0];
+                            Slide slide;
+                            lock (slideList)
+                            {
+                                if (slideList.Count == 0)
+                                {
+                                    break;
+                                }
+                                slide = slideList[0];
+                            }
 
                             errFlag = null;
                             if (!string.IsNullOrEmpty(slide.Cover))
@@ -525,7 +553,13 @@ namespace Rain
 
                             }
 
-                            slideList.RemoveAt(0);
+                            lock (slideList)
+                            {
+                                if (slideList.Count > 0 && ReferenceEquals(slideList[0], slide))
+                                {
+                                    slideList.RemoveAt(0);
+                                }
+                            }
 
                             // The event is raised if any image has been uploaded since the thread
                             // started, not only for this slide. uploaded is never reset, so every

@@ -115,7 +115,7 @@ namespace Rain.Controls
             if (!string.IsNullOrEmpty(this.Text))
             {
                 SizeF size = e.Graphics.MeasureString(this.Text, this.Font);
-                RectangleF rect = e.ClipRectangle;
+                RectangleF rect = this.ClientRectangle;
 
                 rect.X = (rect.Width - size.Width) / 2;
                 rect.Width = size.Width;
@@ -123,7 +123,10 @@ namespace Rain.Controls
                 rect.Y = (rect.Height - size.Height) / 2;
                 rect.Height = size.Height;
 
-                e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), rect);
+                using (SolidBrush brush = new SolidBrush(this.ForeColor))
+                {
+                    e.Graphics.DrawString(this.Text, this.Font, brush, rect);
+                }
             }
         }
 

@@ -488,7 +488,8 @@ namespace Rain.PPTalk
                                 if (pptShape.Height == 0 || pptShape.Width == 0)
                                 {
                                     if (
-                                            pptShape.TextFrame.HasText == Office.MsoTriState.msoFalse &&
+                                            (pptShape.HasTextFrame == Office.MsoTriState.msoFalse ||
+                                            pptShape.TextFrame.HasText == Office.MsoTriState.msoFalse) &&
                                             pptShape.Fill.Visible == Office.MsoTriState.msoFalse &&
                                             pptShape.Line.Visible == Office.MsoTriState.msoFalse
                                         )
@@ -1514,6 +1515,7 @@ namespace Rain.PPTalk
             this.backgroundTable.Clear();
             this.hiddenSlides.Clear();
             this.exportIndex = this.uploadIndex = 0;
+            this.uploadSucCount = this.uploadErrCount = 0;
             this.tdir = Utils.GetTemporaryDirectory();
 
             this.cardsWorker.RunWorkerAsync();

@@ -243,7 +243,7 @@ namespace Rain.Problem
                             {
                                 // A number that does not match the running count marks the shape
                                 // for renumbering. A non-numeric number throws, and the catch
-                                // skips that blank.
+                                // puts that text back unchanged.
                                 if (Convert.ToInt32(numRes[0]) != num)
                                 {
                                     flag = true;
@@ -276,7 +276,10 @@ namespace Rain.Problem
                                 // blank in front of the remaining text.
                                 res[j] = "#" + s1;
                             }
-                            catch { }
+                            catch
+                            {
+                                res[j] = Resources.String_RAINPROBLEM_BLANK_LEFT + keyWord + res[j];
+                            }
                         }
                         else
                         {
@@ -338,7 +341,7 @@ namespace Rain.Problem
                                 // Until the first mismatch, the saved BlankInfo objects are reused
                                 // as they are. From the first mismatch on, copies are made and
                                 // given the new sequential number. A number not found in origin
-                                // adds no BlankInfo and does not advance num.
+                                // gets a new BlankInfo with one empty answer.
                                 if (info != null && !flag)
                                 {
                                     BlankDic[shape.Id].Add(info);
@@ -348,6 +351,14 @@ namespace Rain.Problem
                                 {
                                     BlankInfo inf = new BlankInfo(info);
                                     inf.Num = num;
+                                    BlankDic[shape.Id].Add(inf);
+                                    num++;
+                                }
+                                else
+                                {
+                                    BlankInfo inf = new BlankInfo();
+                                    inf.Num = num;
+                                    inf.Answers.Add("");
                                     BlankDic[shape.Id].Add(inf);
                                     num++;
                                 }
@@ -362,7 +373,10 @@ namespace Rain.Problem
                                 }
                                 res[i] = "#" + s;
                             }
-                            catch { }
+                            catch
+                            {
+                                res[i] = Resources.String_RAINPROBLEM_BLANK_LEFT + keyWord + res[i];
+                            }
                         }
                         else
                         {
