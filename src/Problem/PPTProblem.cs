@@ -1091,7 +1091,7 @@ namespace Rain.Problem
                         TypeGroupShape = tshapes.Group();
                     }
                     finally { Globals.ThisAddIn.SkipProcessingSelection = false; }
-                    #region 解决B#264138
+                    #region Re-fetch the group from the slide by its id
                     // The group is fetched again from the slide collection by its id, so later
                     // calls act on the slide's own shape object.
                     try
