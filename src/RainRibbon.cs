@@ -648,16 +648,16 @@ namespace Rain
                     System.Windows.Forms.MessageBoxManager.Show(Rain.Properties.Resources.String_LESSON_ERRORMSG_PRESENTATIONISEMPTY, Rain.Properties.Resources.String_GENERAL_ERROR, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     return ;
                 }
-                Lesson.ClassroomChooser classcc = new Rain.Lesson.ClassroomChooser();
+                Lesson.ClassroomChooser classroomChooser = new Rain.Lesson.ClassroomChooser();
                 Rain.Globals.ThisAddIn.HasForm = true;
-                if (classcc.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (classroomChooser.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // The lesson is set before SwitchLessonBtn, because the buttons are derived
                     // from ActiveLesson.
-                    Rain.Globals.ThisAddIn.ActiveLesson = classcc.ActivingLesson;
+                    Rain.Globals.ThisAddIn.ActiveLesson = classroomChooser.ActivingLesson;
                     Rain.Globals.Ribbons.RainRibbon.SwitchLessonBtn();
                     Rain.Globals.ThisAddIn.WakeLesson();
-                    if (classcc.ShowSlidesChecked) Rain.Globals.ThisAddIn.ShowPresentation();
+                    if (classroomChooser.ShowSlidesChecked) Rain.Globals.ThisAddIn.ShowPresentation();
                     Rain.Logs.BehaviorLogManager.Log(logid, 201, null, DateTime.UtcNow, true);
                 }
                 else

@@ -17,9 +17,9 @@ namespace Rain
     {
         public static void Test()
         {
-            var pptpützeiichen = Globals.ThisAddIn.Application.ActivePresentation;
+            var activePresentation = Globals.ThisAddIn.Application.ActivePresentation;
 
-            pptpützeiichen.PublishSlides("H:\\aaa\\ppt", false, false);
+            activePresentation.PublishSlides("H:\\aaa\\ppt", false, false);
         }
 
         /// <summary>

@@ -295,7 +295,7 @@ namespace Rain
 
         public static void Word2(string filePath)
         {
-            System.IO.MemoryStream mstream = new System.IO.MemoryStream();
+            System.IO.MemoryStream imageCopy = new System.IO.MemoryStream();
             byte[] byteArray = System.IO.File.ReadAllBytes(filePath);
             using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream())
             {
@@ -303,16 +303,16 @@ namespace Rain
                 using (WordprocessingDocument wordDoc = WordprocessingDocument.Open(memoryStream, true))
                 {
                     var body = wordDoc.MainDocumentPart.Document.InnerXml;
-                    foreach (Paragraph pphraph in wordDoc.MainDocumentPart.Document.Body.Elements<Paragraph>())
+                    foreach (Paragraph paragraph in wordDoc.MainDocumentPart.Document.Body.Elements<Paragraph>())
                     {
-                        var temp = pphraph.InnerText;
+                        var temp = paragraph.InnerText;
                     }
 
                     foreach (var img in wordDoc.MainDocumentPart.ImageParts)
                     {
-                        var icp1 = img.GetStream();
-                        icp1.CopyTo(mstream);
-                        System.Drawing.Image.FromStream(icp1).Save($"{"H:\\myImage.png"}", System.Drawing.Imaging.ImageFormat.Png);
+                        var imagePartStream = img.GetStream();
+                        imagePartStream.CopyTo(imageCopy);
+                        System.Drawing.Image.FromStream(imagePartStream).Save($"{"H:\\myImage.png"}", System.Drawing.Imaging.ImageFormat.Png);
                         break;
                     }
                 }
@@ -340,13 +340,13 @@ namespace Rain
                         var presentation = presentationPart.Presentation;
                         if (presentation.SlideIdList != null && presentation.SlideIdList.ChildElements.Count > 0)
                         {
-                            var sss = presentation.SlideIdList.ChildElements[0];
-                            string relationshipnId = (sss as P.SlideId).RelationshipId;
-                            DocumentFormat.OpenXml.Packaging.SlidePart slidePart = (DocumentFormat.OpenXml.Packaging.SlidePart)presentationPart.GetPartById(relationshipnId);
-                            var imagePartId = slidePart.AddImagePart(ImagePartType.Png);
+                            var firstSlideId = presentation.SlideIdList.ChildElements[0];
+                            string relationshipId = (firstSlideId as P.SlideId).RelationshipId;
+                            DocumentFormat.OpenXml.Packaging.SlidePart slidePart = (DocumentFormat.OpenXml.Packaging.SlidePart)presentationPart.GetPartById(relationshipId);
+                            var imagePart = slidePart.AddImagePart(ImagePartType.Png);
                             using (var imageStream = System.IO.File.Open(@"H:\myImage.png", System.IO.FileMode.Open))
                             {
-                                imagePartId.FeedData(imageStream);
+                                imagePart.FeedData(imageStream);
                             }
                         }
                     }

@@ -538,12 +538,12 @@ namespace Rain.Controls
                         this.NamePanel.BackColor = color1;
                     }
 
-                    bool boo1 = this.IconPanel.Visible;
+                    bool iconVisible = this.IconPanel.Visible;
                     color1 = this.IconPanel.BackColor;
                     resources.ApplyResources(this.IconPanel, "IconPanel", culture);
-                    if (boo1 != this.IconPanel.Visible)
+                    if (iconVisible != this.IconPanel.Visible)
                     {
-                        this.IconPanel.Visible = boo1;
+                        this.IconPanel.Visible = iconVisible;
                     }
                     if (color1 != this.IconPanel.BackColor)
                     {

@@ -31,10 +31,10 @@ namespace Rain.Lesson
             // At 100 and above, the step is the step for num / 10, times ten. For example, 250
             // becomes 25, which gives step 5, so the result is 50; 1000 gives 200. Negative values
             // give 1.
-            int dizhi = num / 10;
+            int tenth = num / 10;
             // 大于100后间隔是规律的
             if (num>=100) {
-                return IntervalRules(dizhi)*10;
+                return IntervalRules(tenth)*10;
             } else if (num >= 50) { return 10; }
             else if (num >= 20) { return 5; }
             else if (num >= 10) { return 2; }

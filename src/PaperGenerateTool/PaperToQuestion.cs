@@ -640,7 +640,7 @@ namespace Rain.PaperGenerateTool
                 count_array[i] = mc.Count;
             }
 
-            int knl = -1;
+            int bestIndex = -1;
             double score = -1;
             for (int i = 0; i < score_array.Length; i++)
             {
@@ -649,15 +649,15 @@ namespace Rain.PaperGenerateTool
                 // spaces score 50 * 3 = 150.
                 if (score_array[i] * count_array[i] > score)
                 {
-                    knl = i;
+                    bestIndex = i;
                     score = score_array[i] * count_array[i];
                 }
                 else if (score_array[i] * count_array[i] == score) // 存在两个值比较
                 {
                     // On an equal product the higher average score wins, so fewer well-placed
-                    // matches beat more badly placed ones. knl is never -1 here, because the first
-                    // entry always beats the starting value of -1 (0 > -1).
-                    knl = score_array[i] > score_array[knl] ? i : knl;
+                    // matches beat more badly placed ones. bestIndex is never -1 here, because the
+                    // first entry always beats the starting value of -1 (0 > -1).
+                    bestIndex = score_array[i] > score_array[bestIndex] ? i : bestIndex;
                 }
             }
             
@@ -682,7 +682,7 @@ namespace Rain.PaperGenerateTool
             string remove_tag = "";
             for (int i = 0; i < options_tag.Count; i++)
             {
-                string use_pattern = REGEX_OPTION_SUCC[knl];
+                string use_pattern = REGEX_OPTION_SUCC[bestIndex];
                 // When no suffix scored, options are taken as a tag followed by any character that
                 // is neither a tag of the same kind nor whitespace. That character is then part of
                 // the match and is added back to the content later.

@@ -248,15 +248,15 @@ namespace Rain.Problem
             visible = Remark_checkBox.Visible;
             // The remark checkbox state is kept as well, because resetting it would fire
             // Remark_CheckedChanged and overwrite Problem.HasRemark.
-            bool visible2 = Remark_checkBox.Checked;
+            bool wasChecked = Remark_checkBox.Checked;
             resources.ApplyResources(Remark_checkBox, "Remark_checkBox", culture);
             if (Remark_checkBox.Visible != visible)
             {
                 Remark_checkBox.Visible = visible;
             }
-            if (Remark_checkBox.Checked != visible2)
+            if (Remark_checkBox.Checked != wasChecked)
             {
-                Remark_checkBox.Checked = visible2;
+                Remark_checkBox.Checked = wasChecked;
             }
             visible = splitContainer_Score.Visible;
             // The collapsed score mode area must survive, because UpdateScoreModeUI and the score

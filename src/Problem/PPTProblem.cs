@@ -1313,8 +1313,8 @@ namespace Rain.Problem
                             {
                                 break;
                             }
-                            List<List<Rain.PaperGenerateTool.CellInfo>> booky = htmlRes.TableRectData[id];
-                            int nRs = booky.Count; int nCs = 0;
+                            List<List<Rain.PaperGenerateTool.CellInfo>> tableCells = htmlRes.TableRectData[id];
+                            int nRs = tableCells.Count; int nCs = 0;
                             List<float> rowHeights = new List<float>();
                             List<float> columnWidths = new List<float>();
 
@@ -1322,7 +1322,7 @@ namespace Rain.Problem
                             #region Deal cells
                             for (int row = 0; row < nRs; ++row)
                             {
-                                List<Rain.PaperGenerateTool.CellInfo> nextRow = booky[row];
+                                List<Rain.PaperGenerateTool.CellInfo> nextRow = tableCells[row];
                                 if (nextRow.Count > nCs)
                                 { nCs = nextRow.Count; }
                                 #region this row
@@ -1376,8 +1376,8 @@ namespace Rain.Problem
                                     tableContentTestText += nextRow[col].content.Trim();
                                     // A missing cell size falls back to 150×30. Each row takes its
                                     // tallest cell and each column its widest cell.
-                                    float curRowH = string.IsNullOrEmpty(booky[row][col].height) ? cellDefaultHeight : Convert.ToSingle(booky[row][col].height);
-                                    float curColW = string.IsNullOrEmpty(booky[row][col].width) ? cellDefaultWidth : Convert.ToSingle(booky[row][col].width);
+                                    float curRowH = string.IsNullOrEmpty(tableCells[row][col].height) ? cellDefaultHeight : Convert.ToSingle(tableCells[row][col].height);
+                                    float curColW = string.IsNullOrEmpty(tableCells[row][col].width) ? cellDefaultWidth : Convert.ToSingle(tableCells[row][col].width);
                                     if (rowHeights.Count <= row)
                                     {
                                         rowHeights.Add(curRowH);
@@ -1612,7 +1612,7 @@ namespace Rain.Problem
 
         public Shape AddTable(Rain.PaperGenerateTool.HtmlParseResult htmlRes, int ID, int nRs, int nCs, float left, float top, List<float> rowH, List<float> colW)
         {
-            List<List<Rain.PaperGenerateTool.CellInfo>> booky = htmlRes.TableRectData[ID];
+            List<List<Rain.PaperGenerateTool.CellInfo>> tableCells = htmlRes.TableRectData[ID];
 
             float height = 0;
             float width = 0;
@@ -1641,9 +1641,9 @@ namespace Rain.Problem
                     tableTable.Columns[col + 1].Width = colW[col];
 
                     Cell tableCell = tableTable.Cell(row + 1, col + 1);
-                    if (row < booky.Count && col < booky[row].Count && !string.IsNullOrEmpty(booky[row][col].content))
+                    if (row < tableCells.Count && col < tableCells[row].Count && !string.IsNullOrEmpty(tableCells[row][col].content))
                     {//如果存在该对象，且不空
-                        string cellContent = booky[row][col].content.Trim();
+                        string cellContent = tableCells[row][col].content.Trim();
                         if (!string.IsNullOrEmpty(cellContent))
                         {
                             List<KeyValuePair<string, string>> stuff

@@ -37,12 +37,12 @@ namespace Rain.Video
         /// </summary>
         static WebVideo()
         {
-            string nn = Rain.Utils.GetAppSettingsValue(VIDEO_REGULAR_EXPRESSIONS);
-            if (!string.IsNullOrEmpty(nn))
+            string expressionsJson = Rain.Utils.GetAppSettingsValue(VIDEO_REGULAR_EXPRESSIONS);
+            if (!string.IsNullOrEmpty(expressionsJson))
             {
                 try
                 {
-                    WEB_VIDEO_PATTERN = Newtonsoft.Json.JsonConvert.DeserializeObject<List<KeyValuePair<string, string>>>(nn);
+                    WEB_VIDEO_PATTERN = Newtonsoft.Json.JsonConvert.DeserializeObject<List<KeyValuePair<string, string>>>(expressionsJson);
                 }
                 catch { }
             }
@@ -89,12 +89,12 @@ namespace Rain.Video
                 }
             }
 
-            string nnn = Rain.Utils.GetAppSettingsValue(VIDEO_REGULAR_SITES);
-            if (!string.IsNullOrEmpty(nnn))
+            string sitesJson = Rain.Utils.GetAppSettingsValue(VIDEO_REGULAR_SITES);
+            if (!string.IsNullOrEmpty(sitesJson))
             {
                 try
                 {
-                    SUPPORTED_SITES_RESOURCES = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(nnn);
+                    SUPPORTED_SITES_RESOURCES = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(sitesJson);
                 }
                 catch { }
             }
@@ -266,10 +266,10 @@ namespace Rain.Video
             List<Microsoft.Office.Interop.PowerPoint.Shape> old_video_shapes = new List<Microsoft.Office.Interop.PowerPoint.Shape>();
             // Collected before the new shape is added so it is not compared with itself.
             PPTTagUtils.GetVedioShapes(slide.Shapes, ref old_video_shapes);
-            var wvds = Utils.AddFakeVideoShape(slide, Rain.Properties.Resources.String_VIDEO_WEB_RECTANGLE_TITLE, string.Format(Rain.Properties.Resources.String_VIDEO_WEB_RECTANGLE_TEXTFORMAT, this.URL), Rain.Properties.Resources.String_VIDEO_GENERAL_RECTANGLE_TIPS);
-            if (wvds != null)
+            var videoShape = Utils.AddFakeVideoShape(slide, Rain.Properties.Resources.String_VIDEO_WEB_RECTANGLE_TITLE, string.Format(Rain.Properties.Resources.String_VIDEO_WEB_RECTANGLE_TEXTFORMAT, this.URL), Rain.Properties.Resources.String_VIDEO_GENERAL_RECTANGLE_TIPS);
+            if (videoShape != null)
             {
-                PPTTagUtils.SetShapeTag(wvds, PPTTagUtils.WEB_VIDEO_TAG, this.RainID, false);
+                PPTTagUtils.SetShapeTag(videoShape, PPTTagUtils.WEB_VIDEO_TAG, this.RainID, false);
             }
             if (old_video_shapes.Count > 0)
             {
@@ -279,7 +279,7 @@ namespace Rain.Video
                     {
                         // Strict comparisons, so shapes that only touch at an edge do not count as
                         // overlapping.
-                        if (ovs.Left < wvds.Left + wvds.Width && ovs.Left + ovs.Width > wvds.Left && ovs.Top < wvds.Top + wvds.Height && ovs.Top + ovs.Height > wvds.Top)
+                        if (ovs.Left < videoShape.Left + videoShape.Width && ovs.Left + ovs.Width > videoShape.Left && ovs.Top < videoShape.Top + videoShape.Height && ovs.Top + ovs.Height > videoShape.Top)
                         {
                             intersectant = true;
                             break;
