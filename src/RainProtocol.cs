@@ -7,8 +7,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using MicrosoftOffice = Microsoft.Office.Core;
 using WindowsForms = System.Windows.Forms;
-using WPOWPP = Microsoft.Office.Interop.PowerPoint;
-using WPOWord = Microsoft.Office.Interop.Word;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+using Word = Microsoft.Office.Interop.Word;
 
 using System.IO;
 namespace Rain

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Threading;
 using Newtonsoft.Json;
 using Rain;
-using TMPres = Microsoft.Office.Interop.PowerPoint;
 using System.Windows.Media;
 using Microsoft.Office.Core;
 using Rain.PieControls;
@@ -2930,7 +2929,7 @@ namespace Rain
                 case "endshow":
                     try
                     {
-                        (Globals.ThisAddIn.ActivePres.OPres.SlideShowWindow.View as TMPres.SlideShowView).Exit();
+                        Globals.ThisAddIn.ActivePres.OPres.SlideShowWindow.View.Exit();
                     }
                     catch
                     {

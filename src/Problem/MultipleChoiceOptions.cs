@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using Utility = Microsoft.Office.Core;
+using Office = Microsoft.Office.Core;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace Rain.Problem
@@ -1363,7 +1363,7 @@ namespace Rain.Problem
         {
             try
             {
-                if (shape.Type == Utility.MsoShapeType.msoGroup)
+                if (shape.Type == Office.MsoShapeType.msoGroup)
                 {
                     foreach (PowerPoint.Shape shp in shape.GroupItems)
                     {
@@ -1379,7 +1379,7 @@ namespace Rain.Problem
                         {
                             if (tag == "ProblemTypeMarker")
                             {
-                                if (shape.HasTextFrame == Utility.MsoTriState.msoTrue)
+                                if (shape.HasTextFrame == Office.MsoTriState.msoTrue)
                                 {
                                     if (shape.Name == "TypeText")		// 已有题型标识框，则修改为新的题型
                                     {
