@@ -160,7 +160,7 @@ namespace Rain
             }
             //能被GRID_NUM整除
             bool isDev = max % GRID_NUM == 0;
-            int intPow = (int)(max / GRID_NUM);
+            int intPow = max / GRID_NUM;
 
             int t = 1;
             int b = 1; ;

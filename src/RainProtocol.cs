@@ -1187,7 +1187,7 @@ namespace Rain
                                 if (!Globals.ThisAddIn.Participations.SignedIn(uid))
                                 {
                                     StudentInfo s = new StudentInfo(uid, (string)jo["sid"], (string)jo["name"],
-                                        (string)jo["nickname"], (string)jo["avatar"], (int)lessonId, (int)jo["order"], dt);
+                                        (string)jo["nickname"], (string)jo["avatar"], lessonId, (int)jo["order"], dt);
                                     Globals.ThisAddIn.Participations.Add(s);
                                 }
                                 if (jo["msgid"] != null)

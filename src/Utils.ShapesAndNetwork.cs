@@ -566,7 +566,7 @@ namespace Rain
         public static System.Drawing.Image GenerateIconImage(System.Drawing.Image image, int width, int height)
         {
             System.Drawing.Rectangle destRect = new System.Drawing.Rectangle(0, 0, width, height);
-            Bitmap destImage = new Bitmap((int)width, (int)height);
+            Bitmap destImage = new Bitmap(width, height);
             destImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
             using (Graphics graphics = Graphics.FromImage(destImage))
             {
