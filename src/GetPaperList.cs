@@ -68,9 +68,8 @@ namespace Rain
                         JsonConvert.PopulateObject(Data.ToString(), this);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string ss = ex.Message;
                 }
             }
         }

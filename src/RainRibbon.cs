@@ -500,9 +500,8 @@ namespace Rain
                     Rain.Logs.BehaviorLogManager.Log(logid, 301, null, DateTime.UtcNow, false);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string exmsg = ex.Message;
                 Rain.Logs.BehaviorLogManager.Log(logid, 301, null, DateTime.UtcNow, false);
             }
         }
@@ -625,9 +624,8 @@ namespace Rain
                     Rain.Logs.BehaviorLogManager.Log(logid, 304, null, DateTime.UtcNow, false);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string exmsg = ex.Message;
                 Rain.Logs.BehaviorLogManager.Log(logid, 304, null, DateTime.UtcNow, false);
             }
         }
@@ -1027,11 +1025,10 @@ namespace Rain
                             Rain.Globals.ThisAddIn.ProblemTable[(problem.ProblemSlide as PowerPoint.Slide)] = problem;
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // A failed question is dropped silently and the loop goes on. The counts
                         // then include only what was built.
-                        string exmsg = ex.Message;
                     }
                 }));
             }
@@ -1094,9 +1091,8 @@ namespace Rain
                             Rain.Globals.ThisAddIn.ProblemTable[(problem.ProblemSlide as PowerPoint.Slide)] = problem;
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        string exmsg = ex.Message;
                     }
                 }));
             }
@@ -1868,9 +1864,8 @@ namespace Rain
                             Rain.Globals.ThisAddIn.ProblemTable[(problem.ProblemSlide as PowerPoint.Slide)] = problem;
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        string exmsg = ex.Message;
                         // The warning shows the last number given out, which is the failed
                         // question's number only when it had already been numbered.
                         int skipped = qIndex - 1;
