@@ -940,7 +940,7 @@ namespace Rain
                         }
                         // The danmaku on screen are cleared only when the page check equals 3,
                         // whether or not the menu state changed.
-                        if (Globals.ThisAddIn.GetNWinPage() == 3)
+                        if (Globals.ThisAddIn.GetNWinPage() == NTWin.DanmakuCurtain_Ctrl)
                         {
                             Globals.ThisAddIn.ClearDanmaku();
                         }
@@ -948,7 +948,7 @@ namespace Rain
                     case "newdanmu":
                         if (Globals.ThisAddIn.ActiveLesson.DanmuOn == true)
                         {
-                            if (Globals.ThisAddIn.GetNWinPage() == 3)
+                            if (Globals.ThisAddIn.GetNWinPage() == NTWin.DanmakuCurtain_Ctrl)
                             {
                                 Globals.ThisAddIn.NewDanmaku((string)jo["danmu"], -1);
                             }

@@ -1556,7 +1556,7 @@ namespace Rain
                 IsSlideShow = true;
                 n.DoRainUSBDeviceChanged(false);
 
-                n.ShowWin(0, -1);
+                n.ShowWin(NTWin.RainPad_Ctrl, -1);
 
                 n.p.Visibility = System.Windows.Visibility.Visible;
                 n.NeedToActiveSlideShowWnd = false;
@@ -3014,7 +3014,7 @@ namespace Rain
             if (Globals.ThisAddIn.ActiveLesson.DanmuOn == true)
             {
                 ShowDanmakuCurtain();
-                if (GetNWinPage() == 3)
+                if (GetNWinPage() == NTWin.DanmakuCurtain_Ctrl)
                 {
                     NewDanmaku(Properties.Resources.String_ONLESSON_DANMUKU_TURNONTIP, -1);
                 }
@@ -3081,7 +3081,7 @@ namespace Rain
                        }
                        else
                        {
-                           if (n.ActivePageIndex == 0)
+                           if (n.ActivePageIndex == NTWin.RainPad_Ctrl)
                                n.p.ZoomQRCode(qrcode);
                        }
                    }));

@@ -5,8 +5,8 @@ namespace Rain
     /// </summary>
     public static class WindowType
     {
-        public const int RPad = 3;          // NTWin.DanmakuCurtain_Ctrl
-        public const int DanmuPreview = 3;  // NTWin.DanmakuCurtain_Ctrl
-        public const int Teacher = 5;       // NTWin.SharedVersion_Ctrl
+        public const int RPad = NTWin.DanmakuCurtain_Ctrl;
+        public const int DanmuPreview = NTWin.DanmakuCurtain_Ctrl;
+        public const int Teacher = NTWin.SharedVersion_Ctrl;
     }
 }

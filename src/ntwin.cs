@@ -343,7 +343,7 @@ namespace Rain
                 {
                     // The slide show is activated only while the curtain page is visible and its
                     // menu can open; the overlay is activated first.
-                    if (this.Visibility == Visibility.Visible && this.ActivePageIndex == 3 && this.dc.CanMenuActive)
+                    if (this.Visibility == Visibility.Visible && this.ActivePageIndex == DanmakuCurtain_Ctrl && this.dc.CanMenuActive)
                     {
                         this.Activate();
                         WndUtils.SlideShowWindowActivate(this.SlideShowWnd);
@@ -505,11 +505,11 @@ namespace Rain
                     case Forms.Keys.Back:
                         switch (this.ActivePageIndex)
                         {
-                            case 0://RainPad
+                            case RainPad_Ctrl://RainPad
                                 break;
-                            case 5://SharedVersion
+                            case SharedVersion_Ctrl://SharedVersion
                                 break;
-                            case 3://DanmakuCurtain
+                            case DanmakuCurtain_Ctrl://DanmakuCurtain
                                 this.dc.HideCurUIElement(ref handled, true);
                                 break;                                                       
                             // Unreachable for the pages in use today; for any other page Back and
@@ -528,10 +528,10 @@ namespace Rain
                         switch (this.ActivePageIndex)
                         {
                             //白板
-                            case 0://RainPad
+                            case RainPad_Ctrl://RainPad
                                 this.p.DoEnter(ref handled);                                
                                 break;
-                            case 3://DanmakuCurtain
+                            case DanmakuCurtain_Ctrl://DanmakuCurtain
                                 this.dc.DoEnter(ref handled);
                                 break;
                         }
@@ -548,7 +548,7 @@ namespace Rain
                     case Forms.Keys.F10:
                         if ((vk & Forms.Keys.Modifiers) == (Forms.Keys.Shift | Forms.Keys.Alt)) {
                             switch (this.ActivePageIndex) {
-                                case 3://DanmakuCurtain页面
+                                case DanmakuCurtain_Ctrl://DanmakuCurtain页面
                                     if (this.dc.CanMenuActive)
                                     {
                                         this.dc.ShowMenu();
@@ -587,10 +587,10 @@ namespace Rain
             {
                 switch(this.ActivePageIndex)
                 {
-                    case 3:
+                    case DanmakuCurtain_Ctrl:
                         dc.DoKeyDown(key, ref handled);
                         break;
-                    case 0:
+                    case RainPad_Ctrl:
                         p.DoKeyDown(key, ref handled);
                         break;
                 }
@@ -603,12 +603,12 @@ namespace Rain
             {
                 switch (this.ActivePageIndex)
                 {
-                    case 5:
+                    case SharedVersion_Ctrl:
                         break;
-                    case 3:
+                    case DanmakuCurtain_Ctrl:
                         dc.DoKeyDown(e);
                         break;
-                    case 0:
+                    case RainPad_Ctrl:
                         p.DoKeyDown(e);
                         break;
                 }
@@ -616,7 +616,7 @@ namespace Rain
 
             // On the curtain with nothing shown, unhandled keys go to the slide show: the pointer
             // is reset and the focus returned, and the arrow keys change slides.
-            if (!e.Handled && this.ActivePageIndex == 3 && dc.VisibleElement == null)
+            if (!e.Handled && this.ActivePageIndex == DanmakuCurtain_Ctrl && dc.VisibleElement == null)
             {
                 try
                 {
