@@ -32,23 +32,23 @@ namespace Rain.Lesson {
 
 			ContentAction = new Action<int, object>(ContentChange);
 
-			pages[0] = new ClassroomList(this);
-			pages[1] = new NewCourse(this);
-			pages[2] = new NewClassroom(this);
-			pages[3] = new NullCourseTip(this);
+			pages[CLASSROOM_LIST] = new ClassroomList(this);
+			pages[NEW_COURSE] = new NewCourse(this);
+			pages[NEW_CLASSROOM] = new NewClassroom(this);
+			pages[WELCOME_PAGE] = new NullCourseTip(this);
 
-			setPage(0);
+			setPage(CLASSROOM_LIST);
 		}
 
 		public bool ShowSlidesChecked {
 			get {
-				return pages[0] != null && pages[0] is ClassroomList && (pages[0] as ClassroomList).F5checkBoxChecked;
+				return pages[CLASSROOM_LIST] != null && pages[CLASSROOM_LIST] is ClassroomList && (pages[CLASSROOM_LIST] as ClassroomList).F5checkBoxChecked;
 			}
 		}
 		public RainLesson ActivingLesson {
 			get {
-				if(pages[0] != null && pages[0] is ClassroomList) {
-					return (pages[0] as ClassroomList).ActivingLesson;
+				if(pages[CLASSROOM_LIST] != null && pages[CLASSROOM_LIST] is ClassroomList) {
+					return (pages[CLASSROOM_LIST] as ClassroomList).ActivingLesson;
 				}
 				return null;
 			}

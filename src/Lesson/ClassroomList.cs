@@ -296,7 +296,7 @@ namespace Rain.Lesson
                             // (action 3), and this panel is not filled.
                             if (myCourse.Courses.Count == 0)    // 如果列表中没有课堂，显示「加课堂界面」
                             {
-                                form.ContentAction?.Invoke(3, null);
+                                form.ContentAction?.Invoke(ClassroomChooser.WELCOME_PAGE, null);
                                 form.RefreshingUI = false;
                                 return;
                             }
@@ -805,7 +805,7 @@ namespace Rain.Lesson
         {
             // Action 1 opens the add view. Passing the whole list lets it know which courses
             // already exist.
-            this.form.ContentAction?.Invoke(1, myCourse);    // 提交项设置为 myCourse，是为了记录已有课程，确保没有课程重复
+            this.form.ContentAction?.Invoke(ClassroomChooser.NEW_COURSE, myCourse);    // 提交项设置为 myCourse，是为了记录已有课程，确保没有课程重复
         }
 
         /// <summary>
@@ -815,7 +815,7 @@ namespace Rain.Lesson
         {
             // Passing the selected course makes the add view add a class to that course instead of
             // creating a new course.
-            this.form.ContentAction?.Invoke(1, courseBox.SelectedItem);    // 提交项设置为 当前选中课程，以便在原有课程基础上添加课堂
+            this.form.ContentAction?.Invoke(ClassroomChooser.NEW_COURSE, courseBox.SelectedItem);    // 提交项设置为 当前选中课程，以便在原有课程基础上添加课堂
         }
         #endregion
 

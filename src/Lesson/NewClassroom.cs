@@ -183,7 +183,7 @@ namespace Rain.Lesson
                                     course.CurrentClassroom = room;
                                     if (form.ContentAction != null)
                                     {
-                                        form.ContentAction(0, course);
+                                        form.ContentAction(ClassroomChooser.CLASSROOM_LIST, course);
                                     }
                                 }
                                 else
@@ -242,7 +242,7 @@ namespace Rain.Lesson
             // A null course means go back without a selection.
             if (form.ContentAction != null)
             {
-                form.ContentAction(0, null);
+                form.ContentAction(ClassroomChooser.CLASSROOM_LIST, null);
             }
         }
 

@@ -236,7 +236,7 @@ namespace Rain.Lesson
                                 _Classroom newclass = new _Classroom(ret.Classroom.Id, ret.Classroom.Name, ret.Classroom.BarCode);
                                 course.Classrooms = new List<_Classroom>();
                                 course.Classrooms.Add(newclass);
-                                if (form.ContentAction != null) { form.ContentAction(0, course); }
+                                if (form.ContentAction != null) { form.ContentAction(ClassroomChooser.CLASSROOM_LIST, course); }
                             }
                             else
                             {
@@ -296,7 +296,7 @@ namespace Rain.Lesson
                                 // class of the existing course object before it is passed back.
                                 course.Classrooms.Insert(0, newclass);
                                 course.CurrentClassroom = newclass;
-                                if (form.ContentAction != null) { form.ContentAction(0, course); }
+                                if (form.ContentAction != null) { form.ContentAction(ClassroomChooser.CLASSROOM_LIST, course); }
                             }
                             else
                             {
@@ -391,7 +391,7 @@ namespace Rain.Lesson
             if (form.ContentAction != null)
             {
                 // A null content tells the chooser to leave this panel.
-                form.ContentAction(0, null);
+                form.ContentAction(ClassroomChooser.CLASSROOM_LIST, null);
             }
         }
 

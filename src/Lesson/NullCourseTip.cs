@@ -61,7 +61,7 @@ namespace Rain.Lesson
             // ContentAction set.
             if (form.ContentAction != null)
             {
-                form.ContentAction(1, null);
+                form.ContentAction(ClassroomChooser.NEW_COURSE, null);
             }
         }
 
