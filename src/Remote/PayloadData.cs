@@ -5,7 +5,7 @@ namespace Rain.Remote
     /// </summary>
     internal class PayloadData
     {
-        public static readonly PayloadData Empty = new PayloadData(1005, null);
+        public static readonly PayloadData Empty = new PayloadData((ushort)CloseStatusCode.NoStatus, null);
 
         public PayloadData(ushort code, string reason)
         {
