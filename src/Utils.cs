@@ -404,7 +404,7 @@ namespace Rain
             }
             string str = sb.ToString();
             Globals.ThisAddIn.log(str);
-            string hash = ComputeHash(Encoding.UTF8.GetBytes(sb.ToString()));
+            string hash = ComputeHash(Encoding.UTF8.GetBytes(str));
             Globals.ThisAddIn.log(hash);
         }
         static string GetShapeString(Ppt.Shape shape)
