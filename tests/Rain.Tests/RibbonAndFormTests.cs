@@ -11,9 +11,9 @@ using Xunit;
 
 namespace Rain.Tests
 {
-    public class MoreTests
+    public class RibbonAndFormTests
     {
-        static MoreTests()
+        static RibbonAndFormTests()
         {
             MonoLoad.Prime();
         }
