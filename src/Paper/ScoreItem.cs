@@ -85,7 +85,7 @@ namespace Rain.Paper
                             {
                                 Bullet currentBullet = Bullets[index];
                                 Bullet nextBullet = Bullets[index + 1];
-                                if (ScoreItem.Shape.Top < currentBullet.Top + currentBullet.Height &&
+                                if (ScoreItem.Shape.Top > currentBullet.Top + currentBullet.Height &&
                                     ScoreItem.Shape.Top + ScoreItem.Shape.Height < nextBullet.Top)
                                 {
                                     float up = ScoreItem.Shape.Top - currentBullet.Top - currentBullet.Height;

@@ -154,19 +154,20 @@ namespace Rain.Tests
             Assert.Empty(decoded);
         }
 
+        private static PPT.Shape At(float top, float height)
+        {
+            PPT.Shape s = Tagged<PPT.Shape>();
+            StandIn.Of(s).Set("Top", top);
+            StandIn.Of(s).Set("Height", height);
+            StandIn.Of(s).Set("Width", 100f);
+            return s;
+        }
+
         [Fact]
         public void PictureTaggedAsStemOverTwoOptionsScoresAsTheStem()
         {
-            Func<float, float, PPT.Shape> at = (top, height) =>
-            {
-                PPT.Shape s = Tagged<PPT.Shape>();
-                StandIn.Of(s).Set("Top", top);
-                StandIn.Of(s).Set("Height", height);
-                StandIn.Of(s).Set("Width", 100f);
-                return s;
-            };
-            var bullets = new List<Problem.Bullet> { new Problem.Bullet(at(150, 20), false), new Problem.Bullet(at(100, 20), false) };
-            PPT.Shape picture = at(90, 100);
+            var bullets = new List<Problem.Bullet> { new Problem.Bullet(At(150, 20), false), new Problem.Bullet(At(100, 20), false) };
+            PPT.Shape picture = At(90, 100);
             StandIn.Of(picture).Set("Type", Microsoft.Office.Core.MsoShapeType.msoPicture);
             PPTTagUtils.SetShapeTag(picture, PPTTagUtils.PROBLEM_TAG, "ProblemBody", false);
             var shape = new PPTalk.Shape(picture, null);
@@ -175,6 +176,23 @@ namespace Rain.Tests
             manager.Score();
             Paper.ScoreResult result = manager.GetScoreResult(shape);
             Assert.Equal(Paper.ScoreElement.ProblemBody, result.ScoreElement);
+            Assert.Equal(1f, result.Score);
+        }
+
+        [Fact]
+        public void OptionInTheGapNearerItsOwnBulletScoresAsThatOption()
+        {
+            var near = new Problem.Bullet(At(100, 20), false);
+            var bullets = new List<Problem.Bullet> { near, new Problem.Bullet(At(200, 20), false) };
+            PPT.Shape option = At(125, 20);
+            PPTTagUtils.SetShapeTag(option, PPTTagUtils.PROBLEM_TAG, "ProblemItem", false);
+            var shape = new PPTalk.Shape(option, null);
+
+            var manager = new Paper.ScoreManager(new[] { shape }, bullets);
+            manager.Score();
+            Paper.ScoreResult result = manager.GetScoreResult(shape);
+            Assert.NotNull(result);
+            Assert.Same(near, result.Bullet);
             Assert.Equal(1f, result.Score);
         }
 
