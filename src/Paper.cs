@@ -137,14 +137,15 @@ namespace Rain
                     this.quiz_time = value;
                     DateTime result;
                     // Tries "yyyy-MM-dd HH:mm:ss", then "yyyy-MM-dd HH:mm"; if neither matches,
-                    // result stays DateTime.MinValue. The local-minus-server clock gap is added,
-                    // e.g. with the local clock 2 minutes ahead, 10:00:00 becomes 10:02:00.
+                    // LocalPublishTime is DateTime.MinValue. Otherwise the local-minus-server clock
+                    // gap is added, e.g. with the local clock 2 minutes ahead, 10:00:00 becomes
+                    // 10:02:00.
                     if (!DateTime.TryParseExact(this.quiz_time, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out result))
                     {
                         DateTime.TryParseExact(this.quiz_time, "yyyy-MM-dd HH:mm", null, System.Globalization.DateTimeStyles.None, out result);
                     }
                     //mina-server的本地时间对应的UTC的时间
-                    this.LocalPublishTime = result.AddMilliseconds((DateTime.Now - Utils.GetServerDateTime()).TotalMilliseconds);
+                    this.LocalPublishTime = result == DateTime.MinValue ? result : result.AddMilliseconds((DateTime.Now - Utils.GetServerDateTime()).TotalMilliseconds);
                     OnPropertyChanged(new PropertyChangedEventArgs("QuizTime"));
                 }
             }
@@ -412,9 +413,9 @@ namespace Rain
             for (int i = 0; i < QuizDic.Count; i++)
             {
                 this.PathList.Add(QuizDic.ElementAt(i).Value);
-                if (PaperDic.ContainsKey(QuizDic.ElementAt(i).Key))
+                if (PaperDic.ContainsKey(QuizDic.ElementAt(i).Value.Paper_id))
                 {
-                    PaperDic.Remove(QuizDic.ElementAt(i).Key);
+                    PaperDic.Remove(QuizDic.ElementAt(i).Value.Paper_id);
                 }
             }
 
@@ -461,13 +462,13 @@ namespace Rain
         }
 
         /// <summary>
-        /// Removes only the first PathList item whose Paper_id matches.
+        /// Removes only the first PathList paper whose Paper_id matches.
         /// </summary>
         void RemovePaper(int id)
         {
             for (int i = 0; i < PathList.Count; i++)
             {
-                if (PathList[i].Paper_id == id)
+                if (PathList[i].IsPaper && PathList[i].Paper_id == id)
                 {
                     PathList.RemoveAt(i);
                     break;
