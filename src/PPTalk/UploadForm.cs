@@ -969,7 +969,7 @@ namespace Rain.PPTalk
                             this.uploadErrCount++;
                             //5次及其以上的出错处理
                             if (
-                                    (this.uploadErrCount >= 5 && this.uploadErrCount < (this.uploadSucCount << 1)) || 
+                                    (this.uploadErrCount >= 5 && this.uploadErrCount > (this.uploadSucCount << 1)) || 
                                     this.uploadErrCount > Rain.PPTalk.UploadForm.PREPARING 
                                 )
                             {

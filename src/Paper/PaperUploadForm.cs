@@ -709,10 +709,10 @@ namespace Rain.Paper
                         {
                             uploadErrCount++;
                             // The upload is abandoned once failures pass a ratio or an absolute
-                            // cap. With 5 failures and 3 successes it stops, since 5 < 6. With 5
-                            // failures and 2 successes it goes on, since 5 < 4 is false. An 11th
+                            // cap. With 5 failures and 2 successes it stops, since 5 > 4. With 5
+                            // failures and 3 successes it goes on, since 5 > 6 is false. An 11th
                             // failure always stops it.
-                            if ((uploadErrCount >= 5 && uploadErrCount < uploadSucCount * 2) || uploadErrCount > 10)
+                            if ((uploadErrCount >= 5 && uploadErrCount > uploadSucCount * 2) || uploadErrCount > 10)
                             {
                                 uploadState = FAILED;
                                 failedMsg = Rain.Properties.Resources.String_UPLOAD_PROGRESSDETAIL_GENERAL_UPLOAD_FAILED;
