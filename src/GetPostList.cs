@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
@@ -217,7 +218,7 @@ namespace Rain
     /// </summary>
     public class PostManager
     {
-        Dictionary<int, PostInfo> PostDic;
+        ConcurrentDictionary<int, PostInfo> PostDic;
 
         public int LessonID { get; set; }
         public ObservableCollection<PostInfo> PostList { get; set; }
@@ -232,7 +233,7 @@ namespace Rain
         {
             LessonID = lessonid;
             PostList = new ObservableCollection<PostInfo>();
-            PostDic = new Dictionary<int, PostInfo>();
+            PostDic = new ConcurrentDictionary<int, PostInfo>();
         }
 
         /// <summary>
@@ -253,7 +254,7 @@ namespace Rain
             else
             {
                 PostList[n].IsCached = false;
-                PostDic.Add(PostList[n].ID, PostList[n]);
+                PostDic.TryAdd(PostList[n].ID, PostList[n]);
                 return false;
             }
         }
@@ -266,17 +267,18 @@ namespace Rain
 
         /// <summary>
         /// Loads full pictures on a background thread for every entry not yet cached and marks it
-        /// cached once loaded; the list is read by index while other code may change it.
+        /// cached once loaded; the thread walks a copy of the list taken on the calling thread.
         /// </summary>
         private void UpdatePicture()
         {
+            List<PostInfo> posts = new List<PostInfo>(PostList);
             System.Threading.Thread t = new System.Threading.Thread(delegate()
             {
-                for (int i = 0; i < PostList.Count; i++)
+                for (int i = 0; i < posts.Count; i++)
                 {
-                    if (!PostList[i].IsCached)
+                    if (!posts[i].IsCached)
                     {
-                        PostInfo post = PostList[i];
+                        PostInfo post = posts[i];
                         if (Utils.ContainsPicExtension(post.Pic))
                         {
                             ImageSource psource = Utils.BitmapImageToImageSource(post.Pic);
@@ -293,7 +295,7 @@ namespace Rain
                                 }
                                 else
                                 {
-                                    PostDic.Add(post.ID, post);
+                                    PostDic.TryAdd(post.ID, post);
                                 }
                             }
                         }
@@ -309,13 +311,14 @@ namespace Rain
         /// </summary>
         private void UpdateThumbnail()
         {
+            List<PostInfo> posts = new List<PostInfo>(PostList);
             System.Threading.Thread t = new System.Threading.Thread(delegate()
             {
-                for (int i = 0; i < PostList.Count; i++)
+                for (int i = 0; i < posts.Count; i++)
                 {
-                    if (!PostList[i].IsCached)
+                    if (!posts[i].IsCached)
                     {
-                        PostInfo post = PostList[i];
+                        PostInfo post = posts[i];
                         ImageSource source = Utils.BitmapImageToImageSource(post.User_avatar);
                         if (source != null)
                         {
@@ -326,7 +329,7 @@ namespace Rain
                             }
                             else
                             {
-                                PostDic.Add(post.ID, post);
+                                PostDic.TryAdd(post.ID, post);
                             }
                         }
 
@@ -344,7 +347,7 @@ namespace Rain
                                     }
                                     else
                                     {
-                                        PostDic.Add(post.ID, post);
+                                        PostDic.TryAdd(post.ID, post);
                                     }
                                 }
                             }
@@ -480,7 +483,7 @@ namespace Rain
             // directly.
             if (!PostDic.ContainsKey(PostList[index].ID))
             {
-                PostDic.Add(PostList[index].ID, PostList[index]);
+                PostDic.TryAdd(PostList[index].ID, PostList[index]);
             }
         
             // AvatarImage is never null, since its getter falls back to the default image, so this
