@@ -1040,6 +1040,9 @@ namespace Rain
         {
             try
             {
+                // The show's presentation is kept here: ending the show clears ActivePres while
+                // the exports go on.
+                Lesson.Presentation pres = ActivePres;
                 // new folder
                 string dirpath = Utils.GetTemporaryDirectory();
 
@@ -1076,7 +1079,7 @@ namespace Rain
                         Qiniu.IO.PutRet putRet = ioc.PutFileWithoutKey(uptoken, fileLossPart, pe);
                         if (putRet.StatusCode == System.Net.HttpStatusCode.OK)
                         {
-                            ActivePres.Slides[s.SlideIndex - 1].Cover = Conf.Config.QINIU_BUCKET_URL + putRet.key;
+                            pres.Slides[s.SlideIndex - 1].Cover = Conf.Config.QINIU_BUCKET_URL + putRet.key;
                             coverRemain--;
                         }
                         else
@@ -1098,20 +1101,20 @@ namespace Rain
                             putRet = ioc.PutFileWithoutKey(uptoken, fileLossPart, pe);
                             if (putRet.StatusCode != System.Net.HttpStatusCode.OK)
                             {
-                                ActivePres.Slides[s.SlideIndex - 1].Cover = "rain://error/upload-error";
+                                pres.Slides[s.SlideIndex - 1].Cover = "rain://error/upload-error";
                                 coverRemain--;
                                 fail++;
                             }
                             else
                             {
-                                ActivePres.Slides[s.SlideIndex - 1].Cover = Conf.Config.QINIU_BUCKET_URL + putRet.key;
+                                pres.Slides[s.SlideIndex - 1].Cover = Conf.Config.QINIU_BUCKET_URL + putRet.key;
                                 coverRemain--;
                             }
                         }
                     }
                     else
                     {
-                        ActivePres.Slides[s.SlideIndex - 1].Cover = "rain://error/export-error";
+                        pres.Slides[s.SlideIndex - 1].Cover = "rain://error/export-error";
                         coverRemain--;
                         fail++;
                     }
@@ -1128,7 +1131,7 @@ namespace Rain
                         Qiniu.IO.PutRet putRet = ioc.PutFileWithoutKey(uptoken, fileLossPart, pe);
                         if (putRet.StatusCode == System.Net.HttpStatusCode.OK)
                         {
-                            ActivePres.Slides[s.SlideIndex - 1].Thumbnail = Conf.Config.QINIU_BUCKET_URL + putRet.key;
+                            pres.Slides[s.SlideIndex - 1].Thumbnail = Conf.Config.QINIU_BUCKET_URL + putRet.key;
                             thumbRemain--;
                         }
                         else
@@ -1150,20 +1153,20 @@ namespace Rain
                             putRet = ioc.PutFileWithoutKey(uptoken, fileLossPart, pe);
                             if (putRet.StatusCode != System.Net.HttpStatusCode.OK)
                             {
-                                ActivePres.Slides[s.SlideIndex - 1].Thumbnail = "rain://error/upload-error";
+                                pres.Slides[s.SlideIndex - 1].Thumbnail = "rain://error/upload-error";
                                 thumbRemain--;
                                 fail++;
                             }
                             else
                             {
-                                ActivePres.Slides[s.SlideIndex - 1].Thumbnail = Conf.Config.QINIU_BUCKET_URL + putRet.key;
+                                pres.Slides[s.SlideIndex - 1].Thumbnail = Conf.Config.QINIU_BUCKET_URL + putRet.key;
                                 thumbRemain--;
                             }
                         }
                     }
                     else
                     {
-                        ActivePres.Slides[s.SlideIndex - 1].Thumbnail = "rain://error/export-error";
+                        pres.Slides[s.SlideIndex - 1].Thumbnail = "rain://error/export-error";
                         thumbRemain--;
                         fail++;
                     }

@@ -732,6 +732,9 @@ namespace Rain
         {
             try
             {
+                // The show's presentation is kept here: ending the show clears ActivePres while
+                // the exports go on.
+                Lesson.Presentation pres = ActivePres;
                 string temp = Utils.GetTemporaryDirectory();
                 string uptoken = Utils.RainToken;
                 IOClient ioclient = new IOClient();
@@ -743,7 +746,7 @@ namespace Rain
                     PutRet ret = ioclient.PutFileWithoutKey(uptoken, String.Format("{0}\\cover{1}.png", temp, slide.SlideIndex), putextra);
                     // SlideIndex is 1-based and Slides is 0-based. This only lines up because
                     // ShowPresAsync added one Lesson.Slide per slide, in the same order.
-                    ActivePres.Slides[slide.SlideIndex - 1].Cover = Conf.Config.QINIU_BUCKET_URL + ret.key;
+                    pres.Slides[slide.SlideIndex - 1].Cover = Conf.Config.QINIU_BUCKET_URL + ret.key;
                     coverRemain--;
                 }
             }
@@ -775,6 +778,9 @@ namespace Rain
         {
             try
             {
+                // The show's presentation is kept here: ending the show clears ActivePres while
+                // the exports go on.
+                Lesson.Presentation pres = ActivePres;
                 string temp = Utils.GetTemporaryDirectory();
                 string uptoken = Utils.RainToken;
                 IOClient ioclient = new IOClient();
@@ -785,7 +791,7 @@ namespace Rain
                     // 540 layout gives 180 px.
                     slide.Export(String.Format("{0}\\thumbnail{1}.png", temp, slide.SlideIndex), "PNG", 320, (int)(slide.CustomLayout.Height * 320f / slide.CustomLayout.Width));
                     PutRet ret = ioclient.PutFileWithoutKey(uptoken, String.Format("{0}\\thumbnail{1}.png", temp, slide.SlideIndex), putextra);
-                    ActivePres.Slides[slide.SlideIndex - 1].Thumbnail = Conf.Config.QINIU_BUCKET_URL + ret.key;
+                    pres.Slides[slide.SlideIndex - 1].Thumbnail = Conf.Config.QINIU_BUCKET_URL + ret.key;
                     thumbRemain--;
                 }
             }
