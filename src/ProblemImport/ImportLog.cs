@@ -89,7 +89,21 @@ namespace Rain.ProblemImport
         }
 
         /// <summary>
-        /// A new message marks the item as ready to report and wakes the logging worker.
+        /// True while a local file is set whose upload has not given its URL yet.
+        /// </summary>
+        internal bool UrlPending
+        {
+            get
+            {
+                return (!string.IsNullOrEmpty(_localWord) && string.IsNullOrEmpty(WordUrl))
+                    || (!string.IsNullOrEmpty(_localInput) && string.IsNullOrEmpty(InputUrl))
+                    || (!string.IsNullOrEmpty(_localOutput) && string.IsNullOrEmpty(OutputUrl));
+            }
+        }
+
+        /// <summary>
+        /// A new message marks the item as ready to report, once its files are uploaded, and wakes
+        /// the logging worker.
         /// </summary>
         public string Message 
         {
@@ -320,7 +334,8 @@ namespace Rain.ProblemImport
 
                                 // Counts items whose result is not known yet: missing local files
                                 // mean the worker must wait for more data; missing URLs mean
-                                // another upload pass.
+                                // another upload pass, as they do for a finished item whose files
+                                // are not all uploaded.
                                 if (string.IsNullOrEmpty(value.Message) && !value.Success.HasValue)
                                 {
                                     if (string.IsNullOrEmpty(value.LocalWord) || string.IsNullOrEmpty(value.LocalInput) || string.IsNullOrEmpty(value.LocalOutput))
@@ -332,6 +347,10 @@ namespace Rain.ProblemImport
                                     {
                                         unresolvedLogNum++;
                                     }
+                                }
+                                else if (value.UrlPending)
+                                {
+                                    unresolvedLogNum++;
                                 }
                             }
                             catch(ThreadAbortException taex)
@@ -449,8 +468,8 @@ namespace Rain.ProblemImport
         }
 
         /// <summary>
-        /// Logging worker: sends every item that has a message or success value, and waits when
-        /// items are still incomplete.
+        /// Logging worker: sends every item that has a message or success value and all its files
+        /// uploaded, and waits when items are still incomplete.
         /// </summary>
         public static void StartLogging()
         {
@@ -477,9 +496,10 @@ namespace Rain.ProblemImport
                                 ImportLogItem value = items[index];
                                 if (value.Logged) continue;
 
-                                // Items with neither message nor success are not ready; they are
-                                // counted so the loop waits instead of exiting.
-                                if (string.IsNullOrEmpty(value.Message) && !value.Success.HasValue)
+                                // Items with neither message nor success, or with a file still
+                                // uploading, are not ready; they are counted so the loop waits
+                                // instead of exiting.
+                                if ((string.IsNullOrEmpty(value.Message) && !value.Success.HasValue) || value.UrlPending)
                                 {
                                     dataNonExistNum++;
                                     continue;
