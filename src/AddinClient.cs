@@ -863,7 +863,7 @@ namespace Rain
             return ret;
         }
 
-        private byte[] SendQsync(object data)
+        private byte[] SendQsync(object data, int timeout = 100000)
         {
             byte[] ret = null;
             try
@@ -874,9 +874,11 @@ namespace Rain
                 JObject jcmd = JObject.Parse(json);
                 string key = (string)jcmd["msgid"];
 
-                while (send && !_SendDataHash.ContainsKey(key))
+                int time = 0;
+                while (send && !_SendDataHash.ContainsKey(key) && time < timeout)
                 {
                     Thread.Sleep(100);
+                    time += 100;
                 }
                 if (_SendDataHash.ContainsKey(key))
                 {
