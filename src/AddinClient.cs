@@ -863,7 +863,7 @@ namespace Rain
             return ret;
         }
 
-        private byte[] SendQsync(object data, int timeout = 100000)
+        private byte[] SendQsync(object data)
         {
             byte[] ret = null;
             try
@@ -875,7 +875,7 @@ namespace Rain
                 string key = (string)jcmd["msgid"];
 
                 int time = 0;
-                while (send && !_SendDataHash.ContainsKey(key) && time < timeout)
+                while (send && !_SendDataHash.ContainsKey(key) && time < 100000)
                 {
                     Thread.Sleep(100);
                     time += 100;
